@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace BrimeLio.Games.BaseClasses.Portable
+{
+    /// <summary>
+    /// Character registry that finds characters through declared fields and keeps a separate cache
+    /// for each GC type.
+    /// </summary>
+    public abstract class GameCharacters<GC> where GC : GameCharacter
+    {
+        private static List<List<GC>> _characterCache = new List<List<GC>>();
+
+        public static GC GetCharacter(System.Type charactersType, int characterId)
+        {
+            // Throws if no character has the id.
+            return GameCharacters<GC>.GetAllCharacters(charactersType)
+                .First(c => c.Id == characterId);
+        }
+
+        public static List<GC> GetAllCharacters(System.Type charactersType)
+        {
+            foreach (var cacheArray in _characterCache)
+            {
+                // A cached list matches when any of its items has the exact requested runtime
+                // type.
+                if (cacheArray.Any(item => item.GetType() == charactersType))
+                {
+                    return cacheArray;
+                }
+            }
+
+            // Every declared field of a GameCharacter subtype, static or not, gives one new
+            // instance.
+            var fieldInfos = charactersType.GetTypeInfo().DeclaredFields.Where(fieldInfo => fieldInfo.FieldType.GetTypeInfo().IsSubclassOf(typeof(GameCharacter)));
+            var result = new List<GC>();
+            foreach (var fieldInfo in fieldInfos)
+            {
+                // Each character type needs a public parameterless constructor; a type that is not
+                // a GC is added as null.
+                result.Add(System.Activator.CreateInstance(fieldInfo.FieldType) as GC);
+            }
+
+            // If the list is empty it can never match later, so the lookup is rebuilt on each
+            // call.
+            _characterCache.Add(result);
+            return result;
+        }
+    }
+}

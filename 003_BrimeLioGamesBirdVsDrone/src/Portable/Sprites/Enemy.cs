@@ -1,0 +1,267 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using BrimeLio.Games.BaseClasses.Portable;
+using BrimeLio.Games.BaseClasses.Portable.Animations;
+using BrimeLio.Games.BaseClasses.Portable.Sprites;
+using BrimeLio.Games.BirdVsDrone.Portable.Characters;
+
+namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
+{
+	/// <summary>
+	/// Base for the hostile sprites the bird collides with; subclasses supply the character, score
+	/// value and whether a bird collision damages them.
+	/// </summary>
+	public abstract class Enemy : TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>
+	{
+		public Enemy(PhysicsGame game)
+			: base(game)
+		{
+		}
+
+		public override void Initialise()
+		{
+			// Only built when missing, so a pooled sprite reused through Initialise keeps its
+			// existing body.
+			if (this.PhysicalBody == null)
+			{
+				this.PhysicalBody = SpriteBodyFactory.CreateCircle(this,
+					this.PhysicalWorld, this.PhysicalRadius, this.Density,
+					Vector2.Zero, FarseerPhysics.Dynamics.BodyType.Dynamic);
+			}
+
+			base.Initialise();
+
+			// Subscribed after base.Initialise, so the handler is attached to whatever body the
+			// base setup leaves in place.
+			this.PhysicalBody.OnCollision += PhysicalBody_OnCollision;
+		}
+
+		public virtual int CoinValue
+		{
+			get { return 1; }
+		}
+
+		public override FarseerPhysics.Dynamics.Category PhysicalCategory
+		{
+			get
+			{
+				return FarseerPhysics.Dynamics.Category.Cat4;
+			}
+		}
+
+		/// <summary>
+		/// Cat2 is the bird's category, so enemies hit the bird, each other (Cat4) and Cat3 bodies.
+		/// </summary>
+		public override FarseerPhysics.Dynamics.Category CollidesWith
+		{
+			get
+			{
+				return FarseerPhysics.Dynamics.Category.Cat2 |
+					FarseerPhysics.Dynamics.Category.Cat3 |
+					FarseerPhysics.Dynamics.Category.Cat4;
+			}
+		}
+
+		public float PhysicalRadius
+		{
+			get 
+			{
+				return 2.5f;
+			}
+		}
+
+		public float Density
+		{
+			get { return 1.0f; }
+		}
+
+		public float MaximumSpeed
+		{
+			get { return 40; }
+		}
+
+		public override float FullHealthPercent
+		{
+			get { return 99.0f; }
+		}
+
+		public override float SpritePhysicalRadius
+		{
+			get { return 2.5f; }
+		}
+
+		// Only use abstract if there is more than one enemy type
+		public abstract Characters.EnemyCharacter EnemyCharacter 
+		{ 
+			get; 
+		}
+
+		public override float BaseHitDamagePercent
+		{
+			get { return 100f; }
+		}
+
+		public override int SpecialAbilityDelay
+		{
+			get { return 600; }
+		}
+
+		public override float AccelerationForce
+		{
+			get { return 125.0f; }
+		}
+
+		/// <summary>
+		/// Whether the enemy takes damage when it collides with the bird
+		/// </summary>
+		public abstract bool IsKilledByPlayerCollision
+		{
+			get;
+		}
+
+		// Only use abstract if enemies have different health take amounts
+		public override float SpecialAbilityHealthCost
+		{
+			get { return 0f; }
+		}
+
+		// Only use abstract if enemies have different poison values
+		public override float PoisonHealthPoints
+		{
+			get 
+			{
+				return 0f; 
+			}
+		}
+
+		public abstract int PointsWhenKilled
+		{
+			get;
+		}
+
+		public override AbilitySprite<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>[] GetSpecialAbilities(
+			TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> sprite)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Above a score of 5000 the cap rises by 10%, e.g. 40 becomes 44.
+		/// </summary>
+		public override float GetMaximumSpeed(GameTime gameTime)
+		{
+			float speed = this.MaximumSpeed;
+			if ((this.Game as BirdVsDroneGame).CurrentScore > 5000)
+			{
+				speed *= 1.10f;
+			}
+
+			return speed;
+		}
+
+		public override void FireSpecialAbility(GameTime gameTime)
+		{
+		}
+
+		#region Physics
+
+		/// <summary>
+		/// Both fixtures are assumed to belong to SpriteBody instances; any other body type makes
+		/// the cast null and the next line throws.
+		/// </summary>
+		private bool PhysicalBody_OnCollision(
+			FarseerPhysics.Dynamics.Fixture thisFixture, 
+			FarseerPhysics.Dynamics.Fixture otherFixture, 
+			FarseerPhysics.Dynamics.Contacts.Contact contact)
+		{
+			var bodyA = thisFixture.Body as SpriteBody;
+			var bodyB = otherFixture.Body as SpriteBody;
+
+			return this.PhysicalBody_OnCollision(bodyA.Sprite, bodyB.Sprite);
+		}
+
+		/// <summary>
+		/// Returning false makes the physics engine ignore the contact; that happens only when a
+		/// sprite is missing or already removed.
+		/// </summary>
+		private bool PhysicalBody_OnCollision(SpriteBase a, SpriteBase b)
+		{
+			bool checkCollision = false;
+			if (a == null || b == null)
+			{
+				checkCollision = true;
+			}
+			else if (a.IsRemoved || b.IsRemoved)
+			{
+				checkCollision = true;
+			}
+
+			if (checkCollision == false)
+			{
+				var aDrone = a as Enemy;
+				var bDrone = b as Enemy;
+
+				var aDefenceSprite = a as TextureSprite;
+				var bDefenceSprite = b as TextureSprite;
+
+				if (aDefenceSprite != null || bDefenceSprite != null)
+				{
+					var bird = (aDefenceSprite as Bird) ?? 
+						(bDefenceSprite as Bird);
+					if (bird != null && this.IsKilledByPlayerCollision)
+					{
+						// Base hit damage is 100, so with full health at 99 or 100 a single bird
+						// hit removes the enemy.
+						this.HealthPercentage -= this.BaseHitDamagePercent;
+						if (this.HealthPercentage <= 0)
+						{
+							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Other);
+						}
+					}
+
+					var bulletSprite = (aDefenceSprite as Abilities.BulletAbilitySprite) ??
+						(bDefenceSprite as Abilities.BulletAbilitySprite);
+					if (bulletSprite != null)
+					{
+						this.HealthPercentage -= this.BaseHitDamagePercent;
+
+						// Camera shake only on bullet hits, not on bird hits.
+						this.Game.Camera.Trauma += 0.2f;
+
+						if (this.HealthPercentage <= 0)
+						{
+							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Other);
+
+							(this.Game as BirdVsDroneGame).EnemyKilled(aDrone ?? bDrone, bulletSprite);
+						}
+					}
+					else
+					{
+						if (bird == null)
+						{
+							var drone = (aDefenceSprite as Drone) ?? 
+								(bDefenceSprite as Drone);
+							var killedBug = (aDefenceSprite as Bug) ?? 
+								(bDefenceSprite as Bug);
+
+							// A drone colliding with a bug removes the bug and credits the kill to
+							// the drone.
+							if (killedBug != null && drone != null)
+							{
+								this.Game.RemovePhysicalSprite(killedBug, SpriteBase.SpriteRemovedReason.Other);
+
+								(this.Game as BirdVsDroneGame).EnemyKilled(killedBug, drone);
+							}
+						}
+					}
+				}
+
+				return true;
+			}
+
+			return false;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using BrimeLio.Games.BaseClasses.Portable;
+using Xamarin.Facebook;
+using Xamarin.Facebook.Login;
+
+namespace BrimeLio.Games.Foundation.Android
+{
+    /// <summary>
+    /// Maps the game network interface onto the Facebook login manager, using the current access
+    /// token as the sign-in state.
+    /// </summary>
+    public class AndroidFacebookGameNetworkProvider : IGameNetworkProvider
+    {
+        global::Android.App.Activity _activity;
+        IEnumerable<string> _permissions;
+
+        public AndroidFacebookGameNetworkProvider(global::Android.App.Activity activity, IEnumerable<string> permissions)
+        {
+            _activity = activity;
+            _permissions = permissions;
+        }
+
+        public GameNetworkType GameNetworkTypeUsed 
+        { 
+            get
+            {
+                return GameNetworkType.Facebook;
+            }
+        }
+
+        Task<bool?> SignIntoGameNetwork(bool login)
+        {
+
+            // Nothing happens when the state is unknown or already matches the request;
+            // IsSignedIntoGameNetwork never returns null here, so the unknown branch is
+            // unreachable in practice.
+            if((!IsSignedIntoGameNetwork.HasValue || login == true && IsSignedIntoGameNetwork.HasValue && IsSignedIntoGameNetwork.Value)
+                || login == false && IsSignedIntoGameNetwork.HasValue && !IsSignedIntoGameNetwork.Value)
+            {
+                //Don't need to login or logout
+            }
+            else    //The sign-in state has to change
+            {
+                //Log out if signed in
+                if (IsSignedIntoGameNetwork.Value)
+                {
+                    LoginManager.Instance.LogOut();
+                }
+                else //not signed in, sign in
+                {
+                    // Sign-in is asynchronous and reports through the activity result, so the
+                    // token may still be null when this method returns.
+                    LoginManager.Instance.LogInWithReadPermissions(_activity, new List<string>(_permissions));
+                }
+            }
+
+            // This task is created but not started, so awaiting it without calling Start never
+            // completes; when run, it reads the token at that moment.
+            return new Task<bool?>(() => { return AccessToken.CurrentAccessToken != null; });
+        }
+
+        public Task<bool?> SignIntoGameNetworkWithReadPermission(bool doLogin)
+        {
+            return SignIntoGameNetwork(doLogin);
+        }
+
+
+        public string Username
+        {
+            get
+            {
+                // A valid token does not guarantee the profile has loaded yet, so both are checked
+                // and an empty string is returned meanwhile.
+                if(IsSignedIntoGameNetwork == true && Profile.CurrentProfile != null)
+                {
+                    return Profile.CurrentProfile.Name;
+                }
+                return string.Empty;
+            }
+        }
+
+        public bool? IsSignedIntoGameNetwork 
+        { 
+            get
+            {
+                return AccessToken.CurrentAccessToken != null;
+            }
+        }
+
+        public bool HasPublishPermission 
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public bool CanShareImages
+        {
+            get
+            {
+                return true;
+            }
+        }
+    }
+}
