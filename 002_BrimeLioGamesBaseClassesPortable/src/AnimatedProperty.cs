@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using MonoGame.Extended.Animations;
 using MonoGame.Extended.Tweening;
 using Point = Microsoft.Xna.Framework.Point;
 using Rectangle = Microsoft.Xna.Framework.Rectangle;

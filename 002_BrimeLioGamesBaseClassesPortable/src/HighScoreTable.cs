@@ -4,11 +4,8 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Graphics;
 using MonoGame.Extended.Tweening;
 using MonoGame.Extended;
-using MonoGame.Extended.Animations;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Dynamics;
-using FarseerPhysics.Collision;
-using FarseerPhysics.Collision.Shapes;
 
 namespace BrimeLio.Games.BaseClasses.Portable
 {

@@ -65,6 +65,12 @@ namespace BrimeLio.Games.Foundation.Android
             return SignIntoGameNetwork(doLogin);
         }
 
+        // The provider holds only the permissions it was given, so a publish sign-in asks for those.
+        public Task<bool?> SignIntoGameNetworkWithPublishPermission(bool doLogin)
+        {
+            return SignIntoGameNetwork(doLogin);
+        }
+
 
         public string Username
         {

@@ -92,14 +92,14 @@ namespace BrimeLio.Games.Foundation.Android
                 // Reporting loaded when disabled stops callers from waiting on a load that never
                 // starts.
                 if (RewardedVideoAdsDisabled)
-                    return AdLoadingStateOptions.AdLoaded;
+                    return AdLoadingStateOptions.Loaded;
                 return _isRewardedVideoAdLoading;
             }
             set
             {
                 if (RewardedVideoAdsDisabled)
                 { 
-                    _isRewardedVideoAdLoading = AdLoadingStateOptions.AdLoaded;
+                    _isRewardedVideoAdLoading = AdLoadingStateOptions.Loaded;
                     return; //Don't continue here, if this is set loading ads could still occur
                 }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using FarseerPhysics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended.Animations;
 
 namespace BrimeLio.Games.BaseClasses.Portable.Sprites
 {

@@ -1,7 +1,6 @@
 using FarseerPhysics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended.Animations;
 
 namespace BrimeLio.Games.BaseClasses.Portable.Sprites
 {

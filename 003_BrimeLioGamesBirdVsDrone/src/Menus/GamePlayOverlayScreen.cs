@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended.Animations;
 using MonoGame.Extended.Tweening;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.UI;

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using static BrimeLio.Games.BaseClasses.Portable.UIControl;
 #if UNITY_STANDALONE || UNITY_ANDROID || UNITY_IOS
 using BrimeLio.Games.BaseClasses.Unity;
 #else

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using static BrimeLio.Games.BaseClasses.Portable.UIControl;
 using MonoGame.Extended;
 using MonoGame.Extended.Tweening;
 #if UNITY_STANDALONE || UNITY_ANDROID || UNITY_IOS

@@ -1,6 +1,4 @@
 using System;
-using FarseerPhysics.Common.Decomposition;
-using FarseerPhysics.Dynamics.Joints;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

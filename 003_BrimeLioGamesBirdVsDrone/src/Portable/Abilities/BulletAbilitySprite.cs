@@ -3,7 +3,6 @@ using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
-using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BirdVsDrone.Portable.Explosions;
 

@@ -1,9 +1,6 @@
-using MonoGame.Extended.Sprites;
-using MonoGame.Extended.Animations;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BirdVsDrone.Portable.Sprites;
-using MonoGame.Extended.ViewportAdapters;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.UI;
 using BrimeLio.Games.BaseClasses.Portable.UI.Controls;
