@@ -212,7 +212,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// the 'onComplete' function will be called.
         /// </summary>
         /// <param name="onComplete">The function to call when the animation has completed.</param>
-        public void Play(Action onComplete)
+        public void Play(Action onComplete = null)
         {
             _onComplete = onComplete;
             // Dropping the old tween forces the getter to build a new one for the current

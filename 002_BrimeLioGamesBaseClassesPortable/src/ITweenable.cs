@@ -65,7 +65,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// Plays a tween animation.  Loops if specified to loop.
         /// </summary>
         /// <param name="onComplete">Called when the 'Play' event completes (non-looping tweens only).</param>
-        void Play(Action onComplete);
+        void Play(Action onComplete = null);
 
         /// <summary>
         /// Gets a value indicating whether this instance is playing.

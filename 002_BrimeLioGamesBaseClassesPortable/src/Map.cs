@@ -5,7 +5,7 @@ using FarseerPhysics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
-using ToroidalSpace2D;
+using static BrimeLio.Games.BaseClasses.Portable.ToroidalSpace2D;
 
 namespace BrimeLio.Games.BaseClasses.Portable
 {
@@ -197,8 +197,8 @@ namespace BrimeLio.Games.BaseClasses.Portable
             RectangleWithOffset[] tileScreenRegions, biggerScreenRegions;
             if (this.MapLimitsBehaviour == MapLimitsBehaviourEnum.Wrap)
             {
-                tileScreenRegions = ToroidalSpace2D.ToroidalSpace2D.GetScreenRegions(this.PixelBoundary, screenRect);
-                biggerScreenRegions = ToroidalSpace2D.ToroidalSpace2D.GetScreenRegions(this.PixelBoundary, biggerScreenRect.ToRectangle());
+                tileScreenRegions = ToroidalSpace2D.GetScreenRegions(this.PixelBoundary, screenRect);
+                biggerScreenRegions = ToroidalSpace2D.GetScreenRegions(this.PixelBoundary, biggerScreenRect.ToRectangle());
                 this.Camera.ResetDistanceFromCamera();
             }
             else

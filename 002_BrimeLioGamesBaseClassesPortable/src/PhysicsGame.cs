@@ -174,7 +174,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             this.GameTimeThisUpdate = gameTime;
             switch (this.GameState)
             {
-                case GameStateEnum.Playing:
+                case GameStateEnum.Running:
                 case GameStateEnum.Paused:
                 case GameStateEnum.Ending:
                     if (this.World == null)

@@ -26,6 +26,18 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// <summary>
         /// The Apple IOS operating system
         /// </summary>
-        Ios
+        Ios,
+        /// <summary>
+        /// Windows desktop on the Mono (DesktopGL) build
+        /// </summary>
+        WindowsMono,
+        /// <summary>
+        /// The Apple macOS operating system
+        /// </summary>
+        MacOS,
+        /// <summary>
+        /// The Android emulator
+        /// </summary>
+        AndroidEmu
     }
 }

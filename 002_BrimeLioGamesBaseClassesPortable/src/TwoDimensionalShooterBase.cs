@@ -475,7 +475,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
         private void GameplayScreen_RightButton_OnClick(Microsoft.Xna.Framework.GameTime arg1, InputEvent arg2)
         {
-            if (Player.TouchControlMethodChosen == GamePlayer.TouchControlMethod.TouchControls)
+            if (Player.TouchControlMethodChosen == GamePlayer.TouchControlMethod.ArcadeStyle)
             {
                 if (IsTutorial)
                 {
@@ -489,7 +489,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
         private void GameplayScreen_LeftButton_OnClick(Microsoft.Xna.Framework.GameTime gameTime, InputEvent arg2)
         {
-            if (Player.TouchControlMethodChosen == GamePlayer.TouchControlMethod.TouchControls)
+            if (Player.TouchControlMethodChosen == GamePlayer.TouchControlMethod.ArcadeStyle)
             {
                 if (IsTutorial)
                 {
@@ -736,11 +736,11 @@ namespace BrimeLio.Games.BaseClasses.Portable
                 bool isSignedIn = GameNetworkProvider.IsSignedIntoGameNetwork ?? false;
                 if (!isSignedIn && GameData.AutoSignIntoGameNetwork)
                 {
-                    await GameNetworkProvider.SignIntoGameNetworkWithReadPermission(initiatedFromUser:true);
+                    await GameNetworkProvider.SignIntoGameNetworkWithReadPermission(doLogin:true);
                 }
                 else if (isSignedIn && !GameData.AutoSignIntoGameNetwork)
                 {
-                    await GameNetworkProvider.SignIntoGameNetworkWithReadPermission(initiatedFromUser: false);
+                    await GameNetworkProvider.SignIntoGameNetworkWithReadPermission(doLogin: false);
                 }
             };
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using MonoGame.Extended;
@@ -15,6 +16,12 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
     /// </summary>
     public class AnimatedImage : UIControl
     {
+        public AnimatedImage(PhysicsGame game, AnchorPointEnum anchor, ITextureAnimation animation, UIControl parent, AnchorPointEnum? origin = null, Vector2? margin = null, Vector2? offset = null)
+            : base(game, anchor, parent, origin, margin, margin, offset)
+        {
+            Animation = animation;
+        }
+
         public ITextureAnimation Animation { get; set; }
 
         private float _scale = 1;
@@ -46,6 +53,13 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
         public Button(PhysicsGame game, AnchorPointEnum anchor, Texture2D texture, UIControl parent, AnchorPointEnum? origin = null, Vector2? margin = null, Vector2? offset = null, Texture2D tappedTexture = null, SpriteEffects spriteEffects = SpriteEffects.None) : 
             this(game, anchor, texture == null ? null : new StaticTextureAnimation(texture), parent, origin, margin, offset, tappedTexture == null ? null : new StaticTextureAnimation(tappedTexture), spriteEffects)
         {
+        }
+
+        public Button(PhysicsGame game, AnchorPointEnum anchor, ITextureAnimation texture, UIControl parent, AnchorPointEnum? origin = null, Vector2? margin = null, Vector2? offset = null, ITextureAnimation tappedTexture = null, SpriteEffects spriteEffects = SpriteEffects.None)
+            : base(game, anchor, parent, origin, margin, margin, offset)
+        {
+            Textures = new Dictionary<StateEnum, ITextureAnimation> { { StateEnum.None, texture }, { StateEnum.Tapped, tappedTexture } };
+            SpriteEffects = spriteEffects;
         }
 
         protected SpriteEffects SpriteEffects { get; set; }
@@ -86,6 +100,12 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
     /// </summary>
     public class Image : UIControl
     {
+        public Image(PhysicsGame game, AnchorPointEnum anchor, Texture2D imageTexture, UIControl parent, AnchorPointEnum? origin = null, Vector2? margin = null, Vector2? offset = null)
+            : base(game, anchor, parent, origin, margin, margin, offset)
+        {
+            ImageTexture = imageTexture;
+        }
+
         public Texture2D ImageTexture { get; set; }
 
         public override Vector2 GetSize()
@@ -116,6 +136,14 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
     {
         private string _label;
         private Vector2? _cachedSize;
+
+        public TextLabel(PhysicsGame game, AnchorPointEnum anchor, SpriteFont font, string label, Color color, UIControl parent, AnchorPointEnum? origin = null, Vector2? margin = null, Vector2? offset = null)
+            : base(game, anchor, parent, origin, margin, margin, offset)
+        {
+            Font = font;
+            Label = label;
+            Color = color;
+        }
 
         public SpriteFont Font { get; set; }
         public virtual string Label
@@ -154,6 +182,20 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
 
     public class ToggleButton : UIControl
     {
+        /// <summary>
+        /// One option button per state, drawn by the toggle itself. A click on the toggle moves it
+        /// to the next state before any other click handler reads it.
+        /// </summary>
+        public ToggleButton(int stateCount, int defaultState, PhysicsGame game, AnchorPointEnum anchor, ITextureAnimation[] stateTextures, UIControl parent, AnchorPointEnum? origin = null, Vector2? margin = null, Vector2? offset = null)
+            : base(game, anchor, parent, origin, margin, margin, offset)
+        {
+            StateCount = stateCount;
+            DefaultState = defaultState;
+            CurrentState = defaultState;
+            Buttons = stateTextures.Select(t => (Button)new ToggleButtonOption(game, t, this)).ToArray();
+            OnClick += ButtonTapped;
+        }
+
         protected virtual void NextState()
         {
             // States cycle in order and wrap around. For example, with three states, 2 becomes 0.

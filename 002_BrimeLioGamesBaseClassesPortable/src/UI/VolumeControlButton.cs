@@ -38,11 +38,11 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             _getVolume = getVolume;
             _volumeValueFont = volumeValueFont;
             const UIControl.AnchorPointEnum buttonConfig = AnchorPointEnum.Center;
-            Decrease = new Button(game, buttonConfig, descreaseTexture, this, new Vector2(-1, 0));
+            Decrease = new Button(game, buttonConfig, descreaseTexture, this, offset: new Vector2(-1, 0), spriteEffects: decreaseButtonSpriteEffects);
             // The label text is read once here and only changes through Refresh.
-            VolumeLabel = new TextLabel(game, AnchorPointEnum.Center, this, $"{getVolume()}", _volumeValueFont,
-                new Vector2(0, 0), null, Color.White, null, TextLabel.FormatingEnum.Left);
-            Increase = new Button(game, buttonConfig, increaseTexture, this, new Vector2(1, 0), increaseButtonSpriteEffects);
+            VolumeLabel = new TextLabel(game, AnchorPointEnum.Center, _volumeValueFont, $"{getVolume()}", Color.White, this,
+                offset: new Vector2(0, 0));
+            Increase = new Button(game, buttonConfig, increaseTexture, this, offset: new Vector2(1, 0), spriteEffects: increaseButtonSpriteEffects);
             Children.Add(Decrease);
             Children.Add(VolumeLabel);
             Children.Add(Increase);

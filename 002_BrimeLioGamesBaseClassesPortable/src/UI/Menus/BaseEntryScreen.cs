@@ -80,7 +80,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     _highScoresButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, 
                         PhysicsGame.Content.Load<Texture2D>(HighScoresButtonAssetName),
                         Panel, 
-                        topLeftMargin: new Vector2(0, 0),
+                        margin: new Vector2(0, 0),
                         offset: HighScoresButtonOffset);
                     Panel.Children.Add(_highScoresButton);
                 }
@@ -98,7 +98,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             {
                 if (_quickPlayButton == null)
                 {
-                    _quickPlayButton = new Button(PhysicsGame, AnchorPointEnum.MiddleCenter, 
+                    _quickPlayButton = new Button(PhysicsGame, AnchorPointEnum.Center, 
                         PhysicsGame.Content.Load<Texture2D>(QuickPlayButtonAssetName), 
                         Panel, 
                         offset: QuickPlayButtonOffset);
@@ -121,7 +121,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     _settingsButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, 
                         PhysicsGame.Content.Load<Texture2D>(SettingsButtonAssetName), 
                         Panel, 
-                        topLeftMargin: new Vector2(0, 0),
+                        margin: new Vector2(0, 0),
                         offset: SettingsButtonOffset);
                     Panel.Children.Add(_settingsButton);
                 }
@@ -144,7 +144,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     _purchaseButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter,
                         PhysicsGame.Content.Load<Texture2D>(PurchaseButtonAssetName),
                         Panel,
-                        topLeftMargin: new Vector2(0, 0),
+                        margin: new Vector2(0, 0),
                         offset: PurchaseButtonOffset);
                     Panel.Children.Add(_purchaseButton);
                 }
@@ -165,9 +165,9 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     _exitButton = new Button(PhysicsGame, AnchorPointEnum.BottomRight, 
                         PhysicsGame.Content.Load<Texture2D>(ExitButtonAssetName), 
                         Panel, 
-                        topLeftMargin: new Vector2(0, 0),
+                        margin: new Vector2(0, 0),
                         offset: ExitButtonOffset);
-                    if (PhysicsGame.Platform == SupportedPlatform.Windows || PhysicsGame.Platform == SupportedPlatform.WindowsUniversal)
+                    if (PhysicsGame.Platform == SupportedPlatform.DirectX || PhysicsGame.Platform == SupportedPlatform.WindowsUniversal)
                     {
                         Panel.Children.Add(_exitButton);
                     }

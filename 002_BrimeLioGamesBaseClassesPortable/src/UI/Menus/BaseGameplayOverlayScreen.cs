@@ -80,7 +80,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                 {
                     _pauseButton = new Button(PhysicsGame, AnchorPointEnum.BottomRight,
                         PhysicsGame.Content.Load<Texture2D>(PauseButtonAssetName), this,
-                        topLeftMargin: new Vector2(BottomRightMargin.X, TopLeftMargin.Y),
+                        margin: new Vector2(BottomRightMargin.X, TopLeftMargin.Y),
                         offset: PauseButtonOffset);
                     _pauseButton.IsHidden = false;
                     // We attach the pause button to our current screens children to make sure

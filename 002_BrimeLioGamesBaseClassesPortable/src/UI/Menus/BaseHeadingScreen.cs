@@ -59,7 +59,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     anchor: AnchorPointEnum.BottomCenter,
                     texture: PhysicsGame.Content.Load<Texture2D>(BackButtonAssetName),
                     parent: this,
-                    topLeftMargin: BackButtonMargin,
+                    margin: BackButtonMargin,
                     offset: BackButtonOffset);
             Children.Add(_backButton);
         }

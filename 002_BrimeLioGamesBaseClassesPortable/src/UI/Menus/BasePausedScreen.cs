@@ -74,7 +74,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             {
                 if (_playButton == null)
                 {
-                    _playButton = new Button((PhysicsGame)Game, AnchorPointEnum.MiddleCenter,
+                    _playButton = new Button((PhysicsGame)Game, AnchorPointEnum.Center,
                         Game.Content.Load<Texture2D>(BigPlayButtonTexture), this,
                         offset: PlayButtonOffset);
                 }
@@ -94,7 +94,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     _restartButton = new Button((PhysicsGame)Game, AnchorPointEnum.BottomCenter, 
                         Game.Content.Load<Texture2D>(RestartButtonTexture), this,
                         offset: ResetButtonOffset,
-                        topLeftMargin: new Vector2(0, 64));
+                        margin: new Vector2(0, 64));
 #if WINDOWS_UWP
                     _restartButton.Scale = 0.40f;
 #endif
@@ -115,7 +115,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                     _settingsButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, 
                         PhysicsGame.Content.Load<Texture2D>(SettingsButtonTexture), 
                         this, 
-                        offset: SettingsButtonOffset, topLeftMargin: new Vector2(0, 64));
+                        offset: SettingsButtonOffset, margin: new Vector2(0, 64));
 #if WINDOWS_UWP
                     _restartButton.Scale = 0.40f;
 #endif

@@ -61,8 +61,8 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             {
                 if (_popupMessage == null)
                 {
-                    PopupMessage = new TextLabel(PhysicsGame, AnchorPointEnum.MiddleCenter, PopupMessageFont, string.Empty, 
-                        Color.White, this, topLeftMargin: Vector2.Zero, offset: PopupMessageOffset);
+                    PopupMessage = new TextLabel(PhysicsGame, AnchorPointEnum.Center, PopupMessageFont, string.Empty, 
+                        Color.White, this, margin: Vector2.Zero, offset: PopupMessageOffset);
                     Children.Add(PopupMessage);
                 }
                 return _popupMessage;

@@ -94,28 +94,28 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
 
 
 		    int rowNumber = 0;
-            _headingLabel = new TextLabel(PhysicsGame, 1, HeadingFont, "settings", Color.White, this);
+            _headingLabel = new TextLabel(PhysicsGame, AnchorPointEnum.TopCenter, HeadingFont, "settings", Color.White, this);
             Children.Add(_headingLabel);
 
-			_musicVolumeLabel      = new TextLabel     (PhysicsGame, 1,               NormalFont,  "music volume", Color.White,  this, UIControl
+			_musicVolumeLabel      = new TextLabel     (PhysicsGame, AnchorPointEnum.TopCenter,               NormalFont,  "music volume", Color.White,  this, UIControl
 				.AnchorPointEnum
 				.LeftCenter, offset: 
 				new Vector2(column1HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing*rowNumber));
 			
             Children.Add(_musicVolumeLabel);
 		    // The lambda looks up GetMusicVolume each time it runs, so replacing the delegate
-		    // later still takes effect. The control is given a range of 1 to 7.
-		    _musicVolume = new VolumeControlButton(PhysicsGame, HeadingFont, this, 1, 7, () => GetMusicVolume(), IncreaseTexture, DecreaseTexture, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing*rowNumber), _increaseButtonSpriteEffects, _decreaseButtonSpriteEffects);
+		    // later still takes effect. The control hangs from the top centre by its right centre.
+		    _musicVolume = new VolumeControlButton(PhysicsGame, HeadingFont, this, AnchorPointEnum.TopCenter, AnchorPointEnum.RightCenter, () => GetMusicVolume(), IncreaseTexture, DecreaseTexture, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing*rowNumber), _increaseButtonSpriteEffects, _decreaseButtonSpriteEffects);
 			Children.Add(_musicVolume);
 
 
 			rowNumber++;
-			_sfxVolumeLabel = new TextLabel(PhysicsGame, 1, NormalFont, "sfx volume", Color.White, this, UIControl
+			_sfxVolumeLabel = new TextLabel(PhysicsGame, AnchorPointEnum.TopCenter, NormalFont, "sfx volume", Color.White, this, UIControl
 				.AnchorPointEnum
 				.LeftCenter, offset: new Vector2(column1HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
 
 			Children.Add(_sfxVolumeLabel);
-			_sfxVolume = new VolumeControlButton(PhysicsGame, HeadingFont, this, 1, 7, () => GetSfxVolume(), IncreaseTexture, DecreaseTexture, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber), _increaseButtonSpriteEffects, _decreaseButtonSpriteEffects);
+			_sfxVolume = new VolumeControlButton(PhysicsGame, HeadingFont, this, AnchorPointEnum.TopCenter, AnchorPointEnum.RightCenter, () => GetSfxVolume(), IncreaseTexture, DecreaseTexture, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber), _increaseButtonSpriteEffects, _decreaseButtonSpriteEffects);
 			Children.Add(_sfxVolume);
             rowNumber++;
 
@@ -123,33 +123,33 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
 
 			// This is the third row (rowNumber 2). Text and control share the row's vertical
 			// offset.
-			HideOverlayLabel  = new TextLabel(PhysicsGame, 1, NormalFont, "minimal in-game ui", Color.White, this, UIControl
+			HideOverlayLabel  = new TextLabel(PhysicsGame, AnchorPointEnum.TopCenter, NormalFont, "minimal in-game ui", Color.White, this, UIControl
 				.AnchorPointEnum
 				.LeftCenter, offset: new Vector2(column1HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
 			Children.Add(HideOverlayLabel);
-			HideOverlayButton = new YesNoToggleButton(false, PhysicsGame, 1, 
+			HideOverlayButton = new YesNoToggleButton(false, PhysicsGame, AnchorPointEnum.TopCenter, 
 				Game.Content.Load<Texture2D>("Buttons/yes"), 
 				Game.Content.Load<Texture2D>("Buttons/no"), this, 
                 UIControl.AnchorPointEnum.RightCenter, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
 			Children.Add(HideOverlayButton);
 
             rowNumber++;
-			ShowFireButtonLabel = new TextLabel(PhysicsGame, 1, NormalFont, "on-screen fire button", Color.White, this, UIControl
+			ShowFireButtonLabel = new TextLabel(PhysicsGame, AnchorPointEnum.TopCenter, NormalFont, "on-screen fire button", Color.White, this, UIControl
 				.AnchorPointEnum
 				.LeftCenter, offset: new Vector2(column1HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
 			// ShowFireButton is never added to Children, unlike the other rows.
-			ShowFireButton = new YesNoToggleButton(false, PhysicsGame, 1, 
+			ShowFireButton = new YesNoToggleButton(false, PhysicsGame, AnchorPointEnum.TopCenter, 
 				Game.Content.Load<Texture2D>("Buttons/yes"), 
 				Game.Content.Load<Texture2D>("Buttons/no"), this, 
 				UIControl.AnchorPointEnum.RightCenter, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
 
 			// rowNumber is not incremented before this row, so it takes the same offset as the
 			// fire button row (1056).
-			ReplayTutorialLabel  = new TextLabel(PhysicsGame, 1, NormalFont, "run tutorial next game", Color.White, this, UIControl
+			ReplayTutorialLabel  = new TextLabel(PhysicsGame, AnchorPointEnum.TopCenter, NormalFont, "run tutorial next game", Color.White, this, UIControl
 				.AnchorPointEnum
 				.LeftCenter, offset: new Vector2(column1HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
 			Children.Add(ReplayTutorialLabel);
-			ReplayTutorial    = new YesNoToggleButton(false, PhysicsGame, 1, 
+			ReplayTutorial    = new YesNoToggleButton(false, PhysicsGame, AnchorPointEnum.TopCenter, 
 				Game.Content.Load<Texture2D>("Buttons/yes"), 
 				Game.Content.Load<Texture2D>("Buttons/no"), this, 
 				UIControl.AnchorPointEnum.RightCenter, null, new Vector2(column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * rowNumber));
@@ -157,7 +157,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
 
 			// The back button does not use the row offset; it is placed at a fixed (20, 20).
 			rowNumber++;
-			_backButton = new Button(PhysicsGame, 4, PhysicsGame.Content.Load<Texture2D>(BackButtonAssetName), this, null, new Vector2(20, 20), Vector2.Zero);
+			_backButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, PhysicsGame.Content.Load<Texture2D>(BackButtonAssetName), this, null, new Vector2(20, 20), Vector2.Zero);
 
 			Children.Add(_backButton);
 		}

@@ -24,7 +24,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             CurrentPageIndex = 0;
         	_game = game;
 
-			NextButton = new Button(game, 4, game.Content.Load<Texture2D>("Buttons/forward"), this, null, new Vector2(0, 10));
+			NextButton = new Button(game, AnchorPointEnum.BottomCenter, game.Content.Load<Texture2D>("Buttons/forward"), this, null, new Vector2(0, 10));
             Children.Add(NextButton);
 
             AddPages();
@@ -75,7 +75,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
 
 	    protected virtual void AddLabelToPage(string text, Panel page, Vector2 tipTextOffset)
 	    {
-		    page.Children.Add(new TextLabel(_game, 4, NormalFont, text, Color.White, page, UIControl.AnchorPointEnum.Center, null, tipTextOffset));
+		    page.Children.Add(new TextLabel(_game, AnchorPointEnum.BottomCenter, NormalFont, text, Color.White, page, UIControl.AnchorPointEnum.Center, null, tipTextOffset));
 	    }
 
         protected virtual void ShowPage(int index)
