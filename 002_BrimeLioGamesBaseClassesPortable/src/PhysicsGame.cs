@@ -111,7 +111,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// <summary>
         /// Only one removal per sprite is queued; a later reason for the same sprite is ignored.
         /// </summary>
-        public void RemovePhysicalSprite(SpriteBase sprite, SpriteBase.SpriteRemovedReason reason)
+        public void RemovePhysicalSprite(SpriteBase sprite, SpriteBase.SpriteRemovedReason reason = SpriteBase.SpriteRemovedReason.Unknown)
         {
             if (!this._pendingRemovals.Any(t => t.Item1 == sprite))
             {

@@ -1559,7 +1559,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
         private bool _musicStarted = false;
 
-        protected void DrawSprites(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, IList<Sprites.SpriteBase> toDraw, Tuple<ToroidalSpace2D.RectangleWithOffset[], ToroidalSpace2D.RectangleWithOffset[]> regions, float distanceFromCamera)
+        protected void DrawSprites(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, IList<Sprites.SpriteBase> toDraw, Tuple<ToroidalSpace2D.RectangleWithOffset[], ToroidalSpace2D.RectangleWithOffset[]> regions, float distanceFromCamera = 1f)
         {
             Camera.SetDistanceFromCamera(distanceFromCamera);
 

@@ -20,7 +20,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         {
             SpriteSheet = contentManager.Load<Texture2D>(spriteSheetAssetName);
         }
-        public SingleSpriteAnimation(SpriteBase parent, Texture2D spriteSheetTexture, float frameTime, int numberOfFrames, bool looping, SpriteEffects spriteEffects = SpriteEffects.None, int startFrame = 0, int frameBorderWidth = 0) : this(parent, frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth)
+        public SingleSpriteAnimation(SpriteBase parent, Texture2D spriteSheetTexture, float frameTime = 0, int numberOfFrames = 1, bool looping = false, SpriteEffects spriteEffects = SpriteEffects.None, int startFrame = 0, int frameBorderWidth = 0) : this(parent, frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth)
         {
             SpriteSheet = spriteSheetTexture;
         }

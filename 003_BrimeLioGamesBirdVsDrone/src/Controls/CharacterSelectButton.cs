@@ -22,6 +22,28 @@ namespace BrimeLio.Games.BirdVsDrone.Controls
         private SpriteFont _subtitleFont;
         private List<GameCharacter> _characters;
         private bool _hasPremium;
+        /// <summary>
+        /// The bird's image, with its name and description to the right of it.
+        /// </summary>
+        public CharacterSelectButton(PhysicsGame game, BirdCharacter bird, SpriteFont titleFont, SpriteFont subtitleFont, UIControl parent, AnchorPointEnum anchor, Func<int> getXP, Func<bool> isBeaten, Vector2? margin = null, Vector2? offset = null)
+            : base(game, anchor, (Texture2D)null, parent, null, margin, offset)
+        {
+            Bird = bird;
+            _getXP = getXP;
+            _isBeaten = isBeaten;
+            _titleFont = titleFont;
+            _subtitleFont = subtitleFont;
+            _birdAnimation = bird.GetTextureAnimation(game.Content);
+            _lockAnimation = new StaticTextureAnimation(game.Content.Load<Texture2D>("Buttons/no")) { Color = Color.White };
+            CharacterImage = new AnimatedImage(game, AnchorPointEnum.LeftCenter, _birdAnimation, this);
+            var textOffset = new Vector2(_birdAnimation.Width, 0);
+            Title = new TextLabel(game, AnchorPointEnum.TopLeft, titleFont, bird.Name, Color.Yellow, this, offset: textOffset);
+            SubTitle = new TextLabel(game, AnchorPointEnum.TopLeft, subtitleFont, bird.Description, Color.DarkBlue, this, offset: textOffset + new Vector2(0, titleFont.LineSpacing));
+            Children.Add(CharacterImage);
+            Children.Add(Title);
+            Children.Add(SubTitle);
+        }
+
         public BirdCharacter Bird { get; set; }
         public AnimatedImage CharacterImage { get; set; }
         public TextLabel Title { get; set; }

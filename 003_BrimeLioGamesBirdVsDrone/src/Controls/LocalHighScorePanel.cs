@@ -67,11 +67,11 @@ namespace BrimeLio.Games.BirdVsDrone.Controls
             // The image is shifted 64 right from centre and the label 256 left from the top right.
             var vector1 = new Vector2(64, 0);
             var vector2 = new Vector2(-256, 0);
-            CharacterImage = new AnimatedImage(game, UIControl.AnchorPointEnum.MiddleLeft,
+            CharacterImage = new AnimatedImage(game, UIControl.AnchorPointEnum.LeftCenter,
                 (GameCharacters<GameCharacter>.GetCharacter(
                 typeof(BirdVsDrone.Portable.Characters.PlayerCharacters), HighScore.CharacterUsed) as BirdCharacter).GetTextureAnimation(game.Content), 
                 this, UIControl.AnchorPointEnum.Center, null, vector1);
-            Title = new TextLabel(game, UIControl.AnchorPointEnum.MiddleRight, titleFont, 
+            Title = new TextLabel(game, UIControl.AnchorPointEnum.RightCenter, titleFont, 
                 $"{HighScore.Score:n0}", Microsoft.Xna.Framework.Color.White, this,
                 UIControl.AnchorPointEnum.TopRight, null,  vector2);
             Children.Add(CharacterImage);

@@ -5,7 +5,6 @@ using MonoGame.Extended.Tweening;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BaseClasses.Portable.UI;
-using BrimeLio.Games.BaseClasses.Portable.UI.Controls;
 using BrimeLio.Games.BaseClasses.Portable.UI.Menus;
 using BrimeLio.Games.BirdVsDrone.Controls;
 using BrimeLio.Games.BirdVsDrone.Extensions;
@@ -25,12 +24,12 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         public CharacterSelectButton[] CharacterButtons;
         TweenList<ITweenable<Vector2>, Vector2> _buttonSlideIns;
 
-        public CharacterSelectScreen(BirdVsDroneGame game, Func<int> getCoinCount) : base(game)
+        public CharacterSelectScreen(BirdVsDroneGame game, Func<int> getCoinCount) : base(game, AnchorPointEnum.TopCenter, null)
         {
             var buttonX = new Vector2(64, 72);
             var buttonIncrement = 256;
 
-			Heading = new TextLabel(game, AnchorPointEnum.Top, game.HeadingFont, "choose a bird!", Color.White,
+			Heading = new TextLabel(game, AnchorPointEnum.TopCenter, game.HeadingFont, "choose a bird!", Color.White,
                 parent: this, offset: new Vector2(0f, 0));
 
             Children.Add(Heading);

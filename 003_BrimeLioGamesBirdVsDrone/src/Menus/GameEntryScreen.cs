@@ -7,7 +7,6 @@ using BrimeLio.Games.BaseClasses.Portable;
 using MonoGame.Extended.Tweening;
 using MonoGame.Extended;
 using BrimeLio.Games.BaseClasses.Portable.UI;
-using BrimeLio.Games.BaseClasses.Portable.UI.Bars;
 using BrimeLio.Games.BaseClasses.Portable.UI.Menus;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable;
@@ -30,6 +29,23 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         #endregion fields
 
         #region methods
+
+        /// <summary>
+        /// The title lines, the edition line below them and the player's rank panel.
+        /// </summary>
+        public GameEntryScreen(BirdVsDroneGame game, Func<int> getXP) : base(game, AnchorPointEnum.TopCenter, null)
+        {
+            Line1Text = new TextLabel(game, AnchorPointEnum.TopCenter, game.SuperTitleFont, "bird", Color.White, this, offset: new Vector2(0, 64));
+            Line2Text = new TextLabel(game, AnchorPointEnum.TopCenter, game.TitleFont, "vs", Color.White, this, offset: new Vector2(0, 288));
+            Line3Text = new TextLabel(game, AnchorPointEnum.TopCenter, game.TitleFontDrone, "drone", Color.White, this, offset: new Vector2(0, 416));
+            Line4Text = new TextLabel(game, AnchorPointEnum.TopCenter, game.SubheadingFont, "shareware edition", Color.Yellow, this, offset: new Vector2(0, 608));
+            RankPanel = new PlayerRankPanel(game, AnchorPointEnum.LeftCenter, this, getXP, offset: new Vector2(32, -256));
+            Children.Add(Line1Text);
+            Children.Add(Line2Text);
+            Children.Add(Line3Text);
+            Children.Add(Line4Text);
+            Children.Add(RankPanel);
+        }
 
         public override void Update(GameTime gameTime)
         {
@@ -244,14 +260,14 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 if (_bouncingInVector == null)
                 {
                     _bouncingInVector = new AnimatedProperty<Vector2>(
-                      delayTimeMs: 1.25f,
-                      tickTimeMs: 0.1f,
-                      toValue: Vector2.Zero,
-                      fromValue: Vector2.Zero,
-                      initialValue: new Vector2(-128, -1024),
-                      tweenedValue: Vector2.Zero,
-                      tweenForwardFunction: EasingFunctions.BounceOut,
-                      tweenReverseFunction: EasingFunctions.Linear);
+                      enterDurationSeconds: 1.25f,
+                      exitDurationSeconds: 0.1f,
+                      enteringTargetValue: Vector2.Zero,
+                      exitingTargetValue: Vector2.Zero,
+                      enteringInitialValue: new Vector2(-128, -1024),
+                      exitingInitialValue: Vector2.Zero,
+                      enterFunction: EasingFunctions.BounceOut,
+                      exitFunction: EasingFunctions.Linear);
                 }
 
                 return _bouncingInVector;
@@ -265,14 +281,14 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 if (_alphaBlender == null)
                 {
                     _alphaBlender = new AnimatedProperty<float>(
-                      delayTimeMs: 1.5f,
-                      tickTimeMs: 0.1f,
-                      toValue: 1.0f,
-                      fromValue: 0f,
-                      initialValue: 0f,
-                      tweenedValue: 1f,
-                      tweenForwardFunction: EasingFunctions.ExponentialIn,
-                      tweenReverseFunction: EasingFunctions.Linear);
+                      enterDurationSeconds: 1.5f,
+                      exitDurationSeconds: 0.1f,
+                      enteringTargetValue: 1.0f,
+                      exitingTargetValue: 0f,
+                      enteringInitialValue: 0f,
+                      exitingInitialValue: 1f,
+                      enterFunction: EasingFunctions.ExponentialIn,
+                      exitFunction: EasingFunctions.Linear);
                 }
 
                 return _alphaBlender;
@@ -286,14 +302,14 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 if (_purchaseButtonScale == null)
                 {
                     _purchaseButtonScale = new AnimatedProperty<float>(
-                      delayTimeMs: 0.5f,
-                      tickTimeMs: 0.1f,
-                      toValue: 1.1f,
-                      fromValue: 0f,
-                      initialValue: 1f,
-                      tweenedValue: 1f,
-                      tweenForwardFunction: EasingFunctions.BounceIn,
-                      tweenReverseFunction: EasingFunctions.Linear);
+                      enterDurationSeconds: 0.5f,
+                      exitDurationSeconds: 0.1f,
+                      enteringTargetValue: 1.1f,
+                      exitingTargetValue: 0f,
+                      enteringInitialValue: 1f,
+                      exitingInitialValue: 1f,
+                      enterFunction: EasingFunctions.BounceIn,
+                      exitFunction: EasingFunctions.Linear);
                 }
 
                 return _purchaseButtonScale;
@@ -311,14 +327,14 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 if (_purchaseButtonDelay == null)
                 {
                     _purchaseButtonDelay = new AnimatedProperty<Angle>(
-                      delayTimeMs: 0.75f,
-                      tickTimeMs: 0.1f,
-                      toValue: new Angle(MathHelper.TwoPi, AngleType.Radian),
-                      fromValue: new Angle(),
-                      initialValue: new Angle(),
-                      tweenedValue: new Angle(),
-                      tweenForwardFunction: EasingFunctions.ExponentialIn,
-                      tweenReverseFunction: EasingFunctions.Linear);
+                      enterDurationSeconds: 0.75f,
+                      exitDurationSeconds: 0.1f,
+                      enteringTargetValue: new Angle(MathHelper.TwoPi, AngleType.Radian),
+                      exitingTargetValue: new Angle(),
+                      enteringInitialValue: new Angle(),
+                      exitingInitialValue: new Angle(),
+                      enterFunction: EasingFunctions.ExponentialIn,
+                      exitFunction: EasingFunctions.Linear);
                 }
 
                 return _purchaseButtonDelay;

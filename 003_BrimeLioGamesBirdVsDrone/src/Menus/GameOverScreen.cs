@@ -67,7 +67,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             #region Summary Panel
             var titleLabel = new TextLabel(
                 game,
-                UIControl.AnchorPointEnum.Bottom,
+                UIControl.AnchorPointEnum.BottomCenter,
                 game.HeadingFont,
                 "game over",
                 Color.White,
@@ -85,7 +85,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "your score",
                 Color.White,
                 titleLabel,
-                worldOffset: leftOffset + belowOffset)
+                offset: leftOffset + belowOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -101,10 +101,10 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 yourScoreLabel,
                 2,
                 EasingFunctions.ExponentialOut,
-                labelFormat: "{0:n0}",
-                delay: 0,
-                finishCallback: () => { YourScoreValue.Label = string.Format("{0:n0}", YourScore.Invoke()); },
-                worldOffset: aboveOffset)
+                formatString: "{0:n0}",
+                startDelaySeconds: 0,
+                onComplete: () => { YourScoreValue.Label = string.Format("{0:n0}", YourScore.Invoke()); },
+                offset: aboveOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -117,7 +117,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "best score",
                 Color.White,
                 titleLabel,
-                worldOffset: rightOffset + belowOffset)
+                offset: rightOffset + belowOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -131,10 +131,10 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 bestScoreLabel,
                 2,
                 EasingFunctions.ExponentialOut,
-                labelFormat: "{0:n0}",
-                delay: 0,
-                finishCallback: () => { BestScoreValue.Label = string.Format("{0:n0}", BestScore.Invoke()); },
-                worldOffset: aboveOffset)
+                formatString: "{0:n0}",
+                startDelaySeconds: 0,
+                onComplete: () => { BestScoreValue.Label = string.Format("{0:n0}", BestScore.Invoke()); },
+                offset: aboveOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -147,7 +147,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "stars earnt",
                 Color.White,
                 YourScoreValue,
-                worldOffset: belowOffset)
+                offset: belowOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -163,10 +163,10 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 starsEarntLabel,
                 0.75f,
                 EasingFunctions.Linear,
-                labelFormat: "{0:n0}",
-                delay: 0,
-                finishCallback: CoinsEarntValue_TweenedFinished,
-                worldOffset: aboveOffset)
+                formatString: "{0:n0}",
+                startDelaySeconds: 0,
+                onComplete: CoinsEarntValue_TweenedFinished,
+                offset: aboveOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.75f, 0.25f, 1f)
             };
@@ -181,7 +181,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                "xp",
                Color.White,
                BestScoreValue,
-               worldOffset: belowOffset)
+               offset: belowOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -195,10 +195,10 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                XPLabel,
                1.3f,
                EasingFunctions.Linear,
-               labelFormat: "{0:n0}",
-               delay: 0,
-               finishCallback: () => { XPValue.Label = string.Format("{0:n0}", XPAfter.Invoke()); },
-               worldOffset: aboveOffset)
+               formatString: "{0:n0}",
+               startDelaySeconds: 0,
+               onComplete: () => { XPValue.Label = string.Format("{0:n0}", XPAfter.Invoke()); },
+               offset: aboveOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -211,7 +211,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "rank",
                 Color.White,
                 XPValue,
-                worldOffset: leftOffset + belowOffset)
+                offset: leftOffset + belowOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -224,7 +224,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "flight lieutenant",
                 Color.White,
                 rankLabel,
-                worldOffset: aboveOffset)
+                offset: aboveOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -237,7 +237,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "next level up",
                 Color.White,
                 RankValue,
-                worldOffset: belowOffset)
+                offset: belowOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -251,7 +251,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "5,000 xp",
                 Color.White,
                 NextLevelLabel,
-                worldOffset: aboveOffset)
+                offset: aboveOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -261,7 +261,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             FreeCoinsButton = new Button(
                 game, UIControl.AnchorPointEnum.Center,
                 game.Content.Load<Texture2D>("Buttons/score_border"), NextLevelValue,
-                worldOffset: belowOffset + new Vector2(0, 207)
+                offset: belowOffset + new Vector2(0, 207)
                 )
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.75f, 0.5f, 1f)
@@ -269,11 +269,11 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             Children.Add(FreeCoinsButton);
             var freeCurrencyLabel = new TextLabel(
                 game,
-                UIControl.AnchorPointEnum.Bottom, labelFont,
+                UIControl.AnchorPointEnum.BottomCenter, labelFont,
                 "free stars",
                 Color.White,
                 FreeCoinsButton,
-                worldOffset: new Vector2(0, +8))
+                offset: new Vector2(0, +8))
             {
                 DrawingScaleTween = FreeCoinsButton.DrawingScaleTween
             };
@@ -283,7 +283,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "watch video",
                 Color.Yellow,
                 FreeCoinsButton,
-                worldOffset: new Vector2(0, -8))
+                offset: new Vector2(0, -8))
             {
                 DrawingScaleTween = FreeCoinsButton.DrawingScaleTween
             };
@@ -296,14 +296,14 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             BackButton = new Button(game, UIControl.AnchorPointEnum.Center,
                 base.PhysicsGame.Content.Load<Texture2D>("Buttons/back"),
                 this,
-                worldOffset: new Vector2(-192, -32))
+                offset: new Vector2(-192, -32))
             {
             };
             Children.Add(BackButton);
             PlayAgainButton = new Button(game, UIControl.AnchorPointEnum.Center,
                 base.PhysicsGame.Content.Load<Texture2D>("Buttons/play"),
                 this,
-                worldOffset: new Vector2(192, -32))
+                offset: new Vector2(192, -32))
             {
             };
             Children.Add(PlayAgainButton);
@@ -450,7 +450,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
             if (base.Game.LastBonus > 0)
             {
-                AnimatePopupMessage(string.Format("You received {0} stars!", base.Game.LastBonus));
+                AnimatePopupMessage(string.Format("You received {0} stars!", base.Game.LastBonus), 2500, Color.White);
             }
         }
     }

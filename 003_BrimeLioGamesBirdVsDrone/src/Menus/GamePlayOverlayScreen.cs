@@ -47,13 +47,13 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             // the top buttons. Any model string starting with "iPhone X" matches,
             // case-insensitively, and a null model counts as no match.
             AdditionalScoreYOffset =
-                Game.Platform == BrimeLio.Games.BaseClasses.Portable.SupportedPlatform.iOS
+                Game.Platform == BrimeLio.Games.BaseClasses.Portable.SupportedPlatform.Ios
                 && (Game.DeviceInfo.Model ?? String.Empty).StartsWith("iPhone X", StringComparison.OrdinalIgnoreCase) ?
                 96 :
                 0;
 
             AdditionalTopButtonYOffset = 
-                Game.Platform == BrimeLio.Games.BaseClasses.Portable.SupportedPlatform.iOS
+                Game.Platform == BrimeLio.Games.BaseClasses.Portable.SupportedPlatform.Ios
                 && (Game.DeviceInfo.Model ?? String.Empty).StartsWith("iPhone X", StringComparison.OrdinalIgnoreCase) ?
                 16 :
                 0;
@@ -496,9 +496,9 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         public override void Draw(SpriteBatch s)
         {
-            // Despite its name, this flag is true when the mode is not Ship, and the arrow and
-            // ability buttons are hidden exactly then.
-            bool showTouchButtons = Game.Player.TouchControlMethodChosen != BaseClasses.Portable.Data.TouchControlMethodEnum.Ship;
+            // Despite its name, this flag is true when the mode is not the arcade style, and the
+            // arrow and ability buttons are hidden exactly then.
+            bool showTouchButtons = Game.Player.TouchControlMethodChosen != BaseClasses.Portable.GamePlayer.TouchControlMethod.ArcadeStyle;
 
             LeftButton.IsHidden = showTouchButtons;
             RightButton.IsHidden = showTouchButtons;

@@ -5,7 +5,6 @@ using MonoGame.Extended.Tweening;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BaseClasses.Portable.UI;
-using BrimeLio.Games.BaseClasses.Portable.UI.Controls;
 using BrimeLio.Games.BaseClasses.Portable.UI.Menus;
 using BrimeLio.Games.BirdVsDrone.Controls;
 using BrimeLio.Games.BirdVsDrone.Extensions;
@@ -25,7 +24,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         TweenList<ITweenable<Vector2>, Vector2> _buttonSlideIns;
 
-	    public LocalHighScoreScreen(BirdVsDroneGame game, Func<LocalHighScoreTable> getHighScores) : base(game)
+	    public LocalHighScoreScreen(BirdVsDroneGame game, Func<LocalHighScoreTable> getHighScores) : base(game, AnchorPointEnum.TopCenter, null)
 	    {
 		    _getHighScores = getHighScores;
 
@@ -41,7 +40,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 		    for (int i = 0; i < panels.Length; i++)
 		    {
 			    // Panels are stacked 256 pixels apart, starting at a y of 128.
-			    var scorePanel = new LocalHighScorePanel(game, scores.Scores[i], game.HeadingFont, UIControl.AnchorPointEnum.Top, this, null, scoreX + new Vector2(96, i * scoreIncrement));
+			    var scorePanel = new LocalHighScorePanel(game, scores.Scores[i], game.HeadingFont, UIControl.AnchorPointEnum.TopCenter, this, null, scoreX + new Vector2(96, i * scoreIncrement));
 			    // Alternate rows rotate in opposite directions.
 			    scorePanel.CharacterImage.Animation.RotateClockwise = i % 2 == 0;
                 Children.Add(scorePanel);
@@ -50,10 +49,10 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 			    // panel.
 			    var scoreNumber = new TextLabel(
 					game: game,
-					anchorPoint: UIControl.AnchorPointEnum.CenterLeft,
+					anchor: UIControl.AnchorPointEnum.LeftCenter,
 					font: game.HeadingFont,
 					label: (i + 1).ToString(),
-					colour: Color.White, 
+					color: Color.White, 
 					parent: scorePanel,
 					offset: new Vector2(-44, 96));
 

@@ -4,7 +4,6 @@ using BrimeLio.Games.BaseClasses.Portable.UI;
 using BrimeLio.Games.BaseClasses.Portable.UI.Menus;
 using BrimeLio.Games.BirdVsDrone.Extensions;
 using BrimeLio.Games.BirdVsDrone.Portable;
-using BrimeLio.Games.BirdVsDrone.Portable.Scenes;
 
 namespace BrimeLio.Games.BirdVsDrone.Menus
 {
@@ -21,7 +20,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         BirdVsDroneData _data;
 
-        public SettingsScreen(BirdVsDroneGame game) : base(game)
+        public SettingsScreen(BirdVsDroneGame game) : base(game, AnchorPointEnum.TopCenter, null)
         {
 	        _game = game;
         }

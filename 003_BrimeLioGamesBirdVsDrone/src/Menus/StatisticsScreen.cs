@@ -1,9 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Maths;
 using BrimeLio.Games.BaseClasses.Portable.UI;
-using BrimeLio.Games.BaseClasses.Portable.UI.Controls;
 using BrimeLio.Games.BaseClasses.Portable.UI.Menus;
 using BrimeLio.Games.BirdVsDrone.Extensions;
 using BrimeLio.Games.BirdVsDrone.Portable;
@@ -50,6 +48,45 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
 		public TextLabel CoinsPerHourLabel { get; private set; }
         public TextLabel CoinsPerHourValue { get; private set; }
+
+        /// <summary>
+        /// A row per statistic: its name on the left, its value on the right.
+        /// </summary>
+        public StatisticsScreen(BirdVsDroneGame game, BirdVsDroneData data) : base(game, AnchorPointEnum.TopCenter, null)
+        {
+            _game = game;
+            _gameData = data;
+            firstRowVerticalOffset = 256;
+            rowVerticalSpacing = 160;
+            column1HorizontalOffset = -448;
+            column2HorizontalOffset = 448;
+
+            LocalHighScoresBrokenLabel = AddRowLabel("high scores broken", 0, true);
+            LocalHighScoresBrokenValue = AddRowLabel("0", 0, false);
+            GamesPlayedLabel = AddRowLabel("games played", 1, true);
+            GamesPlayedValue = AddRowLabel("0", 1, false);
+            CumulativeScoreLabel = AddRowLabel("total score", 2, true);
+            CumulativeScoreValue = AddRowLabel("0", 2, false);
+            BestScoreLabel = AddRowLabel("best score", 3, true);
+            BestScoreValue = AddRowLabel("0", 3, false);
+            LongestGameLabel = AddRowLabel("longest game", 4, true);
+            LongestGameValue = AddRowLabel("0", 4, false);
+            TotalTimePlayedLabel = AddRowLabel("time played", 5, true);
+            TotalTimePlayedValue = AddRowLabel("0", 5, false);
+            LongestComboLabel = AddRowLabel("longest combo", 6, true);
+            LongestComoboValue = AddRowLabel("0", 6, false);
+            CoinsPerHourLabel = AddRowLabel("coins per hour", 7, true);
+            CoinsPerHourValue = AddRowLabel("0", 7, false);
+        }
+
+        private TextLabel AddRowLabel(string text, int row, bool isName)
+        {
+            var label = new TextLabel(_game, AnchorPointEnum.TopCenter, _game.NormalFont, text, isName ? Color.White : Color.Yellow, this,
+                isName ? AnchorPointEnum.LeftCenter : AnchorPointEnum.RightCenter,
+                offset: new Vector2(isName ? column1HorizontalOffset : column2HorizontalOffset, firstRowVerticalOffset + rowVerticalSpacing * row));
+            Children.Add(label);
+            return label;
+        }
 
         public override void UpdateValues(BirdVsDroneData gameData)
         {

@@ -18,9 +18,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
         }
 
-        public override Boolean IsGesturesSupported => TouchControlMethodChosen == TouchControlMethod.Gestures || TouchControlMethodChosen == TouchControlMethod.GesturesWithButton || TouchControlMethodChosen == TouchControlMethod.GesturesWithPauseButton;
+        public override Boolean IsGesturesSupported => TouchControlMethodChosen == TouchControlMethod.FlickStyle;
 
-        public override TouchControlMethod TouchControlMethodChosen => TouchControlMethod.Gestures;
+        public override TouchControlMethod TouchControlMethodChosen => TouchControlMethod.FlickStyle;
 
         public override Boolean IsGamepadSupported => false;
 

@@ -29,7 +29,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 			LocalHighScoresBroken = 0;
 			LongestCombo = 0;
 			SignedIntoGameNetwork = GameNetworkType.None;
-			ChosenControlMethod = GamePlayer.TouchControlMethod.LeftAndRight;
+			ChosenControlMethod = GamePlayer.TouchControlMethod.HomingInStyle;
 			AutoSignIntoGameNetwork = false;
 			IsPurchased = false;
 			LastInterstitialXP = 0;

@@ -210,9 +210,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 {
                     case SupportedPlatform.Android:
                     case SupportedPlatform.MacOS:
-                    case SupportedPlatform.iOS:
+                    case SupportedPlatform.Ios:
                         return 1920;
-                    case SupportedPlatform.Windows:
+                    case SupportedPlatform.DirectX:
                     case SupportedPlatform.AndroidEmu:
                         return this.Window.ClientBounds.Height;
                     default:
@@ -229,9 +229,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 {
                     case SupportedPlatform.Android:
                     case SupportedPlatform.MacOS:
-                    case SupportedPlatform.iOS:
+                    case SupportedPlatform.Ios:
                         return 1080;
-                    case SupportedPlatform.Windows:
+                    case SupportedPlatform.DirectX:
                     case SupportedPlatform.AndroidEmu:
                         return this.Window.ClientBounds.Width;
                     default:
@@ -572,15 +572,15 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             switch (GameState)
             {
                 case GameStateEnum.Running:
-                case GameStateEnum.FadeOutToMenus:
-                case GameStateEnum.GameBeaten:
+                case GameStateEnum.Demo:
+                case GameStateEnum.Ending:
                     Color color = Color.White; ;
                     if(GameplayScreenLocal!=null)
                     {
                         GameplayScreenLocal.CurrentHighScoreLabel.Color = color;
                         GameplayScreenLocal.CurrentScoreLabel.Color = color;
                     }
-                    if (GameState == GameStateEnum.Running || GameState == GameStateEnum.GameBeaten)
+                    if (GameState == GameStateEnum.Running || GameState == GameStateEnum.Ending)
                     {
                         // Every 1000 ms of running play adds 10 points. The delay is checked
                         // before it is incremented, so the first award lands on the update after
@@ -780,7 +780,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // The tutorial starts only on the Running update that directly follows FadeOutToMenus,
             // meaning the first frame of a new game. The replay flag is cleared once it has been
             // used.
-            bool shouldStart = (GameData.IsFirstGame || GameData.ReplayTutorial) && GameState == GameStateEnum.Running && GameStateLastUpdate == GameStateEnum.FadeOutToMenus;
+            bool shouldStart = (GameData.IsFirstGame || GameData.ReplayTutorial) && GameState == GameStateEnum.Running && GameStateLastUpdate == GameStateEnum.Demo;
             if(shouldStart)
             {
                 GameData.ReplayTutorial = false;
@@ -912,46 +912,46 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             var gameOverScreen =
                         new GameOverScreen(
                             game: this,
-                            getCurrentScore: () =>
+                            yourScore: () =>
                             {
                                 return CurrentScore;
                             },
-                            getCurrentHighScore: () =>
+                            bestScore: () =>
                             {
                                 return CurrentHighScore;
                             },
-                            getCurrentCoinCount: () =>
+                            coinsEarnt: () =>
                             {
                                 return CurrentCoinTally;
                             },
-                            getCurrentXPCount: () =>
+                            xpBefore: () =>
                             {
                                 // Pre-game XP is taken as current XP minus this game's coins,
                                 // which assumes each coin added one XP in UpdateGameData. Rewarded
                                 // bonus XP added after the game also lands in the old value.
                                 return (GameData as BirdVsDroneData).XP - CurrentCoinTally;
                             },
-                            getNewXPCount: () =>
+                            xpAfter: () =>
                             {
                                 return (GameData as BirdVsDroneData).XP;
                             },
-                            getOldRank: () =>
+                            rankBefore: () =>
                             {
                                 return Rank.GetRankForXP((GameData as BirdVsDroneData).XP - CurrentCoinTally).Title;
                             },
-                            getNewRank: () =>
+                            rankAfter: () =>
                             {
                                 return Rank.GetRankForXP((GameData as BirdVsDroneData).XP).Title;
                             },
-                            getOldRankTotal: () =>
+                            nextLevelUpBefore: () =>
                             {
                                 return Rank.NextRankForXP((GameData as BirdVsDroneData).XP - CurrentCoinTally).XPRequired;
                             },
-                            getNewRankTotal: () =>
+                            nextLevelUpAfter: () =>
                             {
                                 return Rank.NextRankForXP((GameData as BirdVsDroneData).XP).XPRequired;
                             },
-                            getBonusXPValue: () =>
+                            bonusesEarnt: () =>
                             {
                                 return BonusesThisGame;
                             }
@@ -1651,7 +1651,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 }
             }
 
-            if (GameState == GameStateEnum.Running || GameState == GameStateEnum.GameBeaten)
+            if (GameState == GameStateEnum.Running || GameState == GameStateEnum.Ending)
             {
                 // Points and coins are awarded only when the bird or the out-of-bounds guide
                 // destroys a target with non-negative health effect. Drone hits on the bird
@@ -1697,13 +1697,13 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
         private void GameBeaten()
         {
-            GameState = GameStateEnum.GameBeaten;
+            GameState = GameStateEnum.Ending;
             var drones = PhysicalSprites.OfType<Drone>().ToList();
             foreach (var drone in drones)
             {
-                // Only plain drones are cleared. GetDesiredDroneCount returns 0 in the GameBeaten
+                // Only plain drones are cleared. GetDesiredDroneCount returns 0 in the Ending
                 // state, so none respawn during the credits.
-                RemovePhysicalSprite(drone, BaseClasses.Portable.Sprites.SpriteBase.SpriteRemovedReason.OtherReason);
+                RemovePhysicalSprite(drone, BaseClasses.Portable.Sprites.SpriteBase.SpriteRemovedReason.Unknown);
             }
             StartEndingSequence();
         }
@@ -1808,7 +1808,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                     desiredCount = 0;
                 }
             }
-            else if(GameState == GameStateEnum.GameBeaten)
+            else if(GameState == GameStateEnum.Ending)
             {
                 desiredCount = 0;
             }

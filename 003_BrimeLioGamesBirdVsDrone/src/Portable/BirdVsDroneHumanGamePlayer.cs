@@ -31,8 +31,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
             get
             {
-                // Gesture input is enabled for the Gesture, Simple and SimpleFull touch modes.
-                return TouchControlMethodChosen == TouchControlMethod.Gesture || TouchControlMethodChosen == TouchControlMethod.Simple || TouchControlMethodChosen == TouchControlMethod.SimpleFull;
+                // Gesture input is enabled for the flick touch mode.
+                return TouchControlMethodChosen == TouchControlMethod.FlickStyle;
             }
         }
 

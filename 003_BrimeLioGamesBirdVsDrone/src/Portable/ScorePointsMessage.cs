@@ -2,7 +2,6 @@ using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Primitives;
 using MonoGame.Extended.Tweening;
 
 namespace BrimeLio.Games.BirdVsDrone.Portable
@@ -69,12 +68,12 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // animation.
             RotationTween.Play(() =>
             {
-                RotationTween.Direction = TweenDirection.Reverse;
+                RotationTween.Direction = TweenDirection.Exiting;
                 RotationTween.Play();
             });
             ScaleTween.Play(() =>
             {
-                ScaleTween.Direction = TweenDirection.Reverse;
+                ScaleTween.Direction = TweenDirection.Exiting;
                 ScaleTween.Play();
             });
         }

@@ -3,9 +3,6 @@ using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using FarseerPhysics.Dynamics;
-using BrimeLio.Games.BaseClasses.Portable.Inputs;
-using BrimeLio.Games.BaseClasses.Portable.Primitives;
-using BrimeLio.Games.BaseClasses.Portable.Extensions;
 using MonoGame.Extended.Tweening;
 
 namespace BrimeLio.Games.BirdVsDrone.Portable
@@ -171,7 +168,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // Removal only marks the sprite expired; base.Update still runs for this frame.
             if (_timeAliveMS > LIFETIME_MS)
             {
-                Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Expired);
+                Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.TooOld);
             }
 
             base.Update(screenBounds, gameTime);

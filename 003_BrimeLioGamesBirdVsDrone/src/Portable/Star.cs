@@ -44,7 +44,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 sprite._timeAliveMS = 0;
                 sprite.CurrentAnimation.Reset();
                 sprite.CurrentAnimation.Color = NextColour();
-                if (game.GameState == GameStateEnum.Playing)
+                if (game.GameState == GameStateEnum.Running)
                 {
                     _soundEffect.Play(game.GameSfxVolumeToSfxVolume(game.GameData.SfxVolume), 0, 0);
                 }
@@ -93,7 +93,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             CurrentAnimation.RotationsPerSecond = 10.0f;
             CurrentAnimation.Color = NextColour();
             base.Initialise();
-            if (_game.GameState == GameStateEnum.Playing)
+            if (_game.GameState == GameStateEnum.Running)
             {
                 _soundEffect.Play(Game.GameSfxVolumeToSfxVolume(_game.GameData.SfxVolume), 0, 0);
             }
@@ -133,7 +133,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // updates.
             if (_timeAliveMS > LIFETIME_MS)
             {
-                Game.RemovePhysicalSprite(this, SpriteRemovedReason.Destroyed);
+                Game.RemovePhysicalSprite(this, SpriteRemovedReason.TooOld);
             }
             _updateCount++;
             base.Update(screenBounds, gameTime);

@@ -15,6 +15,15 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
     /// </summary>
     class BirdBoostAbility : BoostAbilitySprite<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>
     {
+        /// <summary>
+        /// The boost multiplies the bird's top speed by its character's factor.
+        /// </summary>
+        public BirdBoostAbility(BirdVsDroneGame game, FarseerPhysics.Dynamics.World world, Bird bird) : base(game, bird, world)
+        {
+            Bird = bird;
+            SpeedIncreaseFactor = bird.BirdCharacter.SpeedIncreaseFactor;
+        }
+
         public Bird Bird { get; private set; }
         public override bool RegisterPhysicalCollisions
         {

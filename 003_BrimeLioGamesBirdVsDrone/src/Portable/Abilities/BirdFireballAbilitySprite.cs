@@ -9,8 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using CorePoint = Microsoft.Xna.Framework.Point;
 
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Physics;
-using BrimeLio.Games.BaseClasses.Portable.Sound;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable.Sprites;
 
@@ -26,6 +24,11 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         /// </summary>
         /// <value><c>true</c> if this instance uses sprite poll; otherwise, <c>false</c>.</value>
         public override bool UsesSpritePool { get { return true; } }
+
+        protected BirdFireballAbilitySprite(BirdVsDroneGame game, World world, ContentManager content, TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> spriteWithThisAbility, BulletDirection direction)
+            : base(game, world, content, spriteWithThisAbility, direction)
+        {
+        }
 
         /// <summary>
         /// Creates the bullet.

@@ -113,10 +113,10 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			}
 			else
 			{
-				// A refused missile is discarded as off screen rather than HitSomething or
-				// LifeSpanExceeded, so the base setter spawns no explosion.
+				// A refused missile is discarded with no reason rather than Collision or TooOld, so
+				// the base setter spawns no explosion.
 				this.IsRemoved = true;
-				this.IsRemovedReason = SpriteBase.SpriteRemovedReason.OffScreen;
+				this.IsRemovedReason = SpriteBase.SpriteRemovedReason.Unknown;
 			}
 		}
 

@@ -7,8 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Physics;
-using BrimeLio.Games.BaseClasses.Portable.Sound;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable.Sprites;
 using CorePoint = Microsoft.Xna.Framework.Point;

@@ -16,6 +16,12 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 		/// </summary>
 		private bool _exploded;
 
+		protected BirdMineAbilitySprite(BirdVsDroneGame game, World world, ContentManager content, Bird bird)
+			: base(game, world, content, bird, BulletDirection.Forward)
+		{
+			LifeSpanMilliseconds = Constants.SHIP_MINE_LIFESPAN_MS;
+		}
+
 		/// <summary>
 		/// Zero speed: the mine stays where it is dropped.
 		/// </summary>

@@ -1,6 +1,7 @@
 using System;
 using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using Microsoft.Xna.Framework.Graphics;
@@ -12,6 +13,17 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 	{
 		public BulletDirection BulletDirection { get; private set; }
 		protected TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> _spriteWithThisAbility;
+
+		/// <summary>
+		/// A bird's shot, which expires after SHIP_BULLET_LIFESPAN_MS unless a subclass sets its own.
+		/// </summary>
+		protected BulletAbilitySprite(BirdVsDroneGame game, World world, ContentManager content, TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> spriteWithThisAbility, BulletDirection direction)
+			: base(game, world, content, spriteWithThisAbility)
+		{
+			_spriteWithThisAbility = spriteWithThisAbility;
+			BulletDirection = direction;
+			LifeSpanMilliseconds = Constants.SHIP_BULLET_LIFESPAN_MS;
+		}
 
 		public override bool IsAggressive
 		{
@@ -33,11 +45,11 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			set
 			{
 				SpriteBase explosion = null;
-				if (value == SpriteBase.SpriteRemovedReason.HitSomething)
+				if (value == SpriteBase.SpriteRemovedReason.Collision)
 				{
 					explosion = this.Game.NewSpriteBaseHelper(TinyExplosion.CreateTinyExplosion(this.Game), this.Game.World);
 				}
-				else if (value == SpriteBase.SpriteRemovedReason.LifeSpanExceeded)
+				else if (value == SpriteBase.SpriteRemovedReason.TooOld)
 				{
 					explosion = this.Game.NewSpriteBaseHelper(SmallExplosion.CreateSmallExplosion(this.Game), this.Game.World);
 				}
@@ -56,9 +68,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 		{
 			base.TriggerSpecialAbility(source, gameTime);
 			// Shots only launch while playing or on the game-over screen.
-			if (this.Game.GameState == GameStateEnum.Playing || this.Game.GameState == GameStateEnum.GameOver)
+			if (this.Game.GameState == GameStateEnum.Running || this.Game.GameState == GameStateEnum.Demo)
 			{
-				_spriteWithThisAbility.ShipState = 1;
+				_spriteWithThisAbility.ShipState = TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>.ShipStateEnum.SpecialAbility;
 				DoAbility(source, gameTime);
 	
 

@@ -15,6 +15,14 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 		private DroneBoss _boss;
 		private BirdVsDroneGame _game;
 
+		protected DroneBossCannonballAbilitySprite(BirdVsDroneGame game, World world, ContentManager content, DroneBoss droneBoss)
+			: base(game, world, content, droneBoss, BulletDirection.Forward)
+		{
+			_boss = droneBoss;
+			_game = game;
+			LifeSpanMilliseconds = Constants.ENEMY_BULLET_LIFESPAN_MS;
+		}
+
 		public override bool UsesSpritePool
 		{
 			get { return true; }
@@ -42,7 +50,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			base.TriggerSpecialAbility(source, gameTime);
 			// Explosion is created each trigger; its sound plays only within 1000 pixels, wrapped,
 			// of the player.
-			var explosion = (Explosions.SmallExplosion)this.Game.NewSpriteBaseHelper(SmallExplosion.CreateSmallExplosion(this.Game, volume: 50), this.Game.World);
+			var explosion = (Explosions.SmallExplosion)this.Game.NewSpriteBaseHelper(SmallExplosion.CreateSmallExplosion(this.Game), this.Game.World);
 
 			var dist = BirdHomingMissileAbilitySprite.GetWrappedDistanceBetweenSprites(this, _game.PlayerShip);
 			if (dist.Length() < 1000)

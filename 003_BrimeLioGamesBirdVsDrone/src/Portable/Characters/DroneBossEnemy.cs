@@ -157,7 +157,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
             {
                 // One puff per second here, in place of the constructor default of 0.015.
                 var flame = new FlameWithSmoke(parent, content, isOnFire, isSmoking, 1f);
-                flame.OriginType = SpriteAnimationOriginTypeEnum.Center;
+                flame.OriginType = SpriteAnimationOriginTypeEnum.SelfCenter;
                 parentAnimation.AddChildAnimation(flame, offset);
 
                 flames.Add(flame);
@@ -178,7 +178,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
                 // Random.Next has an exclusive upper bound, so each blade spins at 195 to 204
                 // rotations per second and the blades stay out of sync.
                 bladeAnimation.RotationsPerSecond = _rotationsPerSecond + rand.Next(-5, 5);
-                bladeAnimation.OriginType = SpriteAnimationOriginTypeEnum.Center;
+                bladeAnimation.OriginType = SpriteAnimationOriginTypeEnum.SelfCenter;
                 animation.AddChildAnimation(bladeAnimation, offset);
             }
         }

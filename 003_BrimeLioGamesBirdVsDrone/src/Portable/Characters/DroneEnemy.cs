@@ -89,7 +89,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
                 // Random.Next excludes its upper bound, so the offset is -5 to 4 and a blade turns
                 // at 495 to 504.
                 rotorBlade.RotationsPerSecond = _rotationsPerSecond + rand.Next(-5, 5);
-                rotorBlade.OriginType = SpriteAnimationOriginTypeEnum.Animation;
+                rotorBlade.OriginType = SpriteAnimationOriginTypeEnum.SelfCenter;
                 animation.AddChildAnimation(rotorBlade, rotorBladeOffset);
             }
         }

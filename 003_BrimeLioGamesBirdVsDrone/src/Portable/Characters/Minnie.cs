@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using BrimeLio.Games.BaseClasses.Extensions;
 
 namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
 {

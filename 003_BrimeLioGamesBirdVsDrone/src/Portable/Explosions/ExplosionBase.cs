@@ -79,7 +79,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Explosions
             // that frame.
             if (CurrentAnimation.IsAtEnd)
             {
-                Game.RemovePhysicalSprite(this, SpriteRemovedReason.Fate);
+                Game.RemovePhysicalSprite(this, SpriteRemovedReason.TooOld);
             }
             base.Update(screenBounds, gameTime);
         }

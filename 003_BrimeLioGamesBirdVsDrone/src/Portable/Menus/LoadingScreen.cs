@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BirdVsDrone.Portable.Sprites;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.UI;
-using BrimeLio.Games.BaseClasses.Portable.UI.Controls;
 using BrimeLio.Games.BaseClasses.Portable.UI.Menus;
 using BrimeLio.Games.BirdVsDrone.Controls;
 using InputEvent = BrimeLio.Games.BaseClasses.Portable.InputEvent;

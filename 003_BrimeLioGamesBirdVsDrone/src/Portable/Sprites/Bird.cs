@@ -3,12 +3,10 @@ using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Animations;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable.Abilities;
 using BrimeLio.Games.BirdVsDrone.Portable.Characters;
 using SpriteBody = BrimeLio.Games.BaseClasses.Portable.Sprites.SpriteBody;
-using BrimeLio.Games.BirdVsDrone.Portable.Content;
 
 namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 {
@@ -49,7 +47,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 			{
 				// Reset before LoadAnimations because the animations come from the new character.
 				bird.BirdCharacter = (BirdCharacter)playerCharacter;
-				bird.ShipState = ShipStateEnum.Healthy;
+				bird.ShipState = ShipStateEnum.Flying;
 				bird.CurrentHealthPercent = 99;
 				bird.LoadAnimations();
 				// Reset special abilities so they can load the correct for a new character
@@ -228,6 +226,19 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		}
 
 		/// <summary>
+		/// The base speed as each ability changes it in turn; a boost multiplies it while it lasts.
+		/// </summary>
+		public override float GetMaximumSpeed(GameTime gameTime)
+		{
+			var speed = this.MaxBaseSpeed;
+			foreach (var ability in this.SpecialAbilities)
+			{
+				speed = ability.InfluenceMaxSpeed(this, speed);
+			}
+			return speed;
+		}
+
+		/// <summary>
 		/// number of milliseconds before losing (possibly fractional) health.
 		/// Balance this based around estimations on how long it will take to go three
 		/// screens, with a few slower screens that might require the use of power ups
@@ -401,7 +412,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 				}
 
 				float amount = 0;
-				if (this.Game.GameState == GameStateEnum.Playing &&
+				if (this.Game.GameState == GameStateEnum.Running &&
 					enemy.PhysicalCategory == Category.Cat4)
 				{
 					var isBug = enemy is Bug;
@@ -426,7 +437,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 				}
 
 				// Cat5 bodies always apply the poison amount, whatever their type.
-				if (this.Game.GameState == GameStateEnum.Playing &&
+				if (this.Game.GameState == GameStateEnum.Running &&
 					enemy.PhysicalCategory == Category.Cat5)
 				{
 					amount = this.PoisonHealthPoints;
@@ -440,7 +451,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 					return true;
 				}
 
-				// Contacts outside Playing state, or with other categories, are ignored by the
+				// Contacts outside Running state, or with other categories, are ignored by the
 				// physics engine.
 				return false;
 			}

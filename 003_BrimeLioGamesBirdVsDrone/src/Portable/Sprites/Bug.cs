@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Animations;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable.Characters;
 

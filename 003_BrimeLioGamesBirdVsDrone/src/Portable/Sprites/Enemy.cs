@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BaseClasses.Portable;
-using BrimeLio.Games.BaseClasses.Portable.Animations;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable.Characters;
 
@@ -215,7 +214,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 						this.HealthPercentage -= this.BaseHitDamagePercent;
 						if (this.HealthPercentage <= 0)
 						{
-							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Other);
+							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Collision);
 						}
 					}
 
@@ -230,7 +229,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 						if (this.HealthPercentage <= 0)
 						{
-							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Other);
+							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Collision);
 
 							(this.Game as BirdVsDroneGame).EnemyKilled(aDrone ?? bDrone, bulletSprite);
 						}
@@ -248,7 +247,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 							// the drone.
 							if (killedBug != null && drone != null)
 							{
-								this.Game.RemovePhysicalSprite(killedBug, SpriteBase.SpriteRemovedReason.Other);
+								this.Game.RemovePhysicalSprite(killedBug, SpriteBase.SpriteRemovedReason.Collision);
 
 								(this.Game as BirdVsDroneGame).EnemyKilled(killedBug, drone);
 							}

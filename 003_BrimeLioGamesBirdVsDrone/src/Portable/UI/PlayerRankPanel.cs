@@ -16,7 +16,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.UI
         private Func<int> _getTotalCoins;
 
         public PlayerRankPanel(PhysicsGame physicsGame, AnchorPointEnum anchor, UIControl parent,Func<int> getTotalCoins, Vector2? margin = null, Vector2? offset = null)
-            : base(physicsGame, anchor, null, parent, AnchorPointEnum.Left, margin, offset)
+            : base(physicsGame, anchor, (Texture2D)null, parent, AnchorPointEnum.LeftCenter, margin, offset)
         {
             _game = physicsGame as BirdVsDroneGame;
             _font = _game.SubheadingFont;
