@@ -46,6 +46,12 @@ namespace BrimeLio.Games.BaseClasses.Portable
                 GraphicsManager.PreferredBackBufferHeight = (int)(originalDimensions.Y * percentZoom);
                 GraphicsManager.IsFullScreen = false;
             }
+            // Android draws at the game's own back buffer size.
+            else if (Platform == SupportedPlatform.Android)
+            {
+                GraphicsManager.PreferredBackBufferWidth = PreferredBackBufferWidth;
+                GraphicsManager.PreferredBackBufferHeight = PreferredBackBufferHeight;
+            }
         }
 
         protected virtual void Construct()

@@ -175,6 +175,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             switch (this.GameState)
             {
                 case GameStateEnum.Running:
+                case GameStateEnum.Demo:
                 case GameStateEnum.Paused:
                 case GameStateEnum.Ending:
                     if (this.World == null)

@@ -45,6 +45,8 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             Children.Add(Line3Text);
             Children.Add(Line4Text);
             Children.Add(RankPanel);
+            AnimatedProperties.Add(() => BouncingInVector);
+            AnimatedProperties.Add(() => AlphaBlender);
         }
 
         public override void Update(GameTime gameTime)

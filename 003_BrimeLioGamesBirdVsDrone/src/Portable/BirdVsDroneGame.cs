@@ -1009,9 +1009,10 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                     return (GameData as BirdVsDroneData).XP;
                 });
             EntryScreen = EntryScreenLocal;
-            EntryScreen.IsHidden = false;
             UIControls.Add(EntryScreen);
             base.InitializeEntryScreen();
+            // Shown once the base has added its buttons, so they are shown with it.
+            EntryScreen.IsHidden = false;
         }
 
         protected override void InitializeCharacterSelectScreen()

@@ -1,0 +1,111 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using Android.App;
+using BrimeLio.Games.BaseClasses.Portable.UI;
+using BrimeLio.Games.BirdVsDrone;
+using FarseerPhysics;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace BirdVsDrone.Tests
+{
+    /// <summary>
+    /// The app as the host starts it: the launcher activity's OnCreate, then the game's frames run
+    /// one by one until the entry screen shows. The game keeps static state (sprite pools, the menu
+    /// underlay), so one game serves every test, its save file in a folder of its own.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        // A frame of MonoGame's desktop run loop: the game's tick, then the work that other threads
+        // (the background content load) queued for the main thread.
+        static readonly MethodInfo RunMainThreadQueue = typeof(Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic);
+
+        public GameFixture()
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "bvd-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
+            Activity = new MainActivity();
+            new Instrumentation().CallActivityOnCreate(Activity, null);
+            RunUntil(() => Game.EntryScreen != null && !Game.EntryScreen.IsHidden);
+            SecondsToEntryScreen = Game.GameTimeThisUpdate.TotalGameTime.TotalSeconds;
+        }
+
+        public string DataFolder { get; }
+
+        public MainActivity Activity { get; }
+
+        public AndroidBirdVsDroneGame Game => Activity.Game;
+
+        public double SecondsToEntryScreen { get; }
+
+        public void RunFrames(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+                RunFrame();
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds; fails after maxFrames.
+        /// </summary>
+        public void RunUntil(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+                RunFrame();
+            Assert.True(condition(), $"not reached within {maxFrames} frames");
+        }
+
+        void RunFrame()
+        {
+            Game.RunOneFrame();
+            RunMainThreadQueue.Invoke(null, null);
+        }
+
+        /// <summary>
+        /// A left click on the control's centre, with the mouse, as a player makes it.
+        /// </summary>
+        public void Click(UIControl control)
+        {
+            Click(() => control.GetDestinationRectangle().Item1.Center);
+        }
+
+        /// <summary>
+        /// A left click on a point of the world, in pixels.
+        /// </summary>
+        public void Click(Func<Vector2> worldPixel)
+        {
+            // The game reads input with its camera at the base zoom.
+            var camera = Game.Camera;
+            var zoom = camera.Zoom;
+            camera.Zoom = Game.UnzoomFactor * zoom;
+            camera.SetDistanceFromCamera(1f);
+            var screen = camera.ConvertPhysicalToScreen(ConvertUnits.ToSimUnits(worldPixel()));
+            camera.Zoom = zoom;
+            camera.ResetDistanceFromCamera();
+
+            Xdotool($"mousemove {(int)screen.X} {(int)screen.Y} mousedown 1");
+            RunFrames(2);
+            Xdotool("mouseup 1");
+            RunFrames(2);
+        }
+
+        static void Xdotool(string arguments)
+        {
+            using (var process = Process.Start("xdotool", arguments))
+                process.WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+            Directory.Delete(DataFolder, true);
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
