@@ -1,10 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Android.App;
+using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.UI;
 using BrimeLio.Games.BirdVsDrone;
+using BrimeLio.Games.BirdVsDrone.Menus;
+using BrimeLio.Games.BirdVsDrone.Portable.Characters;
 using FarseerPhysics;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -18,8 +22,10 @@ namespace BirdVsDrone.Tests
     /// </summary>
     public sealed class GameFixture : IDisposable
     {
-        // A frame of MonoGame's desktop run loop: the game's tick, then the work that other threads
-        // (the background content load) queued for the main thread.
+        // A frame of MonoGame's desktop run loop: the window's events (mouse, closing), the game's
+        // tick, then the work that other threads (the background content load) queued for the
+        // main thread.
+        static readonly FieldInfo GamePlatform = typeof(Game).GetField("Platform", BindingFlags.Instance | BindingFlags.NonPublic);
         static readonly MethodInfo RunMainThreadQueue = typeof(Game).Assembly
             .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic);
 
@@ -59,6 +65,8 @@ namespace BirdVsDrone.Tests
 
         void RunFrame()
         {
+            var platform = GamePlatform.GetValue(Game);
+            platform.GetType().GetMethod("SdlRunLoop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(platform, null);
             Game.RunOneFrame();
             RunMainThreadQueue.Invoke(null, null);
         }
@@ -89,6 +97,34 @@ namespace BirdVsDrone.Tests
             RunFrames(2);
             Xdotool("mouseup 1");
             RunFrames(2);
+        }
+
+        /// <summary>
+        /// From the entry screen, through character select, into a game with the bird.
+        /// </summary>
+        public void Play(BirdCharacter bird)
+        {
+            if (Game.EntryScreen.IsHidden)
+                QuitToEntryScreen();
+            Click(Game.EntryScreen.QuickPlayButton);
+            RunUntil(() => Game.CharacterSelectScreen != null && !Game.CharacterSelectScreen.IsHidden);
+            var screen = (CharacterSelectScreen)Game.CharacterSelectScreen;
+            Click(screen.CharacterButtons.Single(b => b.Bird.Id == bird.Id));
+            RunUntil(() => Game.GameState == GameStateEnum.Running);
+        }
+
+        /// <summary>
+        /// From a game, through pause, restart and the game-over screen, back to the entry screen.
+        /// </summary>
+        public void QuitToEntryScreen()
+        {
+            if (Game.GameState == GameStateEnum.Running || Game.GameState == GameStateEnum.Ending)
+                Click(Game.GameplayScreen.PauseButton);
+            if (Game.GameState == GameStateEnum.Paused)
+                Click(Game.PausedScreen.RestartButton);
+            RunUntil(() => !Game.GameOverScreen.IsHidden);
+            Click(Game.GameOverScreen.BackButton);
+            RunUntil(() => !Game.EntryScreen.IsHidden);
         }
 
         static void Xdotool(string arguments)

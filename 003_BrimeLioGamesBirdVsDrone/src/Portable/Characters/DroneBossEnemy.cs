@@ -184,11 +184,12 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
         }
 
         /// <summary>
-        /// Only true when PrimaryColor is black; GetDroneColour gives black for wave 7 and above.
+        /// Only true when the boss's colour is black; GetDroneColour gives black for wave 7 and
+        /// above.
         /// </summary>
         public bool IsFinalBoss
         {
-            get { return (PrimaryColor == Color.Black); }
+            get { return (GetDroneColour(DroneCreationCount) == Color.Black); }
         }
 
         /// <summary>

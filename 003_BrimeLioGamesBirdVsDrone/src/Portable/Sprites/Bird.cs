@@ -114,6 +114,22 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 		#region Behaviour
 
+		public override void Update(Rectangle screenBounds, GameTime gameTime)
+		{
+			// A special ability lasts SHIP_SPECIAL_ABILITY_DURATION_MS, then the bird flies on.
+			if (this.ShipState == ShipStateEnum.SpecialAbility && gameTime.TotalGameTime.TotalMilliseconds - this.SpecialAbilityStartTime >= Constants.SHIP_SPECIAL_ABILITY_DURATION_MS)
+			{
+				this.ShipState = ShipStateEnum.Flying;
+			}
+			// A dying bird explodes, and is dead once the explosion has played.
+			if (this.ShipState == ShipStateEnum.Dying && this.CurrentAnimation != this.ExplodingAnimation)
+			{
+				this.CurrentAnimation = this.ExplodingAnimation;
+			}
+
+			base.Update(screenBounds, gameTime);
+		}
+
 		public override TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>.ShipStateEnum ShipState
 		{
 			get

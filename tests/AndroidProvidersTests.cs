@@ -1,0 +1,73 @@
+using Android.Gms.Ads;
+using Android.Telephony;
+using Android.Views;
+using BrimeLio.Games.BaseClasses.Portable;
+using BrimeLio.Games.Foundation.Android;
+using Xunit;
+
+namespace BirdVsDrone.Tests
+{
+    /// <summary>
+    /// The Android providers: Google ads behind their flags and loading state, and the pause on a ringing phone.
+    /// </summary>
+    [Collection("game")]
+    public class AndroidProvidersTests
+    {
+        readonly GameFixture _app;
+
+        public AndroidProvidersTests(GameFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void A_disabled_banner_reports_hidden_and_ignores_being_shown()
+        {
+            var banner = new AdView(_app.Activity) { Visibility = ViewStates.Invisible };
+            var ads = new AndroidGoogleAdsProvider(_app.Game, () => banner, () => null, () => { }, () => false,
+                bannerAdsDisabled: true, interstitialAdsDisabled: false, rewardedVideoAdsDisabled: false);
+
+            ads.ShowBannerAd = true;
+
+            Assert.False(ads.ShowBannerAd);
+            Assert.Equal(ViewStates.Invisible, banner.Visibility);
+            Assert.Equal(0, ads.BannerAdPixelHeight);
+        }
+
+        [Fact]
+        public void A_popup_asks_for_a_new_interstitial_only_while_none_is_loaded_or_loading()
+        {
+            var interstitial = new InterstitialAd(_app.Activity);
+            int requests = 0;
+            var ads = new AndroidGoogleAdsProvider(_app.Game, () => null, () => interstitial,
+                () => { requests++; interstitial.LoadAd(new AdRequest.Builder().Build()); }, () => false,
+                bannerAdsDisabled: false, interstitialAdsDisabled: false, rewardedVideoAdsDisabled: false);
+
+            ads.PopupAd();
+            Assert.Equal(1, requests);
+
+            ads.PopupAd();   // the first request is still loading
+            Assert.Equal(1, requests);
+        }
+
+        sealed class PauseCounter : IPauseGame
+        {
+            public int Pauses;
+
+            public void PauseGame() => Pauses++;
+        }
+
+        [Theory]
+        [InlineData(CallState.Ringing, 1)]
+        [InlineData(CallState.Offhook, 0)]
+        [InlineData(CallState.Idle, 0)]
+        public void Only_a_ringing_phone_pauses_the_game(CallState state, int pauses)
+        {
+            var game = new PauseCounter();
+
+            new GamePhoneCallListener(() => game).OnCallStateChanged(state, "0123456789");
+
+            Assert.Equal(pauses, game.Pauses);
+        }
+    }
+}
