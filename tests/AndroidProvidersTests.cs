@@ -18,6 +18,7 @@ namespace BirdVsDrone.Tests
         public AndroidProvidersTests(GameFixture app)
         {
             _app = app;
+            _app.ReturnToEntryScreen();
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace BirdVsDrone.Tests
         public BaseClassesTests(GameFixture app)
         {
             _app = app;
+            _app.ReturnToEntryScreen();
         }
 
         AndroidBirdVsDroneGame Game => _app.Game;

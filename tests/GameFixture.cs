@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using Android.App;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.UI;
@@ -29,12 +32,21 @@ namespace BirdVsDrone.Tests
         static readonly MethodInfo RunMainThreadQueue = typeof(Game).Assembly
             .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic);
 
+        // The game's window and graphics belong to the thread that made them, so the game is made
+        // and run on one thread of its own, whichever thread a test runs on.
+        readonly BlockingCollection<Action> _mainThreadWork = new BlockingCollection<Action>();
+
         public GameFixture()
         {
+            new Thread(() =>
+            {
+                foreach (var work in _mainThreadWork.GetConsumingEnumerable())
+                    work();
+            }) { IsBackground = true }.Start();
             DataFolder = Path.Combine(Path.GetTempPath(), "bvd-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
             Activity = new MainActivity();
-            new Instrumentation().CallActivityOnCreate(Activity, null);
+            OnMainThread(() => new Instrumentation().CallActivityOnCreate(Activity, null));
             RunUntil(() => Game.EntryScreen != null && !Game.EntryScreen.IsHidden);
             SecondsToEntryScreen = Game.GameTimeThisUpdate.TotalGameTime.TotalSeconds;
         }
@@ -65,10 +77,36 @@ namespace BirdVsDrone.Tests
 
         void RunFrame()
         {
-            var platform = GamePlatform.GetValue(Game);
-            platform.GetType().GetMethod("SdlRunLoop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(platform, null);
-            Game.RunOneFrame();
-            RunMainThreadQueue.Invoke(null, null);
+            OnMainThread(() =>
+            {
+                var platform = GamePlatform.GetValue(Game);
+                platform.GetType().GetMethod("SdlRunLoop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(platform, null);
+                Game.RunOneFrame();
+                RunMainThreadQueue.Invoke(null, null);
+            });
+        }
+
+        void OnMainThread(Action action)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                _mainThreadWork.Add(() =>
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
         }
 
         /// <summary>
@@ -100,12 +138,24 @@ namespace BirdVsDrone.Tests
         }
 
         /// <summary>
+        /// Back to the entry screen from wherever a test left the app.
+        /// </summary>
+        public void ReturnToEntryScreen()
+        {
+            if (Game.GameState != GameStateEnum.Demo)
+                QuitToEntryScreen();
+            var menu = new UIControl[] { Game.CharacterSelectScreen, Game.HighScoreScreen, Game.StatisticsScreen, Game.SettingsScreen, Game.GameOverScreen }
+                .FirstOrDefault(screen => screen != null && !screen.IsHidden);
+            if (menu != null)
+                Click((UIControl)((dynamic)menu).BackButton);
+            RunUntil(() => !Game.EntryScreen.IsHidden);
+        }
+
+        /// <summary>
         /// From the entry screen, through character select, into a game with the bird.
         /// </summary>
         public void Play(BirdCharacter bird)
         {
-            if (Game.EntryScreen.IsHidden)
-                QuitToEntryScreen();
             Click(Game.EntryScreen.QuickPlayButton);
             RunUntil(() => Game.CharacterSelectScreen != null && !Game.CharacterSelectScreen.IsHidden);
             var screen = (CharacterSelectScreen)Game.CharacterSelectScreen;
@@ -135,7 +185,8 @@ namespace BirdVsDrone.Tests
 
         public void Dispose()
         {
-            Game.Dispose();
+            OnMainThread(Game.Dispose);
+            _mainThreadWork.CompleteAdding();
             Directory.Delete(DataFolder, true);
         }
     }

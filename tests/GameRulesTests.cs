@@ -20,6 +20,7 @@ namespace BirdVsDrone.Tests
         public GameRulesTests(GameFixture app)
         {
             _app = app;
+            _app.ReturnToEntryScreen();
         }
 
         static BirdVsDroneDataUpdateValues FinishedGame(int score, int coins = 0, double startMS = 0, double endMS = 0, double pausedMS = 0, int bird = 0)

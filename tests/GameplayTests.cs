@@ -20,6 +20,7 @@ namespace BirdVsDrone.Tests
         public GameplayTests(GameFixture app)
         {
             _app = app;
+            _app.ReturnToEntryScreen();
         }
 
         BirdVsDroneGame Game => _app.Game;
@@ -119,6 +120,8 @@ namespace BirdVsDrone.Tests
         public void A_shot_that_misses_expires_after_its_life_span_with_a_small_explosion()
         {
             _app.Play(PlayerCharacters.Sunny);
+            foreach (var enemy in Game.Aliens.ToList())   // an empty sky, until the next enemy count
+                Game.RemovePhysicalSprite(enemy);
             var bird = (Bird)Game.PlayerShip;
             var fireball = BirdFireballAbilitySprite.CreateBirdFireballAbilitySprite(Game, Game.World, Game.Content, bird);
 
@@ -142,15 +145,16 @@ namespace BirdVsDrone.Tests
             try
             {
                 _app.Play(PlayerCharacters.Blaze);
+                _app.RunFrames(60);   // the bird has turned to its heading
                 var bird = (Bird)Game.PlayerShip;
                 var boss = DroneBoss.CreateDroneBoss(Game, 7);  // the seventh boss is the black, final one
                 Game.NewSpriteBaseHelper(boss, Game.World);
                 boss.PhysicalBody.Position = bird.PhysicalBody.Position + 70 * new Microsoft.Xna.Framework.Vector2((float)System.Math.Cos(bird.Rotation), (float)System.Math.Sin(bird.Rotation));
-                boss.HealthPercentage = 1;
+                boss.PhysicalBody.LinearVelocity = Microsoft.Xna.Framework.Vector2.Zero;
+                boss.HealthPercentage = 1;   // one hit from its end
                 Game.AddPhysicalSprite(boss);
-                _app.RunFrames(1);
 
-                _app.Click(Game.GameplayScreen.OnScreenAbilityButton);
+                bird.FireSpecialAbility(Game.GameTimeThisUpdate);   // as the fire button does
                 _app.RunUntil(() => Game.GameState == GameStateEnum.Ending);
 
                 Assert.True(boss.IsRemoved);

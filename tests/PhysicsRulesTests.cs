@@ -20,6 +20,7 @@ namespace BirdVsDrone.Tests
         public PhysicsRulesTests(GameFixture app)
         {
             _app = app;
+            _app.ReturnToEntryScreen();
         }
 
         // The bird and the drone with their constructors opened. Their factories hand out pooled

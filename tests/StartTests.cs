@@ -14,6 +14,7 @@ namespace BirdVsDrone.Tests
         public StartTests(GameFixture app)
         {
             _app = app;
+            _app.ReturnToEntryScreen();
         }
 
         [Fact]

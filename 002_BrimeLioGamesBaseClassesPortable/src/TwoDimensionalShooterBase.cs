@@ -1244,8 +1244,9 @@ namespace BrimeLio.Games.BaseClasses.Portable
                                             Microsoft.Xna.Framework.Vector2? tapLocation = null;
                                             // This handles each unhandled tap in turn. A later tap
                                             // overrides the target chosen by an earlier one in the
-                                            // same frame.
-                                            foreach (var screenTap in touchInputs2.Where(i => !i.IsHandled && i.IsTap))
+                                            // same frame. With no tap, one pass runs without one, so
+                                            // a mouse click can stand for it.
+                                            foreach (var screenTap in touchInputs2.Where(i => !i.IsHandled && i.IsTap).DefaultIfEmpty())
                                             {
                                                 if (screenTap != null)
                                                 {

@@ -55,10 +55,12 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
             if (returnSprite == null)
                 returnSprite = new BirdFireballAbilitySprite(game, world, content, spriteWithThisAbility, direction);
             else
+            {
                 returnSprite._creationTime = null;
-            // When the sprite comes from the pool only the creation time is cleared, so game,
-            // world, content, owner and direction are not applied and the reused sprite keeps the
-            // values it was first built with.
+                returnSprite.BulletDirection = direction;
+            }
+            // When the sprite comes from the pool only the creation time and the direction are
+            // set; it takes its owner when it fires.
             return returnSprite;
         }
 

@@ -11,7 +11,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 {
 	public abstract partial class BulletAbilitySprite : BulletAbilitySpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>
 	{
-		public BulletDirection BulletDirection { get; private set; }
+		public BulletDirection BulletDirection { get; protected set; }
 		protected TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> _spriteWithThisAbility;
 
 		/// <summary>
@@ -66,6 +66,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 		#region Override GameBaseClasses.ActionSpriteBase
 		public override void TriggerSpecialAbility(TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> source, GameTime gameTime)
 		{
+			// A pooled shot may have been built for another sprite: it flies for the one firing it.
+			_spriteWithThisAbility = source;
 			base.TriggerSpecialAbility(source, gameTime);
 			// Shots only launch while playing or on the game-over screen.
 			if (this.Game.GameState == GameStateEnum.Running || this.Game.GameState == GameStateEnum.Demo)

@@ -36,6 +36,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			{
 				sprite = new DroneBossCannonballAbilitySprite(game, world, content, droneBoss);
 			}
+			// A pooled cannonball leaves from the nozzle of the boss firing it.
+			sprite._boss = droneBoss;
 
 			return sprite;
 		}

@@ -1,0 +1,124 @@
+using System;
+using System.Linq;
+using BrimeLio.Games.BaseClasses.Portable;
+using BrimeLio.Games.BirdVsDrone.Menus;
+using BrimeLio.Games.BirdVsDrone.Portable;
+using BrimeLio.Games.BirdVsDrone.Portable.Characters;
+using BrimeLio.Games.BirdVsDrone.Portable.Sprites;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace BirdVsDrone.Tests
+{
+    /// <summary>
+    /// Steering with the mouse (the tap of the saved control method), targeting, and the first-game tutorial.
+    /// </summary>
+    [Collection("game")]
+    public class SteeringTests
+    {
+        readonly GameFixture _app;
+
+        public SteeringTests(GameFixture app)
+        {
+            _app = app;
+            _app.ReturnToEntryScreen();
+        }
+
+        BirdVsDroneGame Game => _app.Game;
+
+        Bug BugBesideTheBird(Vector2 pixelsAway)
+        {
+            var bug = Bug.CreateBug(Game);
+            Game.NewSpriteBaseHelper(bug, Game.World);
+            bug.PixelWorldPosition = Game.PlayerShip.PixelWorldPosition + pixelsAway;
+            bug.PhysicalBody.LinearVelocity = Vector2.Zero;
+            Game.AddPhysicalSprite(bug);
+            _app.RunFrames(1);
+            return bug;
+        }
+
+        [Fact]
+        public void New_data_steers_by_tapping_a_method_the_game_handles()
+        {
+            var method = new BirdVsDroneData().ChosenControlMethod;
+
+            Assert.Equal(GamePlayer.TouchControlMethod.HomingInStyle, method);
+            Assert.Equal(Microsoft.Xna.Framework.Input.Touch.GestureType.None, Game.HumanPlayer.SupportedGestures);
+        }
+
+        [Fact]
+        public void A_click_on_the_sky_turns_the_bird_toward_it()
+        {
+            _app.Play(PlayerCharacters.Sunny);
+            _app.RunFrames(60);   // the camera settles on the bird
+            var bird = Game.PlayerShip;
+
+            _app.Click(() => bird.PixelWorldPosition + new Vector2(400, 600));
+
+            // Toward the click, below and to the right, give or take how far the bird flew meanwhile.
+            Assert.Null(bird.TargetEnemy);
+            Assert.InRange(bird.TargetRotation, 0.98f - 0.4f, 0.98f + 0.4f);
+            _app.RunFrames(30);
+            Assert.Equal(bird.TargetRotation, bird.Rotation, 3);
+            _app.QuitToEntryScreen();
+        }
+
+        [Fact]
+        public void A_click_on_a_bug_targets_it_with_the_crosshairs()
+        {
+            _app.Play(PlayerCharacters.Sunny);
+            _app.RunFrames(60);   // the camera settles on the bird
+            var rotation = Game.PlayerShip.Rotation;
+            var behind = -new Vector2((float)Math.Cos(rotation), (float)Math.Sin(rotation));
+            var bug = BugBesideTheBird(700 * behind);   // far enough that the bird can't catch it at once
+
+            _app.Click(() => bug.PixelWorldPosition);
+
+            Assert.Same(bug, Game.PlayerShip.TargetEnemy);
+            Assert.Same(bug, Game.Crosshairs.GetTarget());
+            _app.QuitToEntryScreen();
+        }
+
+        [Fact]
+        public void A_game_after_run_tutorial_next_game_takes_the_player_through_the_tutorial()
+        {
+            _app.Click(Game.EntryScreen.SettingsButton);
+            _app.Click(Game.SettingsScreen.ReplayTutorial);
+            Assert.True(Game.GameData.ReplayTutorial);
+            _app.Click(Game.SettingsScreen.BackButton);
+            _app.Click(Game.EntryScreen.QuickPlayButton);
+            _app.RunUntil(() => Game.GameState == GameStateEnum.Running);
+            _app.RunFrames(60);   // the camera settles on the bird
+            var tip = ((GamePlayOverlayScreen)Game.GameplayScreen).PlayTip;
+            Func<Vector2> sky = () => Game.PlayerShip.PixelWorldPosition + new Vector2(0, -600);
+
+            _app.RunFrames(2);
+            Assert.Equal("tap the sky to fly in that direction.", tip.Label);
+            _app.Click(sky);
+            Assert.Equal("good! try again.", tip.Label);
+            _app.Click(sky);
+            Assert.Equal("tap the button for a burst of speed.", tip.Label);
+            _app.Click(Game.GameplayScreen.OnScreenAbilityButton);
+            Assert.Equal("tap on bugs to target and catch them.", tip.Label);
+            for (int eaten = 1; eaten <= 3; eaten++)
+            {
+                var bug = BugBesideTheBird(new Vector2(400, 0));
+                _app.Click(() => bug.PixelWorldPosition);
+                bug.PixelWorldPosition = Game.PlayerShip.PixelWorldPosition;
+                _app.RunUntil(() => bug.IsRemoved);
+                _app.RunFrames(2);
+                if (eaten == 1)
+                    Assert.Equal("yum! target one more and catch it.", tip.Label);
+                if (eaten == 2)
+                {
+                    Assert.Equal("watch out for the drones. good luck!", tip.Label);
+                    _app.RunUntil(() => Game.Aliens.OfType<Drone>().Any());
+                }
+            }
+
+            Assert.True(tip.IsHidden);
+            Assert.False(Game.GameData.ReplayTutorial);
+            _app.QuitToEntryScreen();
+        }
+    }
+}
