@@ -127,9 +127,9 @@ namespace BrimeLio.Games.BaseClasses.Portable
         }
 
         /// <summary>
-        /// This only sets a flag, and only while a game is running or ending.
-        /// GameplayScreen_PauseButton_OnClick clears the flag when the pause screen is shown
-        /// directly.
+        /// This only sets a flag, and only while a game is running or ending; the next update
+        /// shows the pause screen. GameplayScreen_PauseButton_OnClick clears the flag when the
+        /// pause screen is shown.
         /// </summary>
         public virtual void PauseGame()
         {
@@ -1103,6 +1103,13 @@ namespace BrimeLio.Games.BaseClasses.Portable
                 if (GameplayScreen == null)
                 {
                     InitializeGameplayScreen();
+                }
+
+                // A pause asked for through PauseGame shows the paused screen, as the pause button
+                // does.
+                if (_pauseOnNextUpdate)
+                {
+                    GameplayScreen_PauseButton_OnClick(gameTime, null);
                 }
 
                 #region Demo loop

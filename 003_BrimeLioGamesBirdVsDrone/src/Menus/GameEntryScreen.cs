@@ -20,6 +20,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         #region fields
 
         private Button _purchaseButton;
+        private Button _statisticsButton;
 
         private AnimatedProperty<Vector2> _bouncingInVector;
         private AnimatedProperty<float> _alphaBlender;
@@ -149,6 +150,28 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         public PlayerRankPanel RankPanel { get; private set; }
 
+        public virtual Vector2 StatisticsButtonOffset { get { return new Vector2(256, -48); } }
+
+        /// <summary>
+        /// Opens the statistics screen; created and added to the panel on first access.
+        /// </summary>
+        public Button StatisticsButton
+        {
+            get
+            {
+                if (_statisticsButton == null)
+                {
+                    _statisticsButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter,
+                        PhysicsGame.Content.Load<Texture2D>("Buttons/stats"),
+                        Panel,
+                        margin: new Vector2(0, 0),
+                        offset: StatisticsButtonOffset);
+                    Panel.Children.Add(_statisticsButton);
+                }
+                return _statisticsButton;
+            }
+        }
+
         /// <summary>
         /// The button is created lazily and added to the panel on first access. Reading this
         /// property therefore puts the button on the panel as a side effect.
@@ -250,8 +273,9 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         protected override void Refresh()
         {
             // The rank panel is refreshed before the base refresh, so the base sees current rank
-            // data.
+            // data. The edition line and the premium button follow the saved purchase.
             RankPanel.Refresh();
+            UpdatePurchaseStatus();
             base.Refresh();
         }
 

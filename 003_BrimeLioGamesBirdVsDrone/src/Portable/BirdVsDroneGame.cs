@@ -1010,6 +1010,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 });
             EntryScreen = EntryScreenLocal;
             UIControls.Add(EntryScreen);
+            EntryScreenLocal.StatisticsButton.OnClick += (gameTime, input) => ShowScreen(ScreenTypeEnum.Statistics, gameTime);
             base.InitializeEntryScreen();
             // Shown once the base has added its buttons, so they are shown with it.
             EntryScreen.IsHidden = false;

@@ -1,0 +1,148 @@
+using System.Linq;
+using BrimeLio.Games.BaseClasses.Portable;
+using BrimeLio.Games.BirdVsDrone.Menus;
+using BrimeLio.Games.BirdVsDrone.Portable;
+using BrimeLio.Games.BirdVsDrone.Portable.Characters;
+using Plugin.InAppBilling;
+using Xunit;
+
+namespace BirdVsDrone.Tests
+{
+    /// <summary>
+    /// The menus clicked through, and the saved data behind them.
+    /// </summary>
+    [Collection("game")]
+    public class MenusTests
+    {
+        readonly GameFixture _app;
+
+        public MenusTests(GameFixture app)
+        {
+            _app = app;
+            _app.ReturnToEntryScreen();
+        }
+
+        BirdVsDroneGame Game => _app.Game;
+
+        BirdVsDroneData Data => (BirdVsDroneData)Game.GameData;
+
+        GameEntryScreen Entry => (GameEntryScreen)Game.EntryScreen;
+
+        static BirdVsDroneData Saved => new BirdVsDroneDataLoader().LoadData().Result;
+
+        [Fact]
+        public void The_statistics_button_shows_the_saved_statistics_and_back_returns()
+        {
+            _app.Click(Entry.StatisticsButton);
+            var statistics = (StatisticsScreen)Game.StatisticsScreen;
+
+            Assert.False(statistics.IsHidden);
+            Assert.Equal($"{Data.GamesPlayed:n0}", statistics.GamesPlayedValue.Label);
+            Assert.Equal($"{Data.CumulativeScore:n0}", statistics.CumulativeScoreValue.Label);
+            _app.Click(statistics.BackButton);
+            Assert.False(Entry.IsHidden);
+        }
+
+        [Fact]
+        public void A_locked_bird_starts_no_game_and_an_unlocked_one_does()
+        {
+            _app.Click(Entry.QuickPlayButton);
+            var screen = (CharacterSelectScreen)Game.CharacterSelectScreen;
+            var merlin = screen.CharacterButtons.Single(b => b.Bird.Id == PlayerCharacters.Merlin.Id);
+            Assert.Equal(7, screen.CharacterButtons.Length);
+            Assert.False(merlin.IsUnlocked(merlin.Bird));
+
+            _app.Click(merlin);
+            Assert.False(screen.IsHidden);
+            Assert.Equal(GameStateEnum.Demo, Game.GameState);
+
+            _app.Click(screen.CharacterButtons.Single(b => b.Bird.Id == PlayerCharacters.Sunny.Id));
+            Assert.Equal(GameStateEnum.Running, Game.GameState);
+            Assert.Equal(PlayerCharacters.Sunny.Id, Game.PlayerShip.Character.Id);
+            _app.QuitToEntryScreen();
+        }
+
+        [Fact]
+        public void Volume_steps_stay_within_0_to_10_a_toggle_flips_and_back_saves_them()
+        {
+            var (music, hideOverlay) = (Data.MusicVolume, Data.HideGameplayOverlayScreen);
+            _app.Click(Entry.SettingsButton);
+            var settings = Game.SettingsScreen;
+
+            _app.Click(settings.MusicVolumeControl.Increase);
+            Assert.Equal(music + 1, Data.MusicVolume);
+            Assert.Equal((music + 1).ToString(), settings.MusicVolumeControl.VolumeLabel.Label);
+            Data.MusicVolume = 10;
+            _app.Click(settings.MusicVolumeControl.Increase);
+            Assert.Equal(10, Data.MusicVolume);
+            _app.Click(settings.HideOverlayButton);
+            Assert.Equal(!hideOverlay, Data.HideGameplayOverlayScreen);
+            _app.Click(settings.BackButton);
+
+            Assert.False(Entry.IsHidden);
+            Assert.Equal(10, Saved.MusicVolume);
+            Assert.Equal(!hideOverlay, Saved.HideGameplayOverlayScreen);
+            Data.MusicVolume = music;
+            Data.HideGameplayOverlayScreen = hideOverlay;
+        }
+
+        [Fact]
+        public void A_finished_game_enters_the_high_scores_where_it_belongs_and_is_saved()
+        {
+            _app.Play(PlayerCharacters.Sunny);
+            _app.RunUntil(() => Game.CurrentScore >= 30);
+            var score = Game.CurrentScore;
+            var place = Data.LocalHighScores.GetHighScorePlacement(score);
+            _app.QuitToEntryScreen();
+
+            Assert.Equal(score, Data.LocalHighScores.Scores[place].Score);
+            Assert.Equal("YOU", Saved.LocalHighScores.Scores[place].Name);
+            Assert.Equal(score, Saved.LocalHighScores.Scores[place].Score);
+            _app.Click(Entry.HighScoresButton);
+            var table = (LocalHighScoreScreen)Game.HighScoreScreen;
+            Assert.Equal(6, table.HighScorePanels.Length);
+            Assert.Equal($"{score:n0}", table.HighScorePanels[place].Title.Label);
+        }
+
+        [Fact]
+        public void Game_over_plays_again_through_character_select()
+        {
+            _app.Play(PlayerCharacters.Sunny);
+            _app.Click(Game.GameplayScreen.PauseButton);
+            _app.Click(Game.PausedScreen.RestartButton);
+            Assert.False(Game.GameOverScreen.IsHidden);
+
+            _app.Click(Game.GameOverScreen.PlayAgainButton);
+
+            Assert.False(Game.CharacterSelectScreen.IsHidden);
+        }
+
+        [Fact]
+        public void Premium_answered_unpaid_leaves_the_game_unpaid_and_answered_purchased_unlocks_it()
+        {
+            Assert.False(Data.IsPurchased);
+            _app.Click(Entry.PurchaseButton);
+            Assert.Equal("maybe next time?", Entry.PopupMessage.Label);
+            Assert.False(Data.IsPurchased);
+            Assert.False(Entry.Panel.IsHidden);
+            Assert.Equal("shareware edition", Entry.Line4Text.Label);
+
+            CrossInAppBilling.AnswerPurchased = true;
+            try
+            {
+                _app.Click(Entry.PurchaseButton);
+                _app.RunFrames(2);
+                Assert.Equal("game purchased!", Entry.PopupMessage.Label);
+                Assert.True(Data.IsPurchased);
+                Assert.True(Saved.IsPurchased);
+                Assert.Equal("premium edition", Entry.Line4Text.Label);
+                Assert.DoesNotContain(Entry.PurchaseButton, Entry.Panel.Children);
+            }
+            finally
+            {
+                CrossInAppBilling.AnswerPurchased = false;
+                Data.IsPurchased = false;
+            }
+        }
+    }
+}
