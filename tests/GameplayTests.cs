@@ -1,6 +1,8 @@
 using System.Linq;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
+using BrimeLio.Games.BaseClasses.Portable.UI;
+using BrimeLio.Games.BirdVsDrone.Menus;
 using BrimeLio.Games.BirdVsDrone.Portable;
 using BrimeLio.Games.BirdVsDrone.Portable.Abilities;
 using BrimeLio.Games.BirdVsDrone.Portable.Characters;
@@ -78,6 +80,11 @@ namespace BirdVsDrone.Tests
             Assert.True(bird.ExplodingAnimation.IsAtEnd);
             Assert.True(data.TotalTimePlayed > timePlayed);
             Assert.Equal(GameStateEnum.Demo, Game.GameState);
+            // Score, best, stars, XP, rank and next level are all on the screen.
+            var gameOver = (GameOverScreen)Game.GameOverScreen;
+            var screen = gameOver.GetDestinationRectangle().Item1;
+            Assert.All(new UIControl[] { gameOver.YourScoreValue, gameOver.BestScoreValue, gameOver.CoinsEarntValue, gameOver.XPValue, gameOver.RankValue, gameOver.NextLevelValue },
+                value => Assert.True(screen.Contains(value.GetDestinationRectangle().Item1.Center)));
             _app.Click(Game.GameOverScreen.BackButton);
             _app.RunUntil(() => !Game.EntryScreen.IsHidden);
         }

@@ -102,6 +102,7 @@ namespace BirdVsDrone.Tests
             var table = (LocalHighScoreScreen)Game.HighScoreScreen;
             Assert.Equal(6, table.HighScorePanels.Length);
             Assert.Equal($"{score:n0}", table.HighScorePanels[place].Title.Label);
+            Assert.True(table.GetDestinationRectangle().Item1.Contains(table.HighScorePanels[place].Title.GetDestinationRectangle().Item1.Center));
         }
 
         [Fact]

@@ -34,9 +34,9 @@ namespace BrimeLio.Games.BirdVsDrone.Controls
             _titleFont = titleFont;
             _subtitleFont = subtitleFont;
             _birdAnimation = bird.GetTextureAnimation(game.Content);
-            _lockAnimation = new StaticTextureAnimation(game.Content.Load<Texture2D>("Buttons/no")) { Color = Color.White };
+            _lockAnimation = new SingleTextureAnimation(game.Content.Load<Texture2D>("Buttons/no"), 0, 1, false, SpriteEffects.None, 0, 0) { Color = Color.White };
             CharacterImage = new AnimatedImage(game, AnchorPointEnum.LeftCenter, _birdAnimation, this);
-            var textOffset = new Vector2(_birdAnimation.Width, 0);
+            var textOffset = new Vector2(Math.Max(_birdAnimation.Width, _lockAnimation.Width), 0);
             Title = new TextLabel(game, AnchorPointEnum.TopLeft, titleFont, bird.Name, Color.Yellow, this, offset: textOffset);
             SubTitle = new TextLabel(game, AnchorPointEnum.TopLeft, subtitleFont, bird.Description, Color.DarkBlue, this, offset: textOffset + new Vector2(0, titleFont.LineSpacing));
             Children.Add(CharacterImage);

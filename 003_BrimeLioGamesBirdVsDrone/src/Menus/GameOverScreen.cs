@@ -65,9 +65,10 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             var labelFont = game.NormalFont;
             var valueFont = game.HeadingFont;
             #region Summary Panel
+            // The summary hangs below the title, so the title sits at the top.
             var titleLabel = new TextLabel(
                 game,
-                UIControl.AnchorPointEnum.BottomCenter,
+                UIControl.AnchorPointEnum.TopCenter,
                 game.HeadingFont,
                 "game over",
                 Color.White,

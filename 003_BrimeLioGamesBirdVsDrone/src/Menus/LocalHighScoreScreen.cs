@@ -39,8 +39,9 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 			HighScoreNumbers = new TextLabel[scores.Scores.Length];
 		    for (int i = 0; i < panels.Length; i++)
 		    {
-			    // Panels are stacked 256 pixels apart, starting at a y of 128.
-			    var scorePanel = new LocalHighScorePanel(game, scores.Scores[i], game.HeadingFont, UIControl.AnchorPointEnum.TopCenter, this, null, scoreX + new Vector2(96, i * scoreIncrement));
+			    // Panels are stacked 256 pixels apart, starting at a y of 128, each 1000 wide from 96
+			    // in from the left.
+			    var scorePanel = new LocalHighScorePanel(game, scores.Scores[i], game.HeadingFont, UIControl.AnchorPointEnum.TopLeft, this, null, scoreX + new Vector2(96, i * scoreIncrement));
 			    // Alternate rows rotate in opposite directions.
 			    scorePanel.CharacterImage.Animation.RotateClockwise = i % 2 == 0;
                 Children.Add(scorePanel);
