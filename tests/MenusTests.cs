@@ -28,7 +28,21 @@ namespace BirdVsDrone.Tests
 
         GameEntryScreen Entry => (GameEntryScreen)Game.EntryScreen;
 
-        static BirdVsDroneData Saved => new BirdVsDroneDataLoader().LoadData().Result;
+        // The game saves without waiting for the write, so a test waits for the file to hold it.
+        void SavedWhen(System.Func<BirdVsDroneData, bool> condition)
+        {
+            _app.RunUntil(() =>
+            {
+                try
+                {
+                    return condition(new BirdVsDroneDataLoader().LoadData().Result);
+                }
+                catch (System.AggregateException)
+                {
+                    return false;   // read while being written
+                }
+            }, 60);
+        }
 
         [Fact]
         public void The_statistics_button_shows_the_saved_statistics_and_back_returns()
@@ -80,8 +94,7 @@ namespace BirdVsDrone.Tests
             _app.Click(settings.BackButton);
 
             Assert.False(Entry.IsHidden);
-            Assert.Equal(10, Saved.MusicVolume);
-            Assert.Equal(!hideOverlay, Saved.HideGameplayOverlayScreen);
+            SavedWhen(saved => saved.MusicVolume == 10 && saved.HideGameplayOverlayScreen == !hideOverlay);
             Data.MusicVolume = music;
             Data.HideGameplayOverlayScreen = hideOverlay;
         }
@@ -96,8 +109,7 @@ namespace BirdVsDrone.Tests
             _app.QuitToEntryScreen();
 
             Assert.Equal(score, Data.LocalHighScores.Scores[place].Score);
-            Assert.Equal("YOU", Saved.LocalHighScores.Scores[place].Name);
-            Assert.Equal(score, Saved.LocalHighScores.Scores[place].Score);
+            SavedWhen(saved => saved.LocalHighScores.Scores[place].Name == "YOU" && saved.LocalHighScores.Scores[place].Score == score);
             _app.Click(Entry.HighScoresButton);
             var table = (LocalHighScoreScreen)Game.HighScoreScreen;
             Assert.Equal(6, table.HighScorePanels.Length);
@@ -119,6 +131,27 @@ namespace BirdVsDrone.Tests
         }
 
         [Fact]
+        public void The_entry_screen_shows_the_edition_and_premium_button_of_the_saved_purchase()
+        {
+            Data.IsPurchased = true;
+            try
+            {
+                _app.Click(Entry.HighScoresButton);
+                _app.Click(Game.HighScoreScreen.BackButton);
+                Assert.Equal("premium edition", Entry.Line4Text.Label);
+                Assert.DoesNotContain(Entry.PurchaseButton, Entry.Panel.Children);
+            }
+            finally
+            {
+                Data.IsPurchased = false;
+            }
+            _app.Click(Entry.HighScoresButton);
+            _app.Click(Game.HighScoreScreen.BackButton);
+            Assert.Equal("shareware edition", Entry.Line4Text.Label);
+            Assert.True(Entry.PurchaseButton.IsVisibleOnScreen());
+        }
+
+        [Fact]
         public void Premium_answered_unpaid_leaves_the_game_unpaid_and_answered_purchased_unlocks_it()
         {
             Assert.False(Data.IsPurchased);
@@ -135,7 +168,7 @@ namespace BirdVsDrone.Tests
                 _app.RunFrames(2);
                 Assert.Equal("game purchased!", Entry.PopupMessage.Label);
                 Assert.True(Data.IsPurchased);
-                Assert.True(Saved.IsPurchased);
+                SavedWhen(saved => saved.IsPurchased);
                 Assert.Equal("premium edition", Entry.Line4Text.Label);
                 Assert.DoesNotContain(Entry.PurchaseButton, Entry.Panel.Children);
             }

@@ -26,11 +26,18 @@ namespace BirdVsDrone.Tests
 
         BirdVsDroneGame Game => _app.Game;
 
-        Bug BugBesideTheBird(Vector2 pixelsAway)
+        /// <summary>
+        /// The only enemy in the sky, until the next enemy count. Clicks go to the spot it was put
+        /// at, as the world wraps it round when the spot lies past an edge.
+        /// </summary>
+        Bug BugBesideTheBird(Vector2 pixelsAway, out Vector2 spot)
         {
+            foreach (var enemy in Game.Aliens.ToList())
+                Game.RemovePhysicalSprite(enemy);
             var bug = Bug.CreateBug(Game);
             Game.NewSpriteBaseHelper(bug, Game.World);
-            bug.PixelWorldPosition = Game.PlayerShip.PixelWorldPosition + pixelsAway;
+            spot = Game.PlayerShip.PixelWorldPosition + pixelsAway;
+            bug.PixelWorldPosition = spot;
             bug.PhysicalBody.LinearVelocity = Vector2.Zero;
             Game.AddPhysicalSprite(bug);
             _app.RunFrames(1);
@@ -51,6 +58,8 @@ namespace BirdVsDrone.Tests
         {
             _app.Play(PlayerCharacters.Sunny);
             _app.RunFrames(60);   // the camera settles on the bird
+            foreach (var enemy in Game.Aliens.ToList())   // an empty sky, until the next enemy count
+                Game.RemovePhysicalSprite(enemy);
             var bird = Game.PlayerShip;
 
             _app.Click(() => bird.PixelWorldPosition + new Vector2(400, 600));
@@ -70,9 +79,9 @@ namespace BirdVsDrone.Tests
             _app.RunFrames(60);   // the camera settles on the bird
             var rotation = Game.PlayerShip.Rotation;
             var behind = -new Vector2((float)Math.Cos(rotation), (float)Math.Sin(rotation));
-            var bug = BugBesideTheBird(700 * behind);   // far enough that the bird can't catch it at once
+            var bug = BugBesideTheBird(500 * behind, out var spot);   // on screen, and behind so the bird can't catch it at once
 
-            _app.Click(() => bug.PixelWorldPosition);
+            _app.Click(() => spot);
 
             Assert.Same(bug, Game.PlayerShip.TargetEnemy);
             Assert.Same(bug, Game.Crosshairs.GetTarget());
@@ -102,8 +111,8 @@ namespace BirdVsDrone.Tests
             Assert.Equal("tap on bugs to target and catch them.", tip.Label);
             for (int eaten = 1; eaten <= 3; eaten++)
             {
-                var bug = BugBesideTheBird(new Vector2(400, 0));
-                _app.Click(() => bug.PixelWorldPosition);
+                var bug = BugBesideTheBird(new Vector2(400, 0), out var spot);
+                _app.Click(() => spot);
                 bug.PixelWorldPosition = Game.PlayerShip.PixelWorldPosition;
                 _app.RunUntil(() => bug.IsRemoved);
                 _app.RunFrames(2);
