@@ -10,7 +10,7 @@ using Xunit;
 namespace BirdVsDrone.Tests
 {
     /// <summary>
-    /// The game's progress rules: what a finished game adds to the save data, ranks by XP, and which birds are unlocked.
+    /// The game's progress rules: what a finished game adds to the save data, ranks by XP, which birds are unlocked, and the sky's tiles.
     /// </summary>
     [Collection("game")]
     public class GameRulesTests
@@ -137,6 +137,23 @@ namespace BirdVsDrone.Tests
                 _app.RunUntil(() => !game.EntryScreen.IsHidden);
             }
             return ((CharacterSelectScreen)game.CharacterSelectScreen).CharacterButtons;
+        }
+
+        [Fact]
+        public void Sky_tiles_are_picked_by_weight_with_the_first_tile_taking_one_extra_draw()
+        {
+            // The sky map's tile source, as the map calls it for each tile.
+            var pickTile = typeof(BirdVsDroneGame).GetMethod("GetSkyTileNear", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            const int draws = 2400;
+
+            var picks = Enumerable.Range(0, draws)
+                .Select(i => ((Microsoft.Xna.Framework.Graphics.Texture2D)pickTile.Invoke(_app.Game, new object[] { 0, 0 })).Name)
+                .GroupBy(name => name).ToDictionary(g => g.Key, g => g.Count());
+
+            // Weights 2, 2, 2, 3, 2 drawn from 0 to 11: 3, 2, 2, 3 and 2 draws in 12.
+            var expected = new[] { 3, 2, 2, 3, 2 };
+            for (int tile = 0; tile < expected.Length; tile++)
+                Assert.InRange(picks["Backgrounds/Sky/Near/near_sky" + tile], draws * expected[tile] / 12 - 120, draws * expected[tile] / 12 + 120);
         }
     }
 }
