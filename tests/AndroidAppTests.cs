@@ -67,7 +67,7 @@ namespace BirdVsDrone.Tests
             _app.QuitToEntryScreen();
 
             Assert.Equal(data.XPWithoutBonusXP, data.LastInterstitialXP);
-            Assert.True(_app.Activity.InterstitialAd.IsLoading);
+            Assert.True(_app.Activity.InterstitialAd.IsLoaded);
         }
     }
 }

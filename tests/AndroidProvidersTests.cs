@@ -36,7 +36,7 @@ namespace BirdVsDrone.Tests
         }
 
         [Fact]
-        public void A_popup_asks_for_a_new_interstitial_only_while_none_is_loaded_or_loading()
+        public void A_popup_asks_for_an_interstitial_while_none_is_loaded_and_shows_a_loaded_one_before_asking_for_the_next()
         {
             var interstitial = new InterstitialAd(_app.Activity);
             int requests = 0;
@@ -46,9 +46,10 @@ namespace BirdVsDrone.Tests
 
             ads.PopupAd();
             Assert.Equal(1, requests);
+            Assert.True(interstitial.IsLoaded);
 
-            ads.PopupAd();   // the first request is still loading
-            Assert.Equal(1, requests);
+            ads.PopupAd();   // showing the loaded one uses it up
+            Assert.Equal(2, requests);
         }
 
         sealed class PauseCounter : IPauseGame

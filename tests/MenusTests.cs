@@ -131,6 +131,25 @@ namespace BirdVsDrone.Tests
         }
 
         [Fact]
+        public void Free_stars_at_game_over_add_the_video_bonus_to_the_XP_shown_and_saved()
+        {
+            _app.Play(PlayerCharacters.Sunny);
+            _app.Click(Game.GameplayScreen.PauseButton);
+            _app.Click(Game.PausedScreen.RestartButton);
+            var gameOver = (GameOverScreen)Game.GameOverScreen;
+            Assert.False(gameOver.FreeCoinsButton.IsHidden);
+            int xp = Data.XP, bonusXP = Data.BonusXP;
+
+            _app.Click(gameOver.FreeCoinsButton);
+
+            Assert.InRange(Data.XP - xp, 15, 35);
+            Assert.Equal(Data.XP - xp, Data.BonusXP - bonusXP);
+            _app.RunUntil(() => gameOver.XPValue.Label == $"{Data.XP:n0}");
+            SavedWhen(saved => saved.XP == Data.XP && saved.BonusXP == Data.BonusXP);
+            Assert.False(gameOver.FreeCoinsButton.IsHidden);   // the next video has loaded
+        }
+
+        [Fact]
         public void The_entry_screen_shows_the_edition_and_premium_button_of_the_saved_purchase()
         {
             Data.IsPurchased = true;

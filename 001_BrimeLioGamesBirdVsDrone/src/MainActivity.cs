@@ -9,10 +9,11 @@ using BrimeLio.Games.Foundation.Android;
 namespace BrimeLio.Games.BirdVsDrone
 {
     /// <summary>
-    /// The launcher activity: it creates the game with its ad views, pauses the game when the phone
-    /// rings, and runs it on the main thread.
+    /// The launcher activity: it creates the game with its ad views, tells the game's ads provider
+    /// what its rewarded video does, pauses the game when the phone rings, and runs it on the main
+    /// thread.
     /// </summary>
-    public class MainActivity : Activity
+    public class MainActivity : Activity, IRewardedVideoAdListener
     {
         public AdView BannerAd { get; private set; }
 
@@ -28,11 +29,10 @@ namespace BrimeLio.Games.BirdVsDrone
 
             BannerAd = new AdView(this);
             InterstitialAd = new InterstitialAd(this);
-            RewardedVideoAd = new RewardedVideoAd(this);
+            RewardedVideoAd = new RewardedVideoAd(this) { RewardedVideoAdListener = this };
             Game = new AndroidBirdVsDroneGame(this, SupportedPlatform.Android, DeviceFormFactor.Phone, new BlankDeviceInfo());
 
-            RewardedVideoAd.LoadAd(new AdRequest.Builder().Build());
-            Game.AdsProvider.IsRewardedVideoAdLoading = AdLoadingStateOptions.Loading;
+            LoadRewardedVideoAd();
 
             var telephony = (TelephonyManager)GetSystemService(TelephonyService);
             telephony.Listen(new GamePhoneCallListener(() => Game), PhoneStateListenerFlags.CallState);
@@ -43,6 +43,33 @@ namespace BrimeLio.Games.BirdVsDrone
         public void LoadInterstitialAd()
         {
             InterstitialAd.LoadAd(new AdRequest.Builder().Build());
+        }
+
+        void LoadRewardedVideoAd()
+        {
+            Game.AdsProvider.IsRewardedVideoAdLoading = AdLoadingStateOptions.Loading;
+            RewardedVideoAd.LoadAd(new AdRequest.Builder().Build());
+        }
+
+        public void OnRewardedVideoAdLoaded()
+        {
+            Game.AdsProvider.IsRewardedVideoAdLoading = AdLoadingStateOptions.Loaded;
+        }
+
+        public void OnRewardedVideoAdFailedToLoad(int errorCode)
+        {
+            Game.AdsProvider.IsRewardedVideoAdLoading = AdLoadingStateOptions.Failed;
+        }
+
+        public void OnRewarded(IRewardItem reward)
+        {
+            Game.AdsProvider.RewardedVideoAdComplete(reward.Amount, reward.Type);
+        }
+
+        public void OnRewardedVideoAdClosed()
+        {
+            Game.AdsProvider.RewardedVideoAdClosed();
+            LoadRewardedVideoAd();
         }
 
         public bool ShowRewardedVideoIfLoaded()
