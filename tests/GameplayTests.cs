@@ -127,6 +127,7 @@ namespace BirdVsDrone.Tests
         public void A_shot_that_misses_expires_after_its_life_span_with_a_small_explosion()
         {
             _app.Play(PlayerCharacters.Sunny);
+            _app.RunFrames(1);   // the enemies of the game's start join the sky
             foreach (var enemy in Game.Aliens.ToList())   // an empty sky, until the next enemy count
                 Game.RemovePhysicalSprite(enemy);
             var bird = (Bird)Game.PlayerShip;
@@ -153,6 +154,8 @@ namespace BirdVsDrone.Tests
             {
                 _app.Play(PlayerCharacters.Blaze);
                 _app.RunFrames(60);   // the bird has turned to its heading
+                foreach (var enemy in Game.Aliens.ToList())   // nothing but the boss in the line of fire
+                    Game.RemovePhysicalSprite(enemy);
                 var bird = (Bird)Game.PlayerShip;
                 var boss = DroneBoss.CreateDroneBoss(Game, 7);  // the seventh boss is the black, final one
                 Game.NewSpriteBaseHelper(boss, Game.World);

@@ -104,7 +104,8 @@ namespace BirdVsDrone.Tests
         {
             _app.Play(PlayerCharacters.Sunny);
             _app.RunUntil(() => Game.CurrentScore >= 30);
-            var score = Game.CurrentScore;
+            _app.Click(Game.GameplayScreen.PauseButton);
+            var score = Game.CurrentScore;   // paused: the score the game ends with
             var place = Data.LocalHighScores.GetHighScorePlacement(score);
             _app.QuitToEntryScreen();
 

@@ -27,18 +27,24 @@ namespace BirdVsDrone.Tests
         BirdVsDroneGame Game => _app.Game;
 
         /// <summary>
-        /// The only enemy in the sky, until the next enemy count. Clicks go to the spot it was put
-        /// at, as the world wraps it round when the spot lies past an edge.
+        /// The only enemy in the sky, until the next enemy count, put on screen 300 px across and
+        /// 800 px along from the bird, toward the world's middle on each axis: out of the bird's
+        /// reach for a while, and far inside the world, where neither the bug nor a click on it
+        /// is wrapped round to the opposite edge. It stays there: a pooled bug keeps the AI
+        /// player of its last life, which is taken away.
         /// </summary>
-        Bug BugBesideTheBird(Vector2 pixelsAway, out Vector2 spot)
+        Bug BugBesideTheBird(out Vector2 spot)
         {
             foreach (var enemy in Game.Aliens.ToList())
                 Game.RemovePhysicalSprite(enemy);
             var bug = Bug.CreateBug(Game);
             Game.NewSpriteBaseHelper(bug, Game.World);
-            spot = Game.PlayerShip.PixelWorldPosition + pixelsAway;
+            var bird = Game.PlayerShip.PixelWorldPosition;
+            var middle = Game.PixelWorldBoundary.Center.ToVector2();
+            spot = bird + new Vector2(bird.X < middle.X ? 300 : -300, bird.Y < middle.Y ? 800 : -800);
             bug.PixelWorldPosition = spot;
             bug.PhysicalBody.LinearVelocity = Vector2.Zero;
+            bug.Player = null;
             Game.AddPhysicalSprite(bug);
             _app.RunFrames(1);
             return bug;
@@ -77,9 +83,7 @@ namespace BirdVsDrone.Tests
         {
             _app.Play(PlayerCharacters.Sunny);
             _app.RunFrames(60);   // the camera settles on the bird
-            var rotation = Game.PlayerShip.Rotation;
-            var behind = -new Vector2((float)Math.Cos(rotation), (float)Math.Sin(rotation));
-            var bug = BugBesideTheBird(500 * behind, out var spot);   // on screen, and behind so the bird can't catch it at once
+            var bug = BugBesideTheBird(out var spot);
 
             _app.Click(() => spot);
 
@@ -111,7 +115,7 @@ namespace BirdVsDrone.Tests
             Assert.Equal("tap on bugs to target and catch them.", tip.Label);
             for (int eaten = 1; eaten <= 3; eaten++)
             {
-                var bug = BugBesideTheBird(new Vector2(400, 0), out var spot);
+                var bug = BugBesideTheBird(out var spot);
                 _app.Click(() => spot);
                 bug.PixelWorldPosition = Game.PlayerShip.PixelWorldPosition;
                 _app.RunUntil(() => bug.IsRemoved);
