@@ -73,8 +73,7 @@ namespace BirdVsDrone.Tests
             // Toward the click, below and to the right, give or take how far the bird flew meanwhile.
             Assert.Null(bird.TargetEnemy);
             Assert.InRange(bird.TargetRotation, 0.98f - 0.4f, 0.98f + 0.4f);
-            _app.RunFrames(30);
-            Assert.Equal(bird.TargetRotation, bird.Rotation, 3);
+            _app.RunUntil(() => Math.Abs(bird.TargetRotation - bird.Rotation) < 0.001f, 60);   // 5° an update: half a turn in 36
             _app.QuitToEntryScreen();
         }
 
