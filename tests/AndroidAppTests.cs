@@ -56,9 +56,10 @@ namespace BirdVsDrone.Tests
         public void A_game_ending_past_the_XP_interval_asks_for_an_interstitial_and_one_before_it_does_not()
         {
             var data = (BirdVsDroneData)Game.GameData;
-            var atTheInterval = data.XPWithoutBonusXP - Constants.ADS_XP_INTERVAL_BETWEEN_INTERSTITIALS;
-            data.LastInterstitialXP = atTheInterval;
             _app.Play(PlayerCharacters.Sunny);
+            _app.Click(Game.GameplayScreen.PauseButton);   // paused: the coins, and so the XP, that the game ends with
+            var atTheInterval = data.XPWithoutBonusXP + Game.CurrentCoinTally - Constants.ADS_XP_INTERVAL_BETWEEN_INTERSTITIALS;
+            data.LastInterstitialXP = atTheInterval;
             _app.QuitToEntryScreen();
             Assert.Equal(atTheInterval, data.LastInterstitialXP);
 

@@ -42,10 +42,9 @@ namespace BirdVsDrone.Tests
             var bird = (Bird)Game.PlayerShip;
             var start = bird.PixelWorldPosition;
 
-            _app.RunUntil(() => Game.CurrentScore >= 20);
+            _app.RunUntil(() => Game.CurrentScore >= 20 && Vector(start, bird.PixelWorldPosition) > 100);   // a bug eaten on the way adds score sooner
 
             Assert.Same(Game.HumanPlayer, bird.Player);
-            Assert.True(Vector(start, bird.PixelWorldPosition) > 100);
             _app.QuitToEntryScreen();
         }
 
@@ -53,13 +52,14 @@ namespace BirdVsDrone.Tests
         public void Eating_a_bug_scores_and_drops_coins()
         {
             _app.Play(PlayerCharacters.Sunny);
+            _app.RunFrames(1);   // the enemies of the game's start join the sky, a few perhaps on the bird
             var bug = Arrive(Bug.CreateBug(Game));
-            var score = Game.CurrentScore;
+            var (score, coins) = (Game.CurrentScore, Game.CurrentCoinTally);
 
             _app.RunUntil(() => bug.IsRemoved);
 
             Assert.True(Game.CurrentScore >= score + bug.PointsWhenKilled);
-            Assert.Equal(bug.CoinValue, Game.CurrentCoinTally);
+            Assert.Equal(coins + bug.CoinValue, Game.CurrentCoinTally);
             _app.QuitToEntryScreen();
         }
 
@@ -130,6 +130,7 @@ namespace BirdVsDrone.Tests
             _app.RunFrames(1);   // the enemies of the game's start join the sky
             foreach (var enemy in Game.Aliens.ToList())   // an empty sky, until the next enemy count
                 Game.RemovePhysicalSprite(enemy);
+            _app.RunFrames(1);   // the cleared enemies leave the world after its next step
             var bird = (Bird)Game.PlayerShip;
             var fireball = BirdFireballAbilitySprite.CreateBirdFireballAbilitySprite(Game, Game.World, Game.Content, bird);
 
@@ -153,9 +154,11 @@ namespace BirdVsDrone.Tests
             try
             {
                 _app.Play(PlayerCharacters.Blaze);
-                _app.RunFrames(60);   // the bird has turned to its heading
+                _app.RunFrames(1);   // the enemies of the game's start join the sky
+                _app.RunUntil(() => System.Math.Abs(Game.PlayerShip.TargetRotation - Game.PlayerShip.Rotation) < 0.001f);   // the bird has turned to its heading, long before the next enemy count
                 foreach (var enemy in Game.Aliens.ToList())   // nothing but the boss in the line of fire
                     Game.RemovePhysicalSprite(enemy);
+                _app.RunFrames(1);   // the cleared enemies leave the world after its next step
                 var bird = (Bird)Game.PlayerShip;
                 var boss = DroneBoss.CreateDroneBoss(Game, 7);  // the seventh boss is the black, final one
                 Game.NewSpriteBaseHelper(boss, Game.World);

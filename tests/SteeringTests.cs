@@ -112,6 +112,7 @@ namespace BirdVsDrone.Tests
             Assert.Equal("tap the button for a burst of speed.", tip.Label);
             _app.Click(Game.GameplayScreen.OnScreenAbilityButton);
             Assert.Equal("tap on bugs to target and catch them.", tip.Label);
+            _app.RunUntil(() => Game.Aliens.Any());   // the sky's first bugs; the next enemy count is 250 updates away
             for (int eaten = 1; eaten <= 3; eaten++)
             {
                 var bug = BugBesideTheBird(out var spot);
