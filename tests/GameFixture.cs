@@ -110,6 +110,17 @@ namespace BirdVsDrone.Tests
         }
 
         /// <summary>
+        /// Takes every enemy out of the sky, until the next enemy count. They stay in the world
+        /// for one more step, as removals land after it, so a frame runs before anything else.
+        /// </summary>
+        public void EmptySky()
+        {
+            foreach (var enemy in Game.Aliens.ToList())
+                Game.RemovePhysicalSprite(enemy);
+            RunFrames(1);
+        }
+
+        /// <summary>
         /// A left click on the control's centre, with the mouse, as a player makes it.
         /// </summary>
         public void Click(UIControl control)

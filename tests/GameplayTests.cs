@@ -128,9 +128,7 @@ namespace BirdVsDrone.Tests
         {
             _app.Play(PlayerCharacters.Sunny);
             _app.RunFrames(1);   // the enemies of the game's start join the sky
-            foreach (var enemy in Game.Aliens.ToList())   // an empty sky, until the next enemy count
-                Game.RemovePhysicalSprite(enemy);
-            _app.RunFrames(1);   // the cleared enemies leave the world after its next step
+            _app.EmptySky();
             var bird = (Bird)Game.PlayerShip;
             var fireball = BirdFireballAbilitySprite.CreateBirdFireballAbilitySprite(Game, Game.World, Game.Content, bird);
 
@@ -156,9 +154,7 @@ namespace BirdVsDrone.Tests
                 _app.Play(PlayerCharacters.Blaze);
                 _app.RunFrames(1);   // the enemies of the game's start join the sky
                 _app.RunUntil(() => System.Math.Abs(Game.PlayerShip.TargetRotation - Game.PlayerShip.Rotation) < 0.001f);   // the bird has turned to its heading, long before the next enemy count
-                foreach (var enemy in Game.Aliens.ToList())   // nothing but the boss in the line of fire
-                    Game.RemovePhysicalSprite(enemy);
-                _app.RunFrames(1);   // the cleared enemies leave the world after its next step
+                _app.EmptySky();   // nothing but the boss in the line of fire
                 var bird = (Bird)Game.PlayerShip;
                 var boss = DroneBoss.CreateDroneBoss(Game, 7);  // the seventh boss is the black, final one
                 Game.NewSpriteBaseHelper(boss, Game.World);

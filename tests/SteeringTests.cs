@@ -35,8 +35,7 @@ namespace BirdVsDrone.Tests
         /// </summary>
         Bug BugBesideTheBird(out Vector2 spot)
         {
-            foreach (var enemy in Game.Aliens.ToList())
-                Game.RemovePhysicalSprite(enemy);
+            _app.EmptySky();
             var bug = Bug.CreateBug(Game);
             Game.NewSpriteBaseHelper(bug, Game.World);
             var bird = Game.PlayerShip.PixelWorldPosition;
@@ -64,8 +63,7 @@ namespace BirdVsDrone.Tests
         {
             _app.Play(PlayerCharacters.Sunny);
             _app.RunFrames(60);   // the camera settles on the bird
-            foreach (var enemy in Game.Aliens.ToList())   // an empty sky, until the next enemy count
-                Game.RemovePhysicalSprite(enemy);
+            _app.EmptySky();
             var bird = Game.PlayerShip;
 
             _app.Click(() => bird.PixelWorldPosition + new Vector2(400, 600));
