@@ -33,6 +33,23 @@ namespace BirdVsDrone.Tests
         }
 
         [Fact]
+        public void A_tween_stopped_during_its_delay_does_not_start()
+        {
+            var property = new AnimatedProperty<float>(1f, 0.5f, 10f, -4f, 2f, 6f, EasingFunctions.Linear, EasingFunctions.Linear, 0.25f, 0f);
+            bool done = false;
+
+            property.Play(() => done = true);
+            property.Update(0.1);
+            property.Stop();
+            for (int i = 0; i < 15; i++)
+                property.Update(0.1);
+
+            Assert.False(property.IsPlaying);
+            Assert.False(done);
+            Assert.Equal(2f, property.TweenedValue);
+        }
+
+        [Fact]
         public void An_exiting_tween_runs_from_the_exiting_values()
         {
             var property = new AnimatedProperty<float>(1f, 0.5f, 10f, -4f, 2f, 6f, EasingFunctions.Linear, EasingFunctions.Linear);

@@ -1,10 +1,14 @@
 using System.Linq;
 using BrimeLio.Games.BaseClasses.Portable;
+using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BaseClasses.Portable.UI;
 using BrimeLio.Games.BirdVsDrone;
 using BrimeLio.Games.BirdVsDrone.Menus;
 using BrimeLio.Games.BirdVsDrone.Portable;
+using BrimeLio.Games.BirdVsDrone.Portable.Characters;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using MonoGame.Extended.Tweening;
 using Newtonsoft.Json;
 using Xunit;
 using Anchor = BrimeLio.Games.BaseClasses.Portable.UI.UIControl.AnchorPointEnum;
@@ -123,6 +127,57 @@ namespace BirdVsDrone.Tests
 
             Assert.Equal(table, scores.Scores.Select(s => s.Score));
             Assert.Equal(placement >= 0, scores.Scores.Contains(entry));
+        }
+
+        [Fact]
+        public void The_characters_of_a_container_are_made_once_and_found_by_id()
+        {
+            var birds = GameCharacters<GameCharacter>.GetAllCharacters(typeof(PlayerCharacters));
+
+            Assert.Same(birds, GameCharacters<GameCharacter>.GetAllCharacters(typeof(PlayerCharacters)));
+            Assert.Same(birds[2], GameCharacters<GameCharacter>.GetCharacter(typeof(PlayerCharacters), birds[2].Id));
+        }
+
+        [Fact]
+        public void A_later_animation_frame_and_a_message_are_drawn_centred_on_their_place()
+        {
+            Rectangle DrawSecondFrame(System.Action<SpriteBatch, SingleTextureAnimation> draw) => _app.DrawnBounds(batch =>
+            {
+                var sheet = new Texture2D(batch.GraphicsDevice, 16, 8);   // two 8 x 8 frames
+                sheet.SetData(Enumerable.Repeat(Color.White, 16 * 8).ToArray());
+                var frames = new SingleTextureAnimation(sheet, 1000, 2, false, SpriteEffects.None, 1, 0, new Vector2(100, 100));
+                frames.PlayAnimation(new GameTime());
+                draw(batch, frames);
+            });
+            var message = (MessageSprite)Game.NewSpriteBaseHelper(new MessageSprite("MM", Game.NormalFont, Color.White), Game.World);
+
+            Assert.Equal(new Rectangle(96, 96, 8, 8), DrawSecondFrame((batch, frames) => frames.Draw(batch)));
+            Assert.Equal(new Rectangle(92, 92, 16, 16), DrawSecondFrame((batch, frames) => frames.Draw(batch, new Rectangle(100, 100, 16, 16), Color.White, 0)));
+            Assert.InRange(_app.DrawnBounds(batch => message.Draw(batch, new Point(128, 128))).Center.X, 124, 132);
+        }
+
+        [Fact]
+        public void A_counting_label_ends_on_its_target()
+        {
+            var label = new TweenedTextLabel<float>(Game, Anchor.Center, Game.NormalFont, "0", Color.White, Game.EntryScreen, 1f,
+                EasingFunctions.Linear, formatString: "{0:0.0}");
+            label.TargetLabelValue = 5;
+
+            _app.OnMainThread(() =>
+            {
+                using (var batch = new SpriteBatch(Game.GraphicsDevice))
+                {
+                    batch.Begin();
+                    foreach (var seconds in new[] { 0.5, 0.6 })
+                    {
+                        label.Update(new GameTime(System.TimeSpan.Zero, System.TimeSpan.FromSeconds(seconds)));
+                        label.Draw(batch);
+                    }
+                    batch.End();
+                }
+            });
+
+            Assert.Equal("5.0", label.Label);
         }
 
         [Theory]

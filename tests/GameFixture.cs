@@ -14,6 +14,7 @@ using BrimeLio.Games.BirdVsDrone.Menus;
 using BrimeLio.Games.BirdVsDrone.Portable.Characters;
 using FarseerPhysics;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace BirdVsDrone.Tests
@@ -86,7 +87,7 @@ namespace BirdVsDrone.Tests
             });
         }
 
-        void OnMainThread(Action action)
+        public void OnMainThread(Action action)
         {
             Exception error = null;
             using (var done = new ManualResetEventSlim())
@@ -118,6 +119,33 @@ namespace BirdVsDrone.Tests
             foreach (var enemy in Game.Aliens.ToList())
                 Game.RemovePhysicalSprite(enemy);
             RunFrames(1);
+        }
+
+        /// <summary>
+        /// Draws on a clear 256 x 256 target with the game's graphics, and gives the bounds of
+        /// the pixels drawn.
+        /// </summary>
+        public Rectangle DrawnBounds(Action<SpriteBatch> draw)
+        {
+            var pixels = new Color[256 * 256];
+            OnMainThread(() =>
+            {
+                var device = Game.GraphicsDevice;
+                using (var target = new RenderTarget2D(device, 256, 256))
+                using (var batch = new SpriteBatch(device))
+                {
+                    device.SetRenderTarget(target);
+                    device.Clear(Color.Transparent);
+                    batch.Begin();
+                    draw(batch);
+                    batch.End();
+                    device.SetRenderTarget(null);
+                    target.GetData(pixels);
+                }
+            });
+            var drawn = Enumerable.Range(0, pixels.Length).Where(i => pixels[i].A > 0).ToList();
+            int left = drawn.Min(i => i % 256), top = drawn.Min(i => i / 256);
+            return new Rectangle(left, top, drawn.Max(i => i % 256) + 1 - left, drawn.Max(i => i / 256) + 1 - top);
         }
 
         /// <summary>

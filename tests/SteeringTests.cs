@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BrimeLio.Games.BaseClasses.Portable;
+using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Menus;
 using BrimeLio.Games.BirdVsDrone.Portable;
 using BrimeLio.Games.BirdVsDrone.Portable.Characters;
@@ -73,6 +74,30 @@ namespace BirdVsDrone.Tests
             Assert.InRange(bird.TargetRotation, 0.98f - 0.4f, 0.98f + 0.4f);
             _app.RunUntil(() => Math.Abs(bird.TargetRotation - bird.Rotation) < 0.001f, 60);   // 5° an update: half a turn in 36
             _app.QuitToEntryScreen();
+        }
+
+        [Fact]
+        public void The_camera_follows_the_bird_a_few_pixels_ahead()
+        {
+            _app.Play(PlayerCharacters.Sunny);
+            Game.PlayerShip.TargetRotation = 0;   // east: the camera leads 4.5 px that way
+            _app.RunUntil(() => Math.Abs(Game.Camera.PositionOffsetInWorldPixels.X - 4.5f) < 0.1f, 120);
+
+            // Give or take how far the bird flies in a frame.
+            Assert.InRange(Vector2.Distance(Game.Camera.Position, Game.PlayerShip.PixelWorldPosition), 0, 40);
+            _app.QuitToEntryScreen();
+        }
+
+        [Fact]
+        public void A_sprite_is_found_at_its_nearest_place_round_the_wrapping_world()
+        {
+            var centre = Game.Camera.ConvertScreenToWorldPixel().Center.ToVector2();
+            var width = Game.PixelWorldBoundary.Width;
+            var offScreen = centre + new Vector2(width * 0.4f, 0);   // past the screen's edge, within half the world
+            var roundTheEdge = centre + new Vector2(width * 0.6f, 0);
+
+            Assert.Equal(offScreen, TextureSprite.GetWrappedPixelWorldPosition(offScreen, Game));
+            Assert.Equal(roundTheEdge - new Vector2(width, 0), TextureSprite.GetWrappedPixelWorldPosition(roundTheEdge, Game));
         }
 
         [Fact]

@@ -99,6 +99,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         public void Stop()
         {
             _remainingDelay = 0;
+            _playAfterDelay = false;
             Tween.Stop();
         }
         public void Reset()

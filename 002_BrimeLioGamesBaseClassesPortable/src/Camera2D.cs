@@ -407,7 +407,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
         public Vector2 ConvertWorldPixelOffsetToScreenPixelOffset(Vector2 worldPixelOffset)
         {
-            return ConvertUnits.ToDisplayUnits(worldPixelOffset);
+            return ConvertUnits.ToSimUnits(worldPixelOffset);
         }
         public void Update(GameTime gameTime)
         {

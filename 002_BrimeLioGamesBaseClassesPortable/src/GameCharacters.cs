@@ -23,22 +23,20 @@ namespace BrimeLio.Games.BaseClasses.Portable
         {
             foreach (var cacheArray in _characterCache)
             {
-                // A cached list matches when any of its items has the exact requested runtime
-                // type.
-                if (cacheArray.Any(item => item.GetType() == charactersType))
+                // A cached list matches when its items are of the types of the requested
+                // container's fields.
+                if (cacheArray.Any(item => charactersType.GetTypeInfo().DeclaredFields.Any(fieldInfo => fieldInfo.FieldType == item.GetType())))
                 {
                     return cacheArray;
                 }
             }
 
-            // Every declared field of a GameCharacter subtype, static or not, gives one new
-            // instance.
-            var fieldInfos = charactersType.GetTypeInfo().DeclaredFields.Where(fieldInfo => fieldInfo.FieldType.GetTypeInfo().IsSubclassOf(typeof(GameCharacter)));
+            // Every declared field of a GC subtype, static or not, gives one new instance.
+            var fieldInfos = charactersType.GetTypeInfo().DeclaredFields.Where(fieldInfo => fieldInfo.FieldType.GetTypeInfo().IsSubclassOf(typeof(GC)));
             var result = new List<GC>();
             foreach (var fieldInfo in fieldInfos)
             {
-                // Each character type needs a public parameterless constructor; a type that is not
-                // a GC is added as null.
+                // Each character type needs a public parameterless constructor.
                 result.Add(System.Activator.CreateInstance(fieldInfo.FieldType) as GC);
             }
 

@@ -217,6 +217,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             {
                 this.DrawTilesInPixelRectangle(region, byoSpriteBatch);
             }
+            this.Camera.ResetDistanceFromCamera();
         }
 
         private void DrawTilesInPixelRectangle(RectangleWithOffset region, bool byoSpriteBatch)

@@ -48,17 +48,16 @@ namespace BrimeLio.Games.BaseClasses.Portable
         }
 
         /// <summary>
-        /// The returned task is created but never started, so awaiting it without calling Start
-        /// never completes.
+        /// The returned task has already completed with false: there is no network to sign into.
         /// </summary>
         public Task<bool?> SignIntoGameNetworkWithPublishPermission(bool doLogin)
         {
-            return new Task<bool?>(() => false);
+            return Task.FromResult<bool?>(false);
         }
 
         public Task<bool?> SignIntoGameNetworkWithReadPermission(bool doLogin)
         {
-            return new Task<bool?>(() => false);
+            return Task.FromResult<bool?>(false);
         }
     }
 }

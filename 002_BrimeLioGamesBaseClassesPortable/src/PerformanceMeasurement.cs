@@ -91,9 +91,10 @@ namespace BrimeLio.Games.BaseClasses.Portable
         public long LastDelta { get; private set; }
         public float LastDeltaMilliseconds { get { return LastDelta / 10000f; } }
         /// <summary>
-        /// Integer division truncates to whole ticks before the result is widened to double.
+        /// Integer division truncates to whole ticks before the result is widened to double. Zero
+        /// before any sample.
         /// </summary>
-        public double Average { get { return _totalTicks / _samples; } }
+        public double Average { get { return _samples == 0 ? 0 : _totalTicks / _samples; } }
         public float AverageMilliseconds { get { return (float)(Average / 10000d); } }
         public PhysicsGame Game { get; private set; }
         public string GamePrefix { get; private set; }

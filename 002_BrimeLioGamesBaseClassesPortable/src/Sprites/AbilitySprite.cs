@@ -52,8 +52,9 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         }
 
         /// <summary>
-        /// A recycled sprite that still has a body reuses it without setting it up again. This
-        /// avoids creating a second body and subscribing the collision handler twice.
+        /// A recycled sprite that still has a body reuses it without creating it again. This
+        /// avoids creating a second body and subscribing the collision handler twice; the base
+        /// set-up runs either way.
         /// </summary>
         public override void Initialise()
         {
@@ -64,9 +65,9 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
                 {
                     PhysicalBody.OnCollision += PhysicalBody_OnCollision;
                 }
-
-                base.Initialise();
             }
+
+            base.Initialise();
         }
 
         /// <summary>

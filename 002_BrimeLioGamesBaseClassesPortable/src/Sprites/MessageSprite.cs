@@ -73,7 +73,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
 
             // The body position is in physics units and must be converted to pixels before
             // drawing.
-            Draw(spriteBatch, ConvertUnits.ToDisplayUnits(PhysicalBody.Position) - new Vector2(WidthOfTexture / 2f, 0));
+            Draw(spriteBatch, ConvertUnits.ToDisplayUnits(PhysicalBody.Position));
             base.Draw(spriteBatch);
         }
 
@@ -82,7 +82,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             if (spriteBatch == null)
                 throw new ArgumentException("A SpriteBatch has not been given to this Sprite.");
 
-            Draw(spriteBatch, offsetLocation.ToVector2() - new Vector2(WidthOfTexture / 2f, 0) /* shifted to align center under physical center */);
+            Draw(spriteBatch, offsetLocation.ToVector2() /* the Origin centres the text on it */);
             base.Draw(spriteBatch, offsetLocation);
         }
 

@@ -34,7 +34,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             if (IsVisible)
             {
                 var sourceRectangle = SourceRectangle;
-                var origin = sourceRectangle.Center.ToVector2();
+                var origin = sourceRectangle.Size.ToVector2() / 2f;
 
                 spriteBatch.Draw(SpriteSheet, destinationRectangle, sourceRectangle, color, Rotation + rotationRadians, origin,
                                  spriteEffects == SpriteEffects.None ? SpriteEffects : spriteEffects, 0);
@@ -55,7 +55,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
                                  sourceRectangle,
                                  Color,
                                  Rotation,
-                                 sourceRectangle.Center.ToVector2(),
+                                 sourceRectangle.Size.ToVector2() / 2f,
                                  1f,
                                  SpriteEffects,
                                  0);

@@ -58,8 +58,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         /// </summary>
         public static Vector2 GetWrappedPixelWorldPosition(Vector2 pixelWorldPosition, PhysicsGame game)
         {
-            // Works in world pixels so the deltas compare directly with the camera size and the
-            // world boundary.
+            // Works in world pixels so the deltas compare directly with the world boundary.
             var camera = game.Camera.ConvertScreenToWorldPixel();
             var cameraCenter = camera.Center;
 
@@ -67,23 +66,22 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             var deltaCameraX = cameraCenter.X - pixelWorldPosition.X;
             var deltaCameraY = cameraCenter.Y - pixelWorldPosition.Y;
 
-            // If the camera centre is more than a screen size away,
+            // If the camera centre is more than half a world away,
             // then we need to calculate the flip point.
             var posX = pixelWorldPosition.X;
             var posY = pixelWorldPosition.Y;
-            // A sprite more than a camera width from the camera centre is shifted by one world
-            // width toward the camera. For example, with a camera width of 800, a world width of
-            // 3000, a camera centre x of 100 and a sprite x of 2900, the delta is -2800, so x
-            // becomes -100.
-            if (Math.Abs(deltaCameraX) > camera.Width)
+            // A sprite more than half a world width from the camera centre is shifted by one world
+            // width toward the camera. For example, with a world width of 3000, a camera centre x
+            // of 100 and a sprite x of 2900, the delta is -2800, so x becomes -100.
+            if (Math.Abs(deltaCameraX) > game.PixelWorldBoundary.Width / 2f)
             {
                 if (pixelWorldPosition.X < cameraCenter.X)
                     posX += game.PixelWorldBoundary.Width;
                 else
                     posX -= game.PixelWorldBoundary.Width;
             }
-            // The same rule applies vertically, using the camera height and the world height.
-            if (Math.Abs(deltaCameraY) > camera.Height)
+            // The same rule applies vertically, using the world height.
+            if (Math.Abs(deltaCameraY) > game.PixelWorldBoundary.Height / 2f)
             {
                 if (pixelWorldPosition.Y < cameraCenter.Y)
                     posY += game.PixelWorldBoundary.Height;

@@ -41,9 +41,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             var halfWidth = dims.Item1.Position.X + (dims.Item1.Width / 2);
             var halfHeight = dims.Item1.Position.Y + (dims.Item1.Height / 2);
             var finalRectangle = new MonoGame.Extended.RectangleF(new MonoGame.Extended.Point2(halfWidth, halfHeight), dims.Item1.Size);
-            // For multi-frame animations, the position is shifted by the current frame's index
-            // times the frame's outer width.
-            finalRectangle.Position = finalRectangle.Position + DrawingOffset + (Animation.NumberOfFrames > 1 ? new Point(Animation.CurrentFrameIndex * Animation.FrameOuterWidth, 0) : Point.Zero);
+            finalRectangle.Position = finalRectangle.Position + DrawingOffset;
             Animation.Draw(s, finalRectangle.ToRectangle(), Animation.Color, 0, SpriteEffects.None);
             base.Draw(s);
         }
@@ -317,9 +315,8 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
         private Action _onComplete;
         public override void Draw(SpriteBatch s)
         {
-            // The label text is refreshed only while counting, so the last eased text stays shown
-            // after the count ends.
-            if(_animatedLabelValue != null && _animatedLabelValue.IsPlaying)
+            // The label text follows the count, and shows the target value once the count ends.
+            if(_animatedLabelValue != null)
             {
                 if (String.IsNullOrEmpty(_formatString))
                 {

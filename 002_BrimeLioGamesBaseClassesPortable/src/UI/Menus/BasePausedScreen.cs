@@ -117,7 +117,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                         this, 
                         offset: SettingsButtonOffset, margin: new Vector2(0, 64));
 #if WINDOWS_UWP
-                    _restartButton.Scale = 0.40f;
+                    _settingsButton.Scale = 0.40f;
 #endif
                 }
                 return _settingsButton;
