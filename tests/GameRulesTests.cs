@@ -43,8 +43,12 @@ namespace BirdVsDrone.Tests
 
             data.UpdateGameData(FinishedGame(0, coins: 7, startMS: 5000, endMS: 95000, pausedMS: 10000));   // 80 s played
             data.UpdateGameData(FinishedGame(0, coins: 3, startMS: 100000, endMS: 130000));                // 30 s played
+            var withBonus = FinishedGame(0, coins: 2);
+            withBonus.BonusXP = 4;
+            data.UpdateGameData(withBonus);
 
-            Assert.Equal(10, data.XP);
+            Assert.Equal(16, data.XP);
+            Assert.Equal(12, data.XPWithoutBonusXP);
             Assert.Equal(TimeSpan.FromSeconds(110), data.TotalTimePlayed);
             Assert.Equal(TimeSpan.FromSeconds(80), data.LongestGame);
         }
@@ -140,7 +144,7 @@ namespace BirdVsDrone.Tests
         }
 
         [Fact]
-        public void Sky_tiles_are_picked_by_weight_with_the_first_tile_taking_one_extra_draw()
+        public void Sky_tiles_are_picked_by_weight()
         {
             // The sky map's tile source, as the map calls it for each tile.
             var pickTile = typeof(BirdVsDroneGame).GetMethod("GetSkyTileNear", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
@@ -150,10 +154,10 @@ namespace BirdVsDrone.Tests
                 .Select(i => ((Microsoft.Xna.Framework.Graphics.Texture2D)pickTile.Invoke(_app.Game, new object[] { 0, 0 })).Name)
                 .GroupBy(name => name).ToDictionary(g => g.Key, g => g.Count());
 
-            // Weights 2, 2, 2, 3, 2 drawn from 0 to 11: 3, 2, 2, 3 and 2 draws in 12.
-            var expected = new[] { 3, 2, 2, 3, 2 };
+            // Weights 2, 2, 2, 3, 2: 2, 2, 2, 3 and 2 draws in 11.
+            var expected = new[] { 2, 2, 2, 3, 2 };
             for (int tile = 0; tile < expected.Length; tile++)
-                Assert.InRange(picks["Backgrounds/Sky/Near/near_sky" + tile], draws * expected[tile] / 12 - 120, draws * expected[tile] / 12 + 120);
+                Assert.InRange(picks["Backgrounds/Sky/Near/near_sky" + tile], draws * expected[tile] / 11 - 120, draws * expected[tile] / 11 + 120);
         }
     }
 }

@@ -379,7 +379,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 // getter runs on the next line and Init is not re-entered.
                 CoinTallyLabel = new TextLabel(PhysicsGame, AnchorPointEnum.Center, Game.SubheadingFont, string.Empty, Color.White,
                     parent: _coinBorder,
-                    margin: Vector2.Zero + bannerOffset);
+                    margin: Vector2.Zero);
                 Children.Add(CoinTallyLabel);
 
                 ScoreBorder = new Button(PhysicsGame, AnchorPointEnum.TopRight, Game.Content.Load<Texture2D>("Buttons/score_border"),

@@ -60,7 +60,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
 			// XP comes from coins collected, and bonus XP is added to both BonusXP and XP so that
 			// XPWithoutBonusXP can subtract it back out.
-			XP += values.CoinsCollected;
+			XP += values.CoinsCollected + values.BonusXP;
 
 			CumulativeScore += values.CurrentScore;
 			TotalTimePlayed = TotalTimePlayed.Add(totalPhysicsTimeTaken);

@@ -1411,23 +1411,23 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             foreach(var option in options)
             {
                 rangeTop += option.Weight;
-                // Weight ranges are cumulative and inclusive. With weights 2,2,2,3,2 (total 11),
-                // index 0–2 picks the first option, 3–4 the second, and 10–11 the last.
-                if(index <= rangeTop)
+                // Weight ranges are cumulative and exclude their top. With weights 2,2,2,3,2 (total
+                // 11), index 0–1 picks the first option, 2–3 the second, and 9–10 the last.
+                if(index < rangeTop)
                 {
                     return option.Message;
                 }
             }
-            // This is only reached if index exceeds the weight total, which GetRandomTile's range
+            // This is only reached if index reaches the weight total, which GetRandomTile's range
             // prevents.
             throw new IndexOutOfRangeException();
         }
 
         Texture2D GetRandomTile(string path, WeightedStringOption[] weightedOptions)
         {
-            // Next(0, total+1) yields 0..total inclusive, so the first option has one extra
-            // outcome. For the near sky it gets 3 of 12 draws, not 2 of 11.
-            int index = _randomGenerator.Next(0, GetWeightCount(weightedOptions)+1);
+            // Next(0, total) yields 0..total-1, one outcome for each unit of weight. For the near
+            // sky the first option gets 2 of 11 draws.
+            int index = _randomGenerator.Next(0, GetWeightCount(weightedOptions));
             string tile = GetWeightedOption(index, weightedOptions);
             return Content.Load<Texture2D>(String.Format("{0}/{1}", path, tile));
         }

@@ -58,9 +58,11 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
             {
                 returnSprite._creationTime = null;
                 returnSprite.BulletDirection = direction;
+                returnSprite.Sprite = returnSprite._spriteWithThisAbility = spriteWithThisAbility;
+                returnSprite.PhysicalWorld = world;
             }
-            // When the sprite comes from the pool only the creation time and the direction are
-            // set; it takes its owner when it fires.
+            // When the sprite comes from the pool its creation time, direction, owner and world
+            // are set again.
             return returnSprite;
         }
 

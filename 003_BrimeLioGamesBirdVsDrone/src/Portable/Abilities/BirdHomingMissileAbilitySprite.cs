@@ -83,9 +83,10 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			}
 			else
 			{
-				// A reused pooled sprite keeps its previous _bird; only the delay is refreshed
-				// here.
+				// A reused pooled sprite takes the bird asking for it, and the delay.
 				sprite._delayBetweenMissilesMS = delayBetweenMissilesMS;
+				sprite.Sprite = sprite._spriteWithThisAbility = sprite._bird = bird;
+				sprite.PhysicalWorld = world;
 			}
 
 			return sprite;

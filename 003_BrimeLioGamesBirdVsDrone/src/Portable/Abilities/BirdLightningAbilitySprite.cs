@@ -80,7 +80,11 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
                     bird,
                     delayBetweenStrikes);
             else
+            {
                 returnSprite._delayBetweenMissilesMS = delayBetweenStrikes;
+                returnSprite.Sprite = returnSprite._spriteWithThisAbility = returnSprite._bird = bird;
+                returnSprite.PhysicalWorld = world;
+            }
             // The draw counter is reset on both the new and the pooled path, otherwise a reused
             // strike that had already drawn twice would never draw again.
             returnSprite._drawnCount = 0;

@@ -42,6 +42,11 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			{
 				sprite = new BirdMineAbilitySprite(game, world, content, bird);
 			}
+			else
+			{
+				sprite.Sprite = sprite._spriteWithThisAbility = bird;
+				sprite.PhysicalWorld = world;
+			}
 
 			return sprite;
 		}
@@ -121,6 +126,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 
 		public override void Initialise()
 		{
+			_exploded = false;
 			if (this.CurrentAnimation == null)
 			{
 				var singleStaticMine = new SingleSpriteAnimation(this,

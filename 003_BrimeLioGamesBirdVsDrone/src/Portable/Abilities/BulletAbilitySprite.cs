@@ -72,13 +72,13 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 			// Shots only launch while playing or on the game-over screen.
 			if (this.Game.GameState == GameStateEnum.Running || this.Game.GameState == GameStateEnum.Demo)
 			{
-				_spriteWithThisAbility.ShipState = TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>.ShipStateEnum.SpecialAbility;
-				DoAbility(source, gameTime);
-	
-
-				// Health cost is charged whenever the state allows firing, even when DoAbility
-				// refuses the shot due to its delay.
-				_spriteWithThisAbility.CurrentHealthPercent -= _spriteWithThisAbility.SpecialAbilityHealthCost;
+				// The ship state is set and the health cost charged only for a shot DoAbility
+				// launches, not for one it refuses due to its delay.
+				if (DoAbility(source, gameTime))
+				{
+					_spriteWithThisAbility.ShipState = TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>.ShipStateEnum.SpecialAbility;
+					_spriteWithThisAbility.CurrentHealthPercent -= _spriteWithThisAbility.SpecialAbilityHealthCost;
+				}
 			}
 		}
 		#endregion

@@ -45,8 +45,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 		private Color? _color;
 		/// <summary>
-		/// Cached on first read and never cleared, so a pooled bug keeps the colour of its first
-		/// animation even after Initialise assigns a new one.
+		/// Cached on first read, and cleared when Initialise assigns a new animation.
 		/// </summary>
 		public Color Color
 		{
@@ -64,6 +63,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		public override void Initialise()
 		{
 			this.CurrentAnimation = this.EnemyCharacter.GetAnimation(this, this.Content);
+			_color = null;
 
 			base.Initialise();
 		}

@@ -69,8 +69,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
         protected virtual void LoadAnimations()
         {
             StraightAheadAnimation = EnemyCharacters.Drone.GetAnimation(this, Content);
-            // Overwrites the animation loaded on the line above with CurrentAnimation, so the
-            // order of these two lines matters.
+            // StraightAheadAnimation is not overridden here, so it is CurrentAnimation and this
+            // assigns the animation loaded above to itself.
             StraightAheadAnimation = CurrentAnimation;
         }
 

@@ -137,8 +137,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
             _turret = character.LoadTurretAnimations(this, body, this.Game.Content);
             _flames = character.LoadTurretFlameAnimations(this, this.Game.Content, _turret);
             _flames.AddRange( character.LoadChassisFlameAnimations(this, this.Game.Content, body));
-            // StraightAheadAnimation is finally replaced by CurrentAnimation, so it must be
-            // assigned last.
+            // StraightAheadAnimation is not overridden, so it is CurrentAnimation and this assigns
+            // the body animation built above to itself.
             StraightAheadAnimation = CurrentAnimation;
         }
 

@@ -31,7 +31,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 			base.Initialise();
 
 			// Subscribed after base.Initialise, so the handler is attached to whatever body the
-			// base setup leaves in place.
+			// base setup leaves in place, once however often Initialise runs.
+			this.PhysicalBody.OnCollision -= PhysicalBody_OnCollision;
 			this.PhysicalBody.OnCollision += PhysicalBody_OnCollision;
 		}
 
