@@ -8,7 +8,8 @@ using Xunit;
 namespace BirdVsDrone.Tests
 {
     /// <summary>
-    /// The Android providers: Google ads behind their flags and loading state, and the pause on a ringing phone.
+    /// The Android providers: Google ads behind their flags and loading state, the pause on a ringing phone, and the
+    /// Facebook sign-in.
     /// </summary>
     [Collection("game")]
     public class AndroidProvidersTests
@@ -70,6 +71,17 @@ namespace BirdVsDrone.Tests
             new GamePhoneCallListener(() => game).OnCallStateChanged(state, "0123456789");
 
             Assert.Equal(pauses, game.Pauses);
+        }
+
+        [Fact]
+        public void A_sign_in_reports_whether_it_signed_in()
+        {
+            var facebook = new AndroidFacebookGameNetworkProvider(_app.Activity, new[] { "public_profile" });
+
+            var signIn = facebook.SignIntoGameNetworkWithReadPermission(true);
+
+            Assert.True(signIn.Wait(5000));
+            Assert.False(signIn.Result);   // no access token
         }
     }
 }

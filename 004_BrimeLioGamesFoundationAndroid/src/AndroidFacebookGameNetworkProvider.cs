@@ -55,9 +55,8 @@ namespace BrimeLio.Games.Foundation.Android
                 }
             }
 
-            // This task is created but not started, so awaiting it without calling Start never
-            // completes; when run, it reads the token at that moment.
-            return new Task<bool?>(() => { return AccessToken.CurrentAccessToken != null; });
+            // This task is started at once and reads the token when it runs.
+            return Task.Run<bool?>(() => { return AccessToken.CurrentAccessToken != null; });
         }
 
         public Task<bool?> SignIntoGameNetworkWithReadPermission(bool doLogin)
