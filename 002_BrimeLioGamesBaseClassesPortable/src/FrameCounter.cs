@@ -35,8 +35,9 @@ namespace BrimeLio.Games.BaseClasses.Portable
             TotalSeconds += elapsedSeconds;
             TotalFrames += 1;
 
-            // Drops the oldest frames until the window is no longer than SamplePeriod.
-            while (TotalSeconds > SamplePeriod)
+            // Drops the oldest frames until the window is no longer than SamplePeriod, keeping at
+            // least the newest frame.
+            while (TotalSeconds > SamplePeriod && _frameDeltas.Count > 1)
             {
                 double x = _frameDeltas.Dequeue();
 

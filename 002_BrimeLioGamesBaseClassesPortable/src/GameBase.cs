@@ -202,7 +202,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         {
             get
             {
-                var unchanged = Window.ClientBounds.Center;
+                var unchanged = new Point(Window.ClientBounds.Width / 2, Window.ClientBounds.Height / 2);
                 var changed = new Vector2(unchanged.X, unchanged.Y);
                 return changed;
             }

@@ -968,9 +968,8 @@ namespace BrimeLio.Games.BaseClasses.Portable
             {
                 GameOverScreen.IsHidden = !ReferenceEquals(GameOverScreen, screenToShow);
             }
-            // Returning to gameplay records the pause length, measured only from the most recent
-            // pause; it does not add to earlier pauses. The state is then restored to the last
-            // gameplay state, or Running when none is recorded.
+            // Returning to gameplay adds the length of the pause to the game's earlier pauses. The
+            // state is then restored to the last gameplay state, or Running when none is recorded.
             if (ReferenceEquals(GameplayScreen, screenToShow))
             {
                 AdsProvider.ShowBannerAd = false;
@@ -978,7 +977,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
                 {
                     // gameTime is required on this path and on the pause path below. Calls that
                     // omit it throw when they hit either one.
-                    TotalGamePauseTimeMS = gameTime.TotalGameTime.TotalMilliseconds - PauseStartTimeMS;
+                    TotalGamePauseTimeMS += gameTime.TotalGameTime.TotalMilliseconds - PauseStartTimeMS;
                 }
                 GameState = GameStateLastGameplayState ?? GameStateEnum.Running;
             }

@@ -148,6 +148,11 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             return X == other.X && Y == other.Y;
         }
 
+        public override int GetHashCode()
+        {
+            return X * 397 ^ Y;
+        }
+
         /// <summary>
         /// Returns Rectangle.Empty when the tile lies outside the given world rectangle.
         /// </summary>
