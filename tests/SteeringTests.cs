@@ -80,6 +80,7 @@ namespace BirdVsDrone.Tests
         public void The_camera_follows_the_bird_a_few_pixels_ahead()
         {
             _app.Play(PlayerCharacters.Sunny);
+            _app.EmptySky();
             Game.PlayerShip.TargetRotation = 0;   // east: the camera leads 4.5 px that way
             _app.RunUntil(() => Math.Abs(Game.Camera.PositionOffsetInWorldPixels.X - 4.5f) < 0.1f, 120);
 
