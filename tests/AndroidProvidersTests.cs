@@ -3,6 +3,7 @@ using Android.Telephony;
 using Android.Views;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.Foundation.Android;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace BirdVsDrone.Tests
@@ -74,14 +75,14 @@ namespace BirdVsDrone.Tests
         }
 
         [Fact]
-        public void A_sign_in_reports_whether_it_signed_in()
+        public async Task A_sign_in_reports_whether_it_signed_in()
         {
             var facebook = new AndroidFacebookGameNetworkProvider(_app.Activity, new[] { "public_profile" });
 
             var signIn = facebook.SignIntoGameNetworkWithReadPermission(true);
 
-            Assert.True(signIn.Wait(5000));
-            Assert.False(signIn.Result);   // no access token
+            Assert.Same(signIn, await Task.WhenAny(signIn, Task.Delay(5000)));
+            Assert.False(await signIn);   // no access token
         }
     }
 }
