@@ -26,7 +26,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// <value>
         ///   <c>true</c> if [interstitial ads disabled]; otherwise, <c>false</c>.
         /// </value>
-        bool InterstitialBannerAdsDisabled { get; }
+        bool InterstitialAdsDisabled { get; }
 
         /// <summary>
         ///   Gets a value indicating whether [rewarded video ads disabled].

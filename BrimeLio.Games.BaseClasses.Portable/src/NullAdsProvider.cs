@@ -20,7 +20,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             }
         }
 
-        public bool InterstitialBannerAdsDisabled
+        public bool InterstitialAdsDisabled
         {
             get
             {

@@ -31,12 +31,12 @@ namespace BrimeLio.Games.Foundation.Android
             _newInterstitialAdLoader = newInterstitialAdLoader;
 
             BannerAdsDisabled = bannerAdsDisabled;
-            InterstitialBannerAdsDisabled = interstitialAdsDisabled;
+            InterstitialAdsDisabled = interstitialAdsDisabled;
             RewardedVideoAdsDisabled = rewardedVideoAdsDisabled;
 		}
 
         public bool BannerAdsDisabled { get; }
-        public bool InterstitialBannerAdsDisabled { get; }
+        public bool InterstitialAdsDisabled { get; }
         public bool RewardedVideoAdsDisabled { get; }
 
         public bool ShowBannerAd 
@@ -109,7 +109,7 @@ namespace BrimeLio.Games.Foundation.Android
 
         public void PopupAd()
         {
-            if (InterstitialBannerAdsDisabled)
+            if (InterstitialAdsDisabled)
                 return;
 
             var interstitialAd = _interstitialAd();
