@@ -40,7 +40,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         private float _trauma;
         private Random _random = new Random();
         private Vector2 _positionOffsetInWorldPixels = Vector2.Zero;
-        private Vector2? _positionOffsetInScreenPixels;
+        private Vector2? _positionOffsetInSimUnits;
         /// <summary>
         /// Largest shake displacement per axis, reached only at full trauma.
         /// </summary>
@@ -159,8 +159,8 @@ namespace BrimeLio.Games.BaseClasses.Portable
                 _currentZoom = value;
                 // Zoom is held between 0.02 and 20.
                 _currentZoom = MathHelper.Clamp(_currentZoom, MinZoom, MaxZoom);
-                // Clears the cached screen offset so it is worked out again on its next read.
-                _positionOffsetInScreenPixels = null;
+                // Clears the cached simulation offset so it is worked out again on its next read.
+                _positionOffsetInSimUnits = null;
             }
         }
 
@@ -325,11 +325,11 @@ namespace BrimeLio.Games.BaseClasses.Portable
             get { return _positionOffsetInWorldPixels; }
             set
             {
-                // Only a change in value clears the cached screen offset.
+                // Only a change in value clears the cached simulation offset.
                 if (value != _positionOffsetInWorldPixels)
                 {
                     _positionOffsetInWorldPixels = value;
-                    _positionOffsetInScreenPixels = null;
+                    _positionOffsetInSimUnits = null;
                 }
             }
         }
@@ -390,22 +390,21 @@ namespace BrimeLio.Games.BaseClasses.Portable
             Trauma = difference < 0 ? 0f : (float)difference;
         }
 
-        private Vector2? PositionOffsetInScreenPixels
+        private Vector2? PositionOffsetInSimUnits
         {
             get
             {
                 // Cached after the first read until zoom or the world offset changes.
-                if (!_positionOffsetInScreenPixels.HasValue)
+                if (!_positionOffsetInSimUnits.HasValue)
                 {
-                    var offsetInScreenPixels = ConvertWorldPixelOffsetToScreenPixelOffset(PositionOffsetInWorldPixels);
-                    _positionOffsetInScreenPixels = offsetInScreenPixels;
+                    _positionOffsetInSimUnits = ConvertWorldPixelOffsetToSimOffset(PositionOffsetInWorldPixels);
                 }
 
-                return _positionOffsetInScreenPixels;
+                return _positionOffsetInSimUnits;
             }
         }
 
-        public Vector2 ConvertWorldPixelOffsetToScreenPixelOffset(Vector2 worldPixelOffset)
+        public Vector2 ConvertWorldPixelOffsetToSimOffset(Vector2 worldPixelOffset)
         {
             return ConvertUnits.ToSimUnits(worldPixelOffset);
         }
@@ -422,7 +421,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
                         PositionOffsetInWorldPixels, PositionOffsetInWorldPixelsTarget);
                     // Both offsets are added to the body position in simulation units before the
                     // target is clamped.
-                    _targetPosition = TrackingBody.Position + PositionOffsetInScreenPixels.Value + CameraShakeOffsetInScreenPixels;
+                    _targetPosition = TrackingBody.Position + PositionOffsetInSimUnits.Value + CameraShakeOffsetInScreenPixels;
                     if (_minPosition != _maxPosition)
                         Vector2.Clamp(ref _targetPosition, ref _minPosition, ref _maxPosition, out _targetPosition);
                 }
@@ -502,12 +501,12 @@ namespace BrimeLio.Games.BaseClasses.Portable
         public Rectangle ConvertScreenToWorldPixel()
         {
             var topLeft = _graphics.Viewport.Bounds.Location;
-            var topLeftPhysical = ConvertScreenToWorldPixel(topLeft);
+            var topLeftWorldPixel = ConvertScreenToWorldPixel(topLeft);
             var bottomRight = new Point(topLeft.X + _graphics.Viewport.Bounds.Width, topLeft.Y + _graphics.Viewport.Bounds.Height);
-            var bottomRightPhysical = ConvertScreenToWorldPixel(bottomRight);
+            var bottomRightWorldPixel = ConvertScreenToWorldPixel(bottomRight);
 
             // Uses the full viewport bounds, converted to world pixels.
-            return new Rectangle(topLeftPhysical, new Point(bottomRightPhysical.X - topLeftPhysical.X, bottomRightPhysical.Y - topLeftPhysical.Y));
+            return new Rectangle(topLeftWorldPixel, new Point(bottomRightWorldPixel.X - topLeftWorldPixel.X, bottomRightWorldPixel.Y - topLeftWorldPixel.Y));
         }
 
         public Vector2 ConvertPhysicalToScreen(Vector2 location)

@@ -21,13 +21,13 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
         public static List<GC> GetAllCharacters(System.Type charactersType)
         {
-            foreach (var cacheArray in _characterCache)
+            foreach (var cachedList in _characterCache)
             {
                 // A cached list matches when its items are of the types of the requested
                 // container's fields.
-                if (cacheArray.Any(item => charactersType.GetTypeInfo().DeclaredFields.Any(fieldInfo => fieldInfo.FieldType == item.GetType())))
+                if (cachedList.Any(item => charactersType.GetTypeInfo().DeclaredFields.Any(fieldInfo => fieldInfo.FieldType == item.GetType())))
                 {
-                    return cacheArray;
+                    return cachedList;
                 }
             }
 

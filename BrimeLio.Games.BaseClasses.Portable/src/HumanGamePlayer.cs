@@ -81,16 +81,16 @@ namespace BrimeLio.Games.BaseClasses.Portable
 					_currentMouseState = Mouse.GetState();
 
 					// make a list of buttons that are pressed
-					var ppb = _previousMouseState.GetPressedButtons();
+					var previousPressed = _previousMouseState.GetPressedButtons();
 
 					// buttons pressed now that were not pressed before become pressed events
-					var cpb = _currentMouseState.GetPressedButtons();
-					for (int i = 0; i < cpb.Length; i++)
+					var currentButtons = _currentMouseState.GetPressedButtons();
+					for (int i = 0; i < currentButtons.Length; i++)
 					{
 
-						var button = cpb[i];
+						var button = currentButtons[i];
 
-						if (!ppb.Any(prev => prev == button))
+						if (!previousPressed.Any(prev => prev == button))
 						{
 							var e = new MouseButtonEvent()
 							{
@@ -106,15 +106,15 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
 					// A button released now but pressed last frame is not in the previous released
 					// list, so it yields exactly one Released event.
-					var prbs = _previousMouseState.GetReleasedButtons();
-					cpb = _currentMouseState.GetReleasedButtons();
+					var previousReleased = _previousMouseState.GetReleasedButtons();
+					currentButtons = _currentMouseState.GetReleasedButtons();
 
-					for (int i = 0; i < cpb.Length; i++)
+					for (int i = 0; i < currentButtons.Length; i++)
 					{
 
-						var button = cpb[i];
+						var button = currentButtons[i];
 
-						if (!prbs.Any(prev => prev == button))
+						if (!previousReleased.Any(prev => prev == button))
 						{
 							var e = new MouseButtonEvent()
 							{
@@ -132,7 +132,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
 					foreach (var button in _currentMouseState.GetPressedButtons())
 					{
 						// if held before
-						if (ppb.Contains(button))
+						if (previousPressed.Contains(button))
 						{
 							// held event
 							var e = new MouseButtonEvent()

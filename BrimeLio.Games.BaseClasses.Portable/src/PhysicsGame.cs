@@ -53,8 +53,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             {
                 divideBy = 75.0f;
             }
-            var _zoomTarget = Camera.Zoom - ((Camera.Zoom - TargetZoom) / divideBy);
-            return _zoomTarget;
+            return Camera.Zoom - ((Camera.Zoom - TargetZoom) / divideBy);
         }
 
         public EasingFunction CameraZoomEasingFunction { get; set; }
@@ -100,7 +99,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
                 this._pendingAdditions.Add(s);
             }
         }
-        private void AddPhysicalSprites2()
+        private void AddPendingPhysicalSprites()
         {
             foreach (var q in this._pendingAdditions)
             {
@@ -122,7 +121,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// Each removed sprite is flagged and notified before its body leaves the world; pooled
         /// sprites keep their body so they can be reused.
         /// </summary>
-        private void RemovePhysicalSprites2()
+        private void RemovePendingPhysicalSprites()
         {
             foreach (var q in this._pendingRemovals)
             {
@@ -189,11 +188,11 @@ namespace BrimeLio.Games.BaseClasses.Portable
                     // Order matters: new sprites join after the sprite updates and before the
                     // step, and removals happen after the step so no body is removed while the
                     // world is stepping.
-                    this.AddPhysicalSprites2();
+                    this.AddPendingPhysicalSprites();
                     // Farseer takes seconds, so milliseconds are scaled by 0.001: for example
                     // 16.67 ms becomes 0.01667.
                     this.World.Step((float)gameTime.ElapsedGameTime.TotalMilliseconds * 0.001f);
-                    this.RemovePhysicalSprites2();
+                    this.RemovePendingPhysicalSprites();
                     this.Camera.Update(gameTime);
                     break;
             }

@@ -76,19 +76,19 @@ namespace BrimeLio.Games.BaseClasses.Portable
             int bottomScreenHeight = bottomClip > 0 ? screen.Height - bottomClip : 0;
             int topScreenHeight = topClip > 0 ? screen.Height - topClip : 0;
 
-            bool tl = leftClip > 0;
-            bool tr = rightClip > 0;
-            bool ttop = topClip > 0;
-            bool tbottom = bottomClip > 0;
+            bool clipsLeft = leftClip > 0;
+            bool clipsRight = rightClip > 0;
+            bool clipsTop = topClip > 0;
+            bool clipsBottom = bottomClip > 0;
 
-            bool fullScreen = !tl && !tr && !ttop && !tbottom;
+            bool fullScreen = !clipsLeft && !clipsRight && !clipsTop && !clipsBottom;
             // Crossing an edge on both axes gives four regions, crossing one axis gives two, and
             // no crossing gives the screen itself. This assumes the screen crosses at most one
             // edge per axis, so it must not be wider or taller than the world.
-            RectangleWithOffset[] rectangles = new RectangleWithOffset[(tl || tr) && (ttop || tbottom) ? 4 : (fullScreen ? 1 : 2)];
-            if (tl)
+            RectangleWithOffset[] rectangles = new RectangleWithOffset[(clipsLeft || clipsRight) && (clipsTop || clipsBottom) ? 4 : (fullScreen ? 1 : 2)];
+            if (clipsLeft)
             {
-                if (ttop)
+                if (clipsTop)
                 {
                     // The overhang region takes an offset of plus one world size on each clipped
                     // axis. That maps it onto the opposite side of the world, which is drawn in
@@ -98,7 +98,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
                     rectangles[2] = new RectangleWithOffset(screen.Left, world.Top, leftClip, topScreenHeight, new Point(world.Width, 0));
                     rectangles[3] = new RectangleWithOffset(world.Left, world.Top, leftScreenWidth, topScreenHeight, Point.Zero);
                 }
-                else if (tbottom)
+                else if (clipsBottom)
                 {
                     rectangles[0] = new RectangleWithOffset(screen.Left, screen.Top, leftClip, bottomScreenHeight, new Point(world.Width, 0));
                     // Past the bottom edge, the offset subtracts the world height, wrapping the
@@ -113,16 +113,16 @@ namespace BrimeLio.Games.BaseClasses.Portable
                     rectangles[1] = new RectangleWithOffset(world.Left, screen.Top, leftScreenWidth, screen.Height, Point.Zero);
                 }
             }
-            else if (tr)
+            else if (clipsRight)
             {
-                if (ttop)
+                if (clipsTop)
                 {
                     rectangles[0] = new RectangleWithOffset(screen.Left, screen.Top, rightScreenWidth, topClip, new Point(0, world.Height));
                     rectangles[1] = new RectangleWithOffset(world.Right, screen.Top, rightClip, topClip, new Point(-world.Width, world.Height));
                     rectangles[2] = new RectangleWithOffset(world.Right, world.Top, rightClip, topScreenHeight, new Point(-world.Width, 0));
                     rectangles[3] = new RectangleWithOffset(world.Right - rightScreenWidth, world.Top, rightScreenWidth, topScreenHeight, Point.Zero);
                 }
-                else if (tbottom)
+                else if (clipsBottom)
                 {
                     rectangles[0] = new RectangleWithOffset(world.Right, screen.Top, rightClip, bottomScreenHeight, new Point(-world.Width, 0));
                     rectangles[1] = new RectangleWithOffset(world.Right, world.Bottom, rightClip, bottomClip, new Point(-world.Width, -world.Height));
@@ -135,12 +135,12 @@ namespace BrimeLio.Games.BaseClasses.Portable
                     rectangles[1] = new RectangleWithOffset(world.Right - rightScreenWidth, screen.Top, rightScreenWidth, screen.Height, Point.Zero);
                 }
             }
-            else if (ttop)
+            else if (clipsTop)
             {
                 rectangles[0] = new RectangleWithOffset(screen.Left, screen.Top, screen.Width, topClip, new Point(0, world.Height));
                 rectangles[1] = new RectangleWithOffset(screen.Left, world.Top, screen.Width, topScreenHeight, Point.Zero);
             }
-            else if (tbottom)
+            else if (clipsBottom)
             {
                 rectangles[0] = new RectangleWithOffset(screen.Left, world.Bottom, screen.Width, bottomClip, new Point(0, -world.Height));
                 rectangles[1] = new RectangleWithOffset(screen.Left, world.Bottom - bottomScreenHeight, screen.Width, bottomScreenHeight, Point.Zero);

@@ -603,8 +603,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             {
                 // This reads the first entry of the local table and so requires at least one
                 // stored score. An empty table throws here.
-                int currentHS = CurrentScore > GameData.LocalHighScores.Scores[0].Score ? CurrentScore : GameData.LocalHighScores.Scores[0].Score;
-                return currentHS;
+                return CurrentScore > GameData.LocalHighScores.Scores[0].Score ? CurrentScore : GameData.LocalHighScores.Scores[0].Score;
             }
         }
 
@@ -1220,11 +1219,11 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
                                     if (player != null)
                                     {
-                                        var touchInputs2 = player.GetUnhandledTouchScreenEvents(gameTime);
+                                        var playerTouchScreenInputs = player.GetUnhandledTouchScreenEvents(gameTime);
 
                                         if (sprite == PlayerShip && (PlayerShip.Player.TouchControlMethodChosen == GamePlayer.TouchControlMethod.FlickStyle))
                                         {
-                                            var touchEvents = touchInputs2.OfType<GestureInputEvent>();
+                                            var touchEvents = playerTouchScreenInputs.OfType<GestureInputEvent>();
                                             var firstflick = touchEvents.FirstOrDefault(input => input.GestureType == Microsoft.Xna.Framework.Input.Touch.GestureType.Flick);
                                             if (firstflick != null) // fling ship in flicked direction
                                             {
@@ -1232,7 +1231,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
                                                 // negated to match the ship's rotation sense. Only
                                                 // the first flick each frame is used, and it is
                                                 // marked handled.
-                                                PlayerShip.TargetRotation = 0 - MonoGame.Extended.Angle.FromVector(new Microsoft.Xna.Framework.Vector2(firstflick.Delta.X, firstflick.Delta.Y)).Radians;
+                                                PlayerShip.TargetRotation = 0 - MonoGame.Extended.Angle.FromVector(firstflick.Delta).Radians;
 
                                                 firstflick.IsHandled = true;
                                             }
@@ -1252,7 +1251,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
                                             // overrides the target chosen by an earlier one in the
                                             // same frame. With no tap, one pass runs without one, so
                                             // a mouse click can stand for it.
-                                            foreach (var screenTap in touchInputs2.Where(i => !i.IsHandled && i.IsTap).DefaultIfEmpty())
+                                            foreach (var screenTap in playerTouchScreenInputs.Where(i => !i.IsHandled && i.IsTap).DefaultIfEmpty())
                                             {
                                                 if (screenTap != null)
                                                 {
@@ -1273,8 +1272,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
 
                                                 if (tapLocation.HasValue)
                                                 {
-                                                    var tapPixelWorldPoint = Camera.ConvertScreenToWorldPixel(tapLocation.Value);
-                                                    var tapInPixelWorldSpace = tapPixelWorldPoint.ToPoint();
+                                                    var tapInPixelWorldSpace = Camera.ConvertScreenToWorldPixel(tapLocation.Value).ToPoint();
 
                                                     BrimeLio.Games.BaseClasses.Portable.Sprites.TextureSpriteBase<ENEMYCHARS, PLAYERCHARS> closestEnemy = null;
                                                     var closestEnemyDistanceFromPoint = -1.0f;
@@ -1319,12 +1317,12 @@ namespace BrimeLio.Games.BaseClasses.Portable
                                                     // zooming out widens it in world pixels. For
                                                     // example, a visible area of 2000x1200 gives a
                                                     // 400x240 box centred on the tap.
-                                                    var wrappedTapWorldRectArea = renderedZoomedRect.Width / 5;
+                                                    var wrappedTapWorldRectWidth = renderedZoomedRect.Width / 5;
                                                     var wrappedTapWorldRectHeight = renderedZoomedRect.Height / 5;
-                                                    var wrappedTapWorldRectLocation = new Microsoft.Xna.Framework.Point(pixelTapWorldPointWithWrapping.X - (wrappedTapWorldRectArea / 2),
+                                                    var wrappedTapWorldRectLocation = new Microsoft.Xna.Framework.Point(pixelTapWorldPointWithWrapping.X - (wrappedTapWorldRectWidth / 2),
                                                                                                                         pixelTapWorldPointWithWrapping.Y - (wrappedTapWorldRectHeight / 2));
 
-                                                    var wrappedTapWorldRect = new Microsoft.Xna.Framework.Rectangle(wrappedTapWorldRectLocation, new Microsoft.Xna.Framework.Point(wrappedTapWorldRectArea, wrappedTapWorldRectHeight));
+                                                    var wrappedTapWorldRect = new Microsoft.Xna.Framework.Rectangle(wrappedTapWorldRectLocation, new Microsoft.Xna.Framework.Point(wrappedTapWorldRectWidth, wrappedTapWorldRectHeight));
 
                                                     // Candidates are compared against the tap point
                                                     // after wrapping, not the raw converted point.
@@ -1336,21 +1334,21 @@ namespace BrimeLio.Games.BaseClasses.Portable
                                                     // tap point. The -1 starting distance is never
                                                     // compared, because the first candidate is always
                                                     // taken outright.
-                                                    foreach (var targettt in possibleTargets.Where(i => IsTargetableEnemy(i)))
+                                                    foreach (var target in possibleTargets.Where(i => IsTargetableEnemy(i)))
                                                     {
                                                         if (closestEnemy == null)
                                                         {
-                                                            closestEnemy = targettt;
-                                                            closestEnemyDistanceFromPoint = Microsoft.Xna.Framework.Vector2.Distance(pixelTapWorldPointWithWrapping.ToVector2(), targettt.PixelWorldPosition);
+                                                            closestEnemy = target;
+                                                            closestEnemyDistanceFromPoint = Microsoft.Xna.Framework.Vector2.Distance(pixelTapWorldPointWithWrapping.ToVector2(), target.PixelWorldPosition);
                                                         }
                                                         else
                                                         {
-                                                            var thisEnemyDist = Microsoft.Xna.Framework.Vector2.Distance(pixelTapWorldPointWithWrapping.ToVector2(), targettt.PixelWorldPosition);
+                                                            var thisEnemyDist = Microsoft.Xna.Framework.Vector2.Distance(pixelTapWorldPointWithWrapping.ToVector2(), target.PixelWorldPosition);
 
                                                             if (thisEnemyDist < closestEnemyDistanceFromPoint)
                                                             {
                                                                 closestEnemyDistanceFromPoint = thisEnemyDist;
-                                                                closestEnemy = targettt;
+                                                                closestEnemy = target;
                                                             }
                                                         }
                                                     }
@@ -1487,8 +1485,6 @@ namespace BrimeLio.Games.BaseClasses.Portable
         {
             // The game-over screen is shown before a possible interstitial, so the ad appears over
             // it. The high-score flag is cleared for the next game.
-            var isHighScoreRecord = GameData.LocalHighScoresBroken;
-
             IsTutorial = false;
 
             ShowScreen(ScreenTypeEnum.GameOver, gameTime);
@@ -1577,14 +1573,14 @@ namespace BrimeLio.Games.BaseClasses.Portable
             {
                 foreach (var sprite in toDraw.Where(s => region.OriginalRectangle.Intersects(s.PixelWorldRectangle)).ToList().OrderBy(s => s.DrawIndex))
                 {
-                    var spriteWorldPoint = sprite.PixelWorldRectangle;
+                    var spriteWorldRectangle = sprite.PixelWorldRectangle;
 
                     // The region offset maps the sprite's world position onto the wrapped copy of
                     // the world that is visible on screen.
-                    var finaleWorldPoint = new Microsoft.Xna.Framework.Point(spriteWorldPoint.X - region.Offset.X,
-                                                                            spriteWorldPoint.Y - region.Offset.Y);
+                    var finalWorldPoint = new Microsoft.Xna.Framework.Point(spriteWorldRectangle.X - region.Offset.X,
+                                                                            spriteWorldRectangle.Y - region.Offset.Y);
 
-                    var adjustedCenter = new Microsoft.Xna.Framework.Point((int)(finaleWorldPoint.X + (sprite.WidthOfTexture / 2f)), (int)(finaleWorldPoint.Y + (sprite.HeightOfTexture / 2f)));
+                    var adjustedCenter = new Microsoft.Xna.Framework.Point((int)(finalWorldPoint.X + (sprite.WidthOfTexture / 2f)), (int)(finalWorldPoint.Y + (sprite.HeightOfTexture / 2f)));
                     sprite.Draw(spriteBatch, adjustedCenter);
                     // Physics bodies are enabled only for sprites that are actually drawn this
                     // frame.
