@@ -39,14 +39,12 @@ namespace BrimeLio.Games.BaseClasses.Portable
             // least the newest frame.
             while (TotalSeconds > SamplePeriod && _frameDeltas.Count > 1)
             {
-                double x = _frameDeltas.Dequeue();
-
-                TotalSeconds -= x;
+                TotalSeconds -= _frameDeltas.Dequeue();
                 TotalFrames -= 1;
             }
 
             // With a SamplePeriod of 1 and frames of 0.016 s, about 62 frames give about 62 fps.
-            CurrentFramesPerSecond = (double)TotalFrames / TotalSeconds;
+            CurrentFramesPerSecond = TotalFrames / TotalSeconds;
         }
     }
 }

@@ -36,8 +36,7 @@ namespace BrimeLio.Games.BaseClasses.Portable
             // Only DirectX gets a fixed window sized from the display.
             if ((Platform == SupportedPlatform.DirectX))
             {
-                var originalDimensionsInfo = new Vector2(1080, 1800);
-                var originalDimensions = originalDimensionsInfo;
+                var originalDimensions = new Vector2(1080, 1800);
                 // The window is a quarter of the display height with a 1080:1800 aspect ratio; a
                 // 1080-pixel display gives 162x270.
                 var percentZoom = (GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height * 0.25f) / originalDimensions.Y;
@@ -202,9 +201,8 @@ namespace BrimeLio.Games.BaseClasses.Portable
         {
             get
             {
-                var unchanged = new Point(Window.ClientBounds.Width / 2, Window.ClientBounds.Height / 2);
-                var changed = new Vector2(unchanged.X, unchanged.Y);
-                return changed;
+                var centre = new Point(Window.ClientBounds.Width / 2, Window.ClientBounds.Height / 2);
+                return new Vector2(centre.X, centre.Y);
             }
         }
 

@@ -239,7 +239,6 @@ namespace BrimeLio.Games.BaseClasses.Portable
                     var x = Math.Abs((t.PixelOffsetFromOriginScaled.X - visibleRectangle.X) / t.Scale);
                     var y = Math.Abs((t.PixelOffsetFromOriginScaled.Y - visibleRectangle.Y) / t.Scale);
                     var sourceRectangle = new Rectangle(new Point((int)x, (int)y), new Point((int)(visibleRectangle.Width / t.Scale), (int)(visibleRectangle.Height / t.Scale)));
-                    var screenVectorTL = this.Camera.ConvertScreenToWorldPixel(new Point(0, 0));
                     // Subtracting the region offset moves wrapped regions back next to the visible
                     // screen.
                     var offSetPixelPos = new Point(visibleRectangle.Location.X - region.Offset.X, visibleRectangle.Location.Y - region.Offset.Y);

@@ -23,7 +23,6 @@ namespace BrimeLio.Games.BaseClasses.Portable
             GamePrefix = gamePrefix ?? string.Empty;
             Prefix = measurementPrefix ?? string.Empty;
             OutputFrequency = outputFrequency;
-            Prefix = measurementPrefix ?? string.Empty;
             AnomolyThreshold = anomolyThreshold;
             BreakOnAnomoly = breakOnAnomoly;
             SamplesBeforeAnomolyTesting = samplesBeforeAnomolyTesting;
@@ -95,11 +94,11 @@ namespace BrimeLio.Games.BaseClasses.Portable
         /// before any sample.
         /// </summary>
         public double Average { get { return _samples == 0 ? 0 : _totalTicks / _samples; } }
-        public float AverageMilliseconds { get { return (float)(Average / 10000d); } }
+        public float AverageMilliseconds { get { return (float)(Average / TimeSpan.TicksPerMillisecond); } }
         public PhysicsGame Game { get; private set; }
         public string GamePrefix { get; private set; }
         public long Maximum { get { return _maximum; } }
-        public int MaximumMilliseconds { get { return (int)(_maximum / 10000); } }
+        public int MaximumMilliseconds { get { return (int)(_maximum / TimeSpan.TicksPerMillisecond); } }
         public long Samples { get { return _samples; } }
     }
 }
