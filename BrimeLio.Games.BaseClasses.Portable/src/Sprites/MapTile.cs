@@ -52,8 +52,8 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         {
             get
             {
-                var offsetX = 0 - (float)_mapSizeInTiles.X / 2f + this.X; //intit is half of the map width in tiles, wth means we start on the left hand side fo the map
-                var offsetY = 0 - (float)_mapSizeInTiles.Y / 2f + this.Y; //intit is half of the map height in tiles, wth means we start on the top of map
+                var offsetX = 0 - _mapSizeInTiles.X / 2f + this.X; //intit is half of the map width in tiles, wth means we start on the left hand side fo the map
+                var offsetY = 0 - _mapSizeInTiles.Y / 2f + this.Y; //intit is half of the map height in tiles, wth means we start on the top of map
                 return new Vector2(offsetX, offsetY);
             }
         }
@@ -112,8 +112,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             protected set
             {
                 // Any animation that is not a SingleSpriteAnimation is stored as null.
-                var singleAnimation = value as SingleSpriteAnimation;
-                _currentAnimation = singleAnimation;
+                _currentAnimation = value as SingleSpriteAnimation;
             }
         }
 

@@ -54,7 +54,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         /// </summary>
         public override Vector2 Origin
         {
-            get { return new Vector2((float)_size.X / 2f, (float)_size.Y / 2f); }
+            get { return new Vector2(_size.X / 2f, _size.Y / 2f); }
         }
         public override int WidthOfTexture
         {

@@ -129,8 +129,6 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
 
         private static void AddSpriteToPool(Type ofType, SpriteBase instance)
         {
-            var typeName = ofType.Name;
-
             GetSpritePool(ofType).Add(instance);
         }
 
@@ -224,9 +222,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
                     throw new ArgumentException();
                 }
 
-                var position = ConvertUnits.ToSimUnits(value);
-
-                PhysicalBody.Position = position;
+                PhysicalBody.Position = ConvertUnits.ToSimUnits(value);
             }
         }
         /// <summary>

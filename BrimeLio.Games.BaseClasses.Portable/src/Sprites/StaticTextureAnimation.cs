@@ -53,8 +53,8 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         public int CurrentFrameIndex => 0;
         public int StartFrame => 0;
         public Color Color { get; set; }
-        public int FrameOuterWidth => Texture == null ? 0 : Texture == null ? 0 : Texture.Width;
-        public int FrameOuterHeight => Texture == null ? 0 : Texture == null ? 0 : Texture.Height;
+        public int FrameOuterWidth => Texture == null ? 0 : Texture.Width;
+        public int FrameOuterHeight => Texture == null ? 0 : Texture.Height;
         public Texture2D SpriteSheet => Texture;
         public IAnimation MainAnimation => this;
         public float Rotation { get; set; }

@@ -324,26 +324,25 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             // The step is capped at TurnRateDegrees per call, so large turns take several frames.
             CalculateRotateDelta(Rotation, TargetRotation, TurnRateDegrees, out newChangeInRotation);
             Rotation = Rotation + newChangeInRotation;
-            var rotated = newChangeInRotation;
             if (hasRotateAnimations)
             {
-                if (!(rotated > 0 || rotated < 0) || !(rotated > -0.0075f && rotated < 0.0075f))
+                if (!(newChangeInRotation > 0 || newChangeInRotation < 0) || !(newChangeInRotation > -0.0075f && newChangeInRotation < 0.0075f))
                 {
-                    if ((rotated > 0) && CurrentAnimation != RotateRightAnimation)
+                    if ((newChangeInRotation > 0) && CurrentAnimation != RotateRightAnimation)
                     {
                         // During a special ability the current animation is kept rather than
                         // replaced by a turn animation.
                         if (ShipState != ShipStateEnum.SpecialAbility)
                             CurrentAnimation = RotateRightAnimation;
                     }
-                    else if ((rotated < 0) && CurrentAnimation != RotateLeftAnimation)
+                    else if ((newChangeInRotation < 0) && CurrentAnimation != RotateLeftAnimation)
                     {
                         if (ShipState != ShipStateEnum.SpecialAbility)
                             CurrentAnimation = RotateLeftAnimation;
                     }
                 }
             }
-            return rotated;
+            return newChangeInRotation;
         }
 
         /// <summary>

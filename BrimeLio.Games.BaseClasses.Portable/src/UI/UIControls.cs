@@ -197,8 +197,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
         protected virtual void NextState()
         {
             // States cycle in order and wrap around. For example, with three states, 2 becomes 0.
-            var newState = (CurrentState + 1) % StateCount;
-            CurrentState = newState;
+            CurrentState = (CurrentState + 1) % StateCount;
         }
 
         public override void Draw(SpriteBatch s)

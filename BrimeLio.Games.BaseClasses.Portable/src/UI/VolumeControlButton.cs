@@ -50,14 +50,14 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             // Each button is pushed out by half its own width, plus half the width of the volume
             // text measured at construction, plus a 5 px gap. The offsets stay the same when the
             // text width changes later.
-            Decrease.Offset = new Vector2((float)(-(
+            Decrease.Offset = new Vector2(-(
                               Decrease.GetSize().X / 2 +
                               _volumeValueFont.MeasureString(_getVolume.Invoke().ToString()).X / 2f +
-                              _buttonOffset.X)), -1);
-            Increase.Offset = new Vector2((float)(
+                              _buttonOffset.X), -1);
+            Increase.Offset = new Vector2(
                 Increase.GetSize().X / 2 +
                 _volumeValueFont.MeasureString(_getVolume.Invoke().ToString()).X / 2f +
-                _buttonOffset.X), 0);
+                _buttonOffset.X, 0);
         }
 
         public void Refresh()
@@ -88,7 +88,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             // so it is narrower than the span the children cover.
             var width = buttonSize.X/2 + 2*_buttonOffset.X + buttonSize2.X/2;
             var labelSize = _volumeValueFont.MeasureString(_getVolume.Invoke().ToString());
-            return new Vector2((float) width, labelSize.Y);
+            return new Vector2(width, labelSize.Y);
         }
     }
 }

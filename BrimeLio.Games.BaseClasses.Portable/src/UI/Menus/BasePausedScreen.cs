@@ -74,7 +74,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             {
                 if (_playButton == null)
                 {
-                    _playButton = new Button((PhysicsGame)Game, AnchorPointEnum.Center,
+                    _playButton = new Button(Game, AnchorPointEnum.Center,
                         Game.Content.Load<Texture2D>(BigPlayButtonTexture), this,
                         offset: PlayButtonOffset);
                 }
@@ -91,7 +91,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             {
                 if (_restartButton == null)
                 {
-                    _restartButton = new Button((PhysicsGame)Game, AnchorPointEnum.BottomCenter, 
+                    _restartButton = new Button(Game, AnchorPointEnum.BottomCenter, 
                         Game.Content.Load<Texture2D>(RestartButtonTexture), this,
                         offset: ResetButtonOffset,
                         margin: new Vector2(0, 64));
@@ -110,7 +110,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
         {
             get
             {
-                if (_settingsButton == null && _settingsButton == null)
+                if (_settingsButton == null)
                 {
                     _settingsButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, 
                         PhysicsGame.Content.Load<Texture2D>(SettingsButtonTexture), 
@@ -133,7 +133,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
             {
                 if (_title == null)
                 {
-                    _title = new TextLabel((PhysicsGame)Game, AnchorPointEnum.TopCenter, TitleFont, "Paused", Color.Yellow, this, offset: new Vector2(0, 0));
+                    _title = new TextLabel(Game, AnchorPointEnum.TopCenter, TitleFont, "Paused", Color.Yellow, this, offset: new Vector2(0, 0));
                 }
                 return _title;
             }
