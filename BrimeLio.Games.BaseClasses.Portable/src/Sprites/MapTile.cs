@@ -171,9 +171,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             var screenX = visibleRectangle.X - pixelScreenWorldRectangle.X;
             var screenY = visibleRectangle.Y - pixelScreenWorldRectangle.Y;
 
-            var screenRectangle = new Rectangle(new Point(screenX, screenY), visibleRectangle.Size);
-
-            return screenRectangle;
+            return new Rectangle(new Point(screenX, screenY), visibleRectangle.Size);
         }
     }
 }

@@ -102,9 +102,9 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             {
                 var sum = 0;
 
-                foreach (var type in _spritePool)
+                foreach (var pool in _spritePool)
                 {
-                    sum += type.Item2.Count();
+                    sum += pool.Item2.Count();
                 }
 
                 return sum;
@@ -117,9 +117,9 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
                 var sums = new Tuple<string, int>[_spritePool.Count()];
 
                 var i = 0;
-                foreach (var type in _spritePool)
+                foreach (var pool in _spritePool)
                 {
-                    sums[i] = new Tuple<string, int>(type.Item1.Name, type.Item2.Count());
+                    sums[i] = new Tuple<string, int>(pool.Item1.Name, pool.Item2.Count());
                     i++;
                 }
 

@@ -59,8 +59,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
         public static Vector2 GetWrappedPixelWorldPosition(Vector2 pixelWorldPosition, PhysicsGame game)
         {
             // Works in world pixels so the deltas compare directly with the world boundary.
-            var camera = game.Camera.ConvertScreenToWorldPixel();
-            var cameraCenter = camera.Center;
+            var cameraCenter = game.Camera.ConvertScreenToWorldPixel().Center;
 
             // Work out how far away both the camera position and this sprite's position are
             var deltaCameraX = cameraCenter.X - pixelWorldPosition.X;

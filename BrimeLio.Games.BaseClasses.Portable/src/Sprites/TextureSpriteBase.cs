@@ -218,17 +218,17 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             }
 
             // Keep the body's speed within the maximum speed
-            var l = PhysicalBody.LinearVelocity.Length();
-            var MaximumSpeed = GetMaximumSpeed(gameTime);
+            var speed = PhysicalBody.LinearVelocity.Length();
+            var maximumSpeed = GetMaximumSpeed(gameTime);
 
             // Clamps speed while keeping direction. For example, velocity (6,8) has length 10;
             // with a maximum of 5 it becomes (3,4). A zero vector is never normalised, because its
             // length cannot exceed a non-negative maximum.
-            if (l > MaximumSpeed)
+            if (speed > maximumSpeed)
             {
                 var v = new Vector2(PhysicalBody.LinearVelocity.X, PhysicalBody.LinearVelocity.Y);
                 v.Normalize();
-                PhysicalBody.LinearVelocity = v*MaximumSpeed;
+                PhysicalBody.LinearVelocity = v*maximumSpeed;
             }
 
             // Steering and thrust run only when the player produced an input array this frame.
@@ -365,11 +365,11 @@ namespace BrimeLio.Games.BaseClasses.Portable.Sprites
             {
                 // Adding 2π puts the difference back in the range -π to π, so the turn takes the
                 // short way round.
-                rotateDeltaRadians = (MathHelper.Pi*2) + (rotateDeltaRadians);
+                rotateDeltaRadians = MathHelper.TwoPi + (rotateDeltaRadians);
             }
             else if (rotateDeltaRadians > Math.PI)
             {
-                rotateDeltaRadians = -(MathHelper.Pi*2) + (rotateDeltaRadians);
+                rotateDeltaRadians = -MathHelper.TwoPi + (rotateDeltaRadians);
             }
 
             bool clockwise;

@@ -120,7 +120,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
 
         public AnchorPointEnum? Origin { get; private set; }
 
-        public UIControl(PhysicsGame game, AnchorPointEnum anchor, UIControl parent, AnchorPointEnum? origin = null, Vector2? topLeftMargin = null, Vector2? bottomRightMargin = null, Vector2? position = null)
+        public UIControl(PhysicsGame game, AnchorPointEnum anchor, UIControl parent, AnchorPointEnum? origin = null, Vector2? topLeftMargin = null, Vector2? bottomRightMargin = null, Vector2? offset = null)
         {
             AnimatedProperties = new List<Func<IUpdateable>>();
             PhysicsGame = game;
@@ -131,7 +131,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             _topLeftMargin = topLeftMargin ?? Vector2.Zero;
             _bottomRightMargin = bottomRightMargin ?? Vector2.Zero;
 
-            _offset = position ?? new Vector2();
+            _offset = offset ?? new Vector2();
             Children = new List<UIControl>();
             Touches = new List<TouchLocation>();
             DrawingAlpha = 1.0f;
@@ -195,7 +195,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             if (OnHardwareBackButton != null)
             {
                 // Only the first unhandled Back event is passed on and marked handled.
-                var hie = inputEvents.OfType<HardwareInputEvent>().FirstOrDefault(hie2 => !hie2.IsHandled && hie2.Button == HardwareButtons.Back);
+                var hie = inputEvents.OfType<HardwareInputEvent>().FirstOrDefault(e => !e.IsHandled && e.Button == HardwareButtons.Back);
                 if (hie != null)
                 {
                     OnHardwareBackButton(gameTime, hie);
@@ -243,11 +243,11 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
             {
                 child.Update(gameTime);
             }
-            foreach (var aProp in AnimatedProperties)
+            foreach (var propertyGenerator in AnimatedProperties)
             {
-                var aProp2 = aProp();
+                var property = propertyGenerator();
                 // Elapsed time is passed in seconds.
-                aProp2?.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+                property?.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
             }
             if (DrawingScaleTween != null && DrawingScaleTween.IsPlaying)
             {

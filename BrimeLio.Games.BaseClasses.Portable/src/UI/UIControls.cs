@@ -38,9 +38,9 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
         public override void Draw(SpriteBatch s)
         {
             var dims = GetDestinationRectangle(false);
-            var halfWidth = dims.Item1.Position.X + (dims.Item1.Width / 2);
-            var halfHeight = dims.Item1.Position.Y + (dims.Item1.Height / 2);
-            var finalRectangle = new MonoGame.Extended.RectangleF(new MonoGame.Extended.Point2(halfWidth, halfHeight), dims.Item1.Size);
+            var centerX = dims.Item1.Position.X + (dims.Item1.Width / 2);
+            var centerY = dims.Item1.Position.Y + (dims.Item1.Height / 2);
+            var finalRectangle = new MonoGame.Extended.RectangleF(new MonoGame.Extended.Point2(centerX, centerY), dims.Item1.Size);
             finalRectangle.Position = finalRectangle.Position + DrawingOffset;
             Animation.Draw(s, finalRectangle.ToRectangle(), Animation.Color, 0, SpriteEffects.None);
             base.Draw(s);

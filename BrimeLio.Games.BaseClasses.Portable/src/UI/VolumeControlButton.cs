@@ -37,12 +37,12 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
         {
             _getVolume = getVolume;
             _volumeValueFont = volumeValueFont;
-            const UIControl.AnchorPointEnum buttonConfig = AnchorPointEnum.Center;
-            Decrease = new Button(game, buttonConfig, descreaseTexture, this, offset: new Vector2(-1, 0), spriteEffects: decreaseButtonSpriteEffects);
+            const UIControl.AnchorPointEnum buttonAnchor = AnchorPointEnum.Center;
+            Decrease = new Button(game, buttonAnchor, descreaseTexture, this, offset: new Vector2(-1, 0), spriteEffects: decreaseButtonSpriteEffects);
             // The label text is read once here and only changes through Refresh.
             VolumeLabel = new TextLabel(game, AnchorPointEnum.Center, _volumeValueFont, $"{getVolume()}", Color.White, this,
                 offset: new Vector2(0, 0));
-            Increase = new Button(game, buttonConfig, increaseTexture, this, offset: new Vector2(1, 0), spriteEffects: increaseButtonSpriteEffects);
+            Increase = new Button(game, buttonAnchor, increaseTexture, this, offset: new Vector2(1, 0), spriteEffects: increaseButtonSpriteEffects);
             Children.Add(Decrease);
             Children.Add(VolumeLabel);
             Children.Add(Increase);
@@ -82,11 +82,11 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI
 
         public override Vector2 GetSize()
         {
-            var buttonSize = Increase.GetSize();
-            var buttonSize2 = Decrease.GetSize();
+            var increaseSize = Increase.GetSize();
+            var decreaseSize = Decrease.GetSize();
             // The width counts half of each button plus two gaps but leaves out the label width,
             // so it is narrower than the span the children cover.
-            var width = buttonSize.X/2 + 2*_buttonOffset.X + buttonSize2.X/2;
+            var width = increaseSize.X/2 + 2*_buttonOffset.X + decreaseSize.X/2;
             var labelSize = _volumeValueFont.MeasureString(_getVolume.Invoke().ToString());
             return new Vector2(width, labelSize.Y);
         }

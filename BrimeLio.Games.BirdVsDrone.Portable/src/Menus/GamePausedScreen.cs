@@ -39,11 +39,11 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             get { return Game.TitleFont; }
         }
 
-        public override string BigPlayButtonTexture
+        public override string BigPlayButtonAssetName
         {
             get { return "Buttons/play_big"; }
         }
-        public override string RestartButtonTexture
+        public override string RestartButtonAssetName
         {
             get { return "Buttons/restart"; }
         }
@@ -61,7 +61,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         /// Restart sits 128 units right of the centred play button and settings 128 units left,
         /// keeping the three buttons symmetric.
         /// </summary>
-        public override Vector2? ResetButtonOffset
+        public override Vector2? RestartButtonOffset
         {
             get
             {
@@ -75,7 +75,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 return new Vector2(-128f, 0f);
             }
         }
-        public override string SettingsButtonTexture
+        public override string SettingsButtonAssetName
         {
             get { return "Buttons/settings"; }
         }

@@ -21,12 +21,12 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
         /// <summary>
         /// Get the big play button Texture2D asset name to load.
         /// </summary>
-        public abstract string BigPlayButtonTexture { get; }
+        public abstract string BigPlayButtonAssetName { get; }
 
         /// <summary>
         /// Get the restart button Texture2D asset name to load.
         /// </summary>
-        public abstract string RestartButtonTexture { get; }
+        public abstract string RestartButtonAssetName { get; }
 
         /// <summary>
         /// Get the title font.
@@ -36,7 +36,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
         /// <summary>
         /// Get the restart button offset.
         /// </summary>
-        public abstract Vector2? ResetButtonOffset { get; }
+        public abstract Vector2? RestartButtonOffset { get; }
 
         /// <summary>
         /// Get the settings button offset.
@@ -46,7 +46,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
         /// <summary>
         /// Get the settings button texture.
         /// </summary>
-        public abstract string SettingsButtonTexture { get; }
+        public abstract string SettingsButtonAssetName { get; }
 
         /// <summary>
         /// Initialize the paused screen object.
@@ -75,7 +75,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                 if (_playButton == null)
                 {
                     _playButton = new Button(Game, AnchorPointEnum.Center,
-                        Game.Content.Load<Texture2D>(BigPlayButtonTexture), this,
+                        Game.Content.Load<Texture2D>(BigPlayButtonAssetName), this,
                         offset: PlayButtonOffset);
                 }
                 return _playButton;
@@ -92,8 +92,8 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                 if (_restartButton == null)
                 {
                     _restartButton = new Button(Game, AnchorPointEnum.BottomCenter, 
-                        Game.Content.Load<Texture2D>(RestartButtonTexture), this,
-                        offset: ResetButtonOffset,
+                        Game.Content.Load<Texture2D>(RestartButtonAssetName), this,
+                        offset: RestartButtonOffset,
                         margin: new Vector2(0, 64));
 #if WINDOWS_UWP
                     _restartButton.Scale = 0.40f;
@@ -113,7 +113,7 @@ namespace BrimeLio.Games.BaseClasses.Portable.UI.Menus
                 if (_settingsButton == null)
                 {
                     _settingsButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, 
-                        PhysicsGame.Content.Load<Texture2D>(SettingsButtonTexture), 
+                        PhysicsGame.Content.Load<Texture2D>(SettingsButtonAssetName), 
                         this, 
                         offset: SettingsButtonOffset, margin: new Vector2(0, 64));
 #if WINDOWS_UWP
