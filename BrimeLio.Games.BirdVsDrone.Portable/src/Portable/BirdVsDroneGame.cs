@@ -1565,20 +1565,19 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         }
         internal void OnEnemyCollision(TextureSprite source, SpriteBase target, float healthEffect)
         {
-            // Physics categories: Cat2 is the bird, Cat3 the out-of-bounds guide, Cat4 bugs and
-            // drones, and Cat5 abilities. "EnemySprite" here means a bug, and "PlayerSprite" means
-            // a drone or boss.
-            bool sourceIsBird = source.PhysicalCategory == Category.Cat2;
-            bool sourceIsOutOfBoundsGuide = source.PhysicalCategory == Category.Cat3;
-            bool sourceIsEnemy = source.PhysicalCategory == Category.Cat4 && (source is Drone || source is DroneBoss);
-            bool targetIsEnemySprite = target.PhysicalCategory == Category.Cat4 && target is Bug;
-            bool targetIsPlayerSprite = target.PhysicalCategory == Category.Cat4 && (target is Drone || target is DroneBoss);
-            bool targetIsAbility = target.PhysicalCategory == Category.Cat5;
+            // Physics categories: the bird, the bird's shots, bugs and drones (enemy sprites), and
+            // the boss's shots (enemy fire).
+            bool sourceIsBird = source.PhysicalCategory == Constants.PhysicalCategories.FriendlySprite;
+            bool sourceIsBirdShot = source.PhysicalCategory == Constants.PhysicalCategories.FriendlyFire;
+            bool sourceIsEnemy = source.PhysicalCategory == Constants.PhysicalCategories.EnemySprite && (source is Drone || source is DroneBoss);
+            bool targetIsBug = target.PhysicalCategory == Constants.PhysicalCategories.EnemySprite && target is Bug;
+            bool targetIsDrone = target.PhysicalCategory == Constants.PhysicalCategories.EnemySprite && (target is Drone || target is DroneBoss);
+            bool targetIsEnemyShot = target.PhysicalCategory == Constants.PhysicalCategories.EnemyFire;
 
             ExplosionBase explosion = null;
             if(sourceIsBird)
             {
-                if(targetIsEnemySprite)
+                if(targetIsBug)
                 {
                     if(IsTutorial && (source as Bird).TargetEnemy == target)
                     {
@@ -1588,28 +1587,28 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 }
                 else
                 {
-                    if (targetIsPlayerSprite)
+                    if (targetIsDrone)
                     {
                         PlayerShip.CurrentHealthPercent += healthEffect;
                         Camera.Trauma += 1f;
                     }
                 }
             }
-            else if(sourceIsEnemy || sourceIsOutOfBoundsGuide)
+            else if(sourceIsEnemy || sourceIsBirdShot)
             {
-                if (targetIsEnemySprite)
+                if (targetIsBug)
                 {
                     explosion = SmallExplosion.CreateSmallExplosion(
                         this, 
                         150f
                     );
-                    if(sourceIsOutOfBoundsGuide)
+                    if(sourceIsBirdShot)
                     {
                         Camera.Trauma += 0.35f;
                         explosion.PlaySound();
                     }
                 }
-                else if (targetIsPlayerSprite)
+                else if (targetIsDrone)
                 {
                     var teg = target as DroneBoss;
                     if(teg!=null)
@@ -1655,10 +1654,10 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
             if (GameState == GameStateEnum.Running || GameState == GameStateEnum.Ending)
             {
-                // Points and coins are awarded only when the bird or the out-of-bounds guide
+                // Points and coins are awarded only when the bird or one of its shots
                 // destroys a target with non-negative health effect. Drone hits on the bird
                 // (negative effect) award nothing. Premium doubles the coin count.
-                if (healthEffect >= 0 && (sourceIsBird || sourceIsOutOfBoundsGuide))
+                if (healthEffect >= 0 && (sourceIsBird || sourceIsBirdShot))
                 {
                     var enemy = target as Enemy;
                     CurrentScore = CurrentScore + enemy.PointsWhenKilled;
@@ -1682,7 +1681,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
                     AddPhysicalSprite(scorePoints);
                 }
-                else if (healthEffect < 0 && sourceIsBird && targetIsAbility)
+                else if (healthEffect < 0 && sourceIsBird && targetIsEnemyShot)
                 {
                     PlayerShip.CurrentHealthPercent += healthEffect;
                     explosion = LargeExplosion.CreateLargeExplosion(this);

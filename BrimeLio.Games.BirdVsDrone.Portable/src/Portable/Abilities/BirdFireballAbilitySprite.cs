@@ -70,7 +70,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         /// Gets the physical bodies category.
         /// </summary>
         /// <value>The physical bodies category.</value>
-        public override Category PhysicalCategory { get { return Category.Cat3; } }
+        public override Category PhysicalCategory { get { return Constants.PhysicalCategories.FriendlyFire; } }
         /// <summary>
         /// Gets the radius.
         /// </summary>

@@ -53,7 +53,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 
 		public override Category PhysicalCategory
 		{
-			get { return Category.Cat3; }
+			get { return Constants.PhysicalCategories.FriendlyFire; }
 		}
 
 		public override float Density

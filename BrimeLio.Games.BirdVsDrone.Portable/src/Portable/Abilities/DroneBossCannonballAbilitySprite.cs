@@ -44,7 +44,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 
 		public override Category PhysicalCategory
 		{
-			get { return Category.Cat5; }
+			get { return Constants.PhysicalCategories.EnemyFire; }
 		}
 
 		public override void TriggerSpecialAbility(TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> source, GameTime gameTime)

@@ -92,14 +92,14 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 			get 
 			{ 
 				return 
-					Category.Cat4 |
-					Category.Cat5;
+					Constants.PhysicalCategories.EnemySprite |
+					Constants.PhysicalCategories.EnemyFire;
 			}
 		}
 
 		public override Category PhysicalCategory
 		{
-			get { return Category.Cat2; }
+			get { return Constants.PhysicalCategories.FriendlySprite; }
 		}
 
 		public override float FullHealthPercent
@@ -429,7 +429,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 				float amount = 0;
 				if (this.Game.GameState == GameStateEnum.Running &&
-					enemy.PhysicalCategory == Category.Cat4)
+					enemy.PhysicalCategory == Constants.PhysicalCategories.EnemySprite)
 				{
 					var isBug = enemy is Bug;
 					var isDrone = enemy is Drone;
@@ -452,9 +452,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 					return true;
 				}
 
-				// Cat5 bodies always apply the poison amount, whatever their type.
+				// Enemy fire always applies the poison amount, whatever its type.
 				if (this.Game.GameState == GameStateEnum.Running &&
-					enemy.PhysicalCategory == Category.Cat5)
+					enemy.PhysicalCategory == Constants.PhysicalCategories.EnemyFire)
 				{
 					amount = this.PoisonHealthPoints;
 

@@ -45,20 +45,20 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		{
 			get
 			{
-				return FarseerPhysics.Dynamics.Category.Cat4;
+				return Constants.PhysicalCategories.EnemySprite;
 			}
 		}
 
 		/// <summary>
-		/// Cat2 is the bird's category, so enemies hit the bird, each other (Cat4) and Cat3 bodies.
+		/// Enemies hit the bird, each other and the bird's shots.
 		/// </summary>
 		public override FarseerPhysics.Dynamics.Category CollidesWith
 		{
 			get
 			{
-				return FarseerPhysics.Dynamics.Category.Cat2 |
-					FarseerPhysics.Dynamics.Category.Cat3 |
-					FarseerPhysics.Dynamics.Category.Cat4;
+				return Constants.PhysicalCategories.FriendlySprite |
+					Constants.PhysicalCategories.FriendlyFire |
+					Constants.PhysicalCategories.EnemySprite;
 			}
 		}
 
