@@ -221,7 +221,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         public const Single DRONE_TURN_RATE = 1F;
         public const Single ENEMY_BASE_HIT_DAMAGE_PCT = 100F;
         /// <summary>
-        /// Enemy speed is scaled by 1.1 for each step of this many points.
+        /// Enemy speed is scaled by 1.1 once the score passes this many points.
         /// </summary>
         public const Int32 ENEMY_SPEED_INCREASE_SCORE = 5000;
         public const Single ENEMY_SPEED_INCREASE_FACTOR = 1.1F;

@@ -75,7 +75,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         /// Gets the radius.
         /// </summary>
         /// <value>The radius.</value>
-        public override float Radius { get { return 1.5f; } }
+        public override float Radius { get { return Constants.BULLET_RADIUS; } }
         /// <summary>
         /// Physicals the body on collision.
         /// </summary>
@@ -99,7 +99,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
             get
             {
                 // A density of zero gives the fireball body no mass of its own.
-                return 0;
+                return Constants.BULLET_DENSITY;
             }
         }
 
@@ -113,7 +113,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
             {
                 // Movement is driven by this fixed velocity, which does not vary with the owner or
                 // the chosen direction.
-                return 200;
+                return Constants.BIRD_BULLET_VELOCITY;
             }
         }
 

@@ -123,17 +123,17 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 
 		public override float Radius
 		{
-			get { return 1.5f; }
+			get { return Constants.BULLET_RADIUS; }
 		}
 
 		public override float Density
 		{
-			get { return 0f; }
+			get { return Constants.BULLET_DENSITY; }
 		}
 
 		public override float BulletVelocity
 		{
-			get { return 200f; }
+			get { return Constants.BIRD_BULLET_VELOCITY; }
 		}
 
 		protected TextureSpriteBase<GameCharacters<GameCharacter>, GameCharacters<GameCharacter>> TargetEnemy { get; set; }

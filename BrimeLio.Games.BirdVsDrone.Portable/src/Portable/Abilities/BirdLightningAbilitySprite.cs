@@ -100,7 +100,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         /// Gets the radius.
         /// </summary>
         /// <value>The radius.</value>
-        public override float Radius { get { return 1.5f; } }
+        public override float Radius { get { return Constants.BULLET_RADIUS; } }
 
         /// <summary>
         /// Update the game component.

@@ -82,12 +82,12 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 
 		public override float Radius
 		{
-			get { return 1.5f; }
+			get { return Constants.BULLET_RADIUS; }
 		}
 
 		public override float Density
 		{
-			get { return 0f; }
+			get { return Constants.BULLET_DENSITY; }
 		}
 
 		public override float BulletVelocity

@@ -36,7 +36,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
 
         public virtual float SpeedIncreaseFactor
         {
-            get { return 3f; }
+            get { return Constants.SHIP_SPEEDING_INCREASE_FACTOR; }
         }
 
         public virtual float ExtraZoomFactorOnSpeedIncrease
@@ -182,7 +182,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
         public float BaseSpeed
         {
             // For example, a SpeedScale of 1.2 gives a base speed of 60.
-            get { return 50f*SpeedScale; }
+            get { return Constants.SHIP_MAX_SPEED*SpeedScale; }
         }
 
         public SingleSpriteAnimation GetExplodingAnimation(SpriteBase parent, ContentManager content)

@@ -28,7 +28,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		{
 			this.Game = game;
 			this.BirdCharacter = (BirdCharacter)playerCharacter;
-			this.CurrentHealthPercent = 99;
+			this.CurrentHealthPercent = Constants.SHIP_FULL_HLTH_PCT;
 		}
 
 		public override bool UsesSpritePool
@@ -48,7 +48,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 				// Reset before LoadAnimations because the animations come from the new character.
 				bird.BirdCharacter = (BirdCharacter)playerCharacter;
 				bird.ShipState = ShipStateEnum.Flying;
-				bird.CurrentHealthPercent = 99;
+				bird.CurrentHealthPercent = Constants.SHIP_FULL_HLTH_PCT;
 				bird.LoadAnimations();
 				// Reset special abilities so they can load the correct for a new character
 				bird._specialAbilitiesCache = null;
@@ -61,7 +61,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		{
 			// Always creates a new body, unlike Enemy, which keeps an existing one.
 			this.PhysicalBody = SpriteBodyFactory.CreateCircle(this, 
-				this.PhysicalWorld, 4f, 0.5f,
+				this.PhysicalWorld, Constants.SHIP_PHYSICAL_RADIUS, Constants.SHIP_DENSITY,
 				Vector2.Zero, BodyType.Dynamic);
 
 			this.PhysicalBody.OnCollision += PhysicalBody_OnCollision;
@@ -104,12 +104,12 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 		public override float FullHealthPercent
 		{
-			get { return 99.0f; }
+			get { return Constants.SHIP_FULL_HLTH_PCT; }
 		}
 
 		public override float SpritePhysicalRadius
 		{
-			get { return 4.0f; }
+			get { return Constants.SHIP_PHYSICAL_RADIUS; }
 		}
 
 		#region Behaviour
@@ -162,14 +162,14 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		// Bird's don't die right away to just use bullet abilities
 		public override float BaseHitDamagePercent
 		{
-			get { return 5.0f; }
+			get { return Constants.SHIP_BASE_HIT_DAMAGE_PCT; }
 		}
 
 		public override float TurnRateDegrees
 		{
 			get
 			{
-				return 5f * this.BirdCharacter.TurnScale;
+				return Constants.SHIP_TURN_RATE * this.BirdCharacter.TurnScale;
 			}
 		}
 
@@ -197,13 +197,13 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		{
 			get
 			{
-				return 100.0f;
+				return Constants.SHIP_ACCELERATION_FORCE;
 			}
 		}
 
 		public override int SpecialAbilityDelay
 		{
-			get { return 100; }
+			get { return Constants.SHIP_SHOT_DELAY_MS; }
 		}
 
 		public override ISpriteAnimation StraightAheadAnimation { get; protected set; }
@@ -237,7 +237,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		{
 			get
 			{
-				return 50 * this.BirdCharacter.SpeedScale;
+				return Constants.SHIP_MAX_SPEED * this.BirdCharacter.SpeedScale;
 			}
 		}
 
@@ -263,7 +263,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		public double HealthDropDelay
 		{
 			// 350 ms scaled by the character's stamina, e.g. a scale of 2 gives 700 ms.
-			get { return 350.0f * this.BirdCharacter.StaminaScale; }
+			get { return Constants.SHIP_BASE_HEALTH_DROP_DELAY * this.BirdCharacter.StaminaScale; }
 		}
 
 		/// <summary>
@@ -271,14 +271,14 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		/// </summary>
 		public float HealthDropPercent
 		{
-			get { return 0f; }
+			get { return Constants.SHIP_BASE_HEALTH_DROP_PCT; }
 		}
 
 		public override float PoisonHealthPoints
 		{
 			// Magnitude over 100 so that one drone hit empties health from full (99) at poison
 			// scale 1.
-			get { return -102.0f * this.BirdCharacter.PoisonScale; }
+			get { return Constants.SHIP_POISON_HEALTH_POINTS * this.BirdCharacter.PoisonScale; }
 		}
 
 		public float FoodHealthPoints

@@ -76,7 +76,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 		public override float TurnRateDegrees
 		{
-			get { return 10; }
+			get { return Constants.BUG_TURN_RATE; }
 		}
 
 		// Bug gets killed by bird due to collisions

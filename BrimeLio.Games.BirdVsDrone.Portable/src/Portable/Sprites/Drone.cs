@@ -83,7 +83,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
         {
             get
             {
-                return 1f;
+                return Constants.DRONE_TURN_RATE;
             }
         }
 

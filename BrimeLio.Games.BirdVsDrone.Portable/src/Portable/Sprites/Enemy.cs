@@ -66,18 +66,18 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		{
 			get 
 			{
-				return 2.5f;
+				return Constants.ENEMY_PHYSICAL_RADIUS;
 			}
 		}
 
 		public float Density
 		{
-			get { return 1.0f; }
+			get { return Constants.ENEMY_DENSITY; }
 		}
 
 		public float MaximumSpeed
 		{
-			get { return 40; }
+			get { return Constants.ENEMY_MAX_SPEED; }
 		}
 
 		public override float FullHealthPercent
@@ -87,7 +87,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 		public override float SpritePhysicalRadius
 		{
-			get { return 2.5f; }
+			get { return Constants.ENEMY_PHYSICAL_RADIUS; }
 		}
 
 		// Only use abstract if there is more than one enemy type
@@ -98,17 +98,17 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 		public override float BaseHitDamagePercent
 		{
-			get { return 100f; }
+			get { return Constants.ENEMY_BASE_HIT_DAMAGE_PCT; }
 		}
 
 		public override int SpecialAbilityDelay
 		{
-			get { return 600; }
+			get { return Constants.ENEMY_SHOT_DELAY_MS; }
 		}
 
 		public override float AccelerationForce
 		{
-			get { return 125.0f; }
+			get { return Constants.ENEMY_ACCELERATION_FORCE; }
 		}
 
 		/// <summary>
@@ -151,9 +151,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		public override float GetMaximumSpeed(GameTime gameTime)
 		{
 			float speed = this.MaximumSpeed;
-			if ((this.Game as BirdVsDroneGame).CurrentScore > 5000)
+			if ((this.Game as BirdVsDroneGame).CurrentScore > Constants.ENEMY_SPEED_INCREASE_SCORE)
 			{
-				speed *= 1.10f;
+				speed *= Constants.ENEMY_SPEED_INCREASE_FACTOR;
 			}
 
 			return speed;
