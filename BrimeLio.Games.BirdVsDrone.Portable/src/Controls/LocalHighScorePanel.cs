@@ -65,15 +65,15 @@ namespace BrimeLio.Games.BirdVsDrone.Controls
         {
             HighScore = highScore;
             // The image is shifted 64 right from centre and the label 256 left from the top right.
-            var vector1 = new Vector2(64, 0);
-            var vector2 = new Vector2(-256, 0);
+            var imageOffset = new Vector2(64, 0);
+            var titleOffset = new Vector2(-256, 0);
             CharacterImage = new AnimatedImage(game, UIControl.AnchorPointEnum.LeftCenter,
                 (GameCharacters<GameCharacter>.GetCharacter(
                 typeof(BirdVsDrone.Portable.Characters.PlayerCharacters), HighScore.CharacterUsed) as BirdCharacter).GetTextureAnimation(game.Content), 
-                this, UIControl.AnchorPointEnum.Center, null, vector1);
+                this, UIControl.AnchorPointEnum.Center, null, imageOffset);
             Title = new TextLabel(game, UIControl.AnchorPointEnum.RightCenter, titleFont, 
                 $"{HighScore.Score:n0}", Microsoft.Xna.Framework.Color.White, this,
-                UIControl.AnchorPointEnum.TopRight, null,  vector2);
+                UIControl.AnchorPointEnum.TopRight, null,  titleOffset);
             Children.Add(CharacterImage);
             Children.Add(Title);
         }

@@ -26,7 +26,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         public CharacterSelectScreen(BirdVsDroneGame game, Func<int> getCoinCount) : base(game, AnchorPointEnum.TopCenter, null)
         {
-            var buttonX = new Vector2(64, 72);
+            var firstButtonOffset = new Vector2(64, 72);
             var buttonIncrement = 256;
 
 			Heading = new TextLabel(game, AnchorPointEnum.TopCenter, game.HeadingFont, "choose a bird!", Color.White,
@@ -44,7 +44,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 var birdCharacter = authoredCharacter as BirdCharacter;
                 // XP and GameBeaten are read through delegates, so each Refresh sees the current
                 // values.
-                var button = new CharacterSelectButton(Game, birdCharacter, game.SubheadingFont, game.NormalFont, this, AnchorPointEnum.TopLeft, () => ((BirdVsDroneData)Game.GameData).XP, () => ((BirdVsDroneData)Game.GameData).GameBeaten, null, buttonX + new Vector2(0, index * buttonIncrement));
+                var button = new CharacterSelectButton(Game, birdCharacter, game.SubheadingFont, game.NormalFont, this, AnchorPointEnum.TopLeft, () => ((BirdVsDroneData)Game.GameData).XP, () => ((BirdVsDroneData)Game.GameData).GameBeaten, null, firstButtonOffset + new Vector2(0, index * buttonIncrement));
 				button.CharacterImage.Animation.RotateClockwise = index % 2 == 0;
                 Children.Add(button);
 

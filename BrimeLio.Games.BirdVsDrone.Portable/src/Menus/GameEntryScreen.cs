@@ -343,7 +343,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         }
 
         /// <summary>
-        /// This angle tween has no visual use in the shown code. It serves only as a pause between
+        /// This angle tween has no visual use. It serves only as a pause between
         /// purchase-button pulses, its duration set by the 0 to 2π tween.
         /// </summary>
         public AnimatedProperty<Angle> PurchaseButtonDelay

@@ -60,7 +60,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             var rightOffset = new Vector2(+288, 0);
 
             var belowOffset = new Vector2(0, +192);
-            var aboveOffset = new Vector2(0, +144);
+            var valueOffset = new Vector2(0, +144);
 
             var labelFont = game.NormalFont;
             var valueFont = game.HeadingFont;
@@ -105,7 +105,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 formatString: "{0:n0}",
                 startDelaySeconds: 0,
                 onComplete: () => { YourScoreValue.Label = string.Format("{0:n0}", YourScore.Invoke()); },
-                offset: aboveOffset)
+                offset: valueOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -135,7 +135,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 formatString: "{0:n0}",
                 startDelaySeconds: 0,
                 onComplete: () => { BestScoreValue.Label = string.Format("{0:n0}", BestScore.Invoke()); },
-                offset: aboveOffset)
+                offset: valueOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -167,7 +167,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 formatString: "{0:n0}",
                 startDelaySeconds: 0,
                 onComplete: CoinsEarntValue_TweenedFinished,
-                offset: aboveOffset)
+                offset: valueOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.75f, 0.25f, 1f)
             };
@@ -199,7 +199,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                formatString: "{0:n0}",
                startDelaySeconds: 0,
                onComplete: () => { XPValue.Label = string.Format("{0:n0}", XPAfter.Invoke()); },
-               offset: aboveOffset)
+               offset: valueOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -225,7 +225,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "flight lieutenant",
                 Color.White,
                 rankLabel,
-                offset: aboveOffset)
+                offset: valueOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -252,7 +252,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 "5,000 xp",
                 Color.White,
                 NextLevelLabel,
-                offset: aboveOffset)
+                offset: valueOffset)
             {
                 DrawingScaleTween = this.CreateDefaultElasticInTween(0.25f, 0.25f, 1f)
             };
@@ -357,8 +357,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
             XPValue.TargetLabelValue = XPAfter.Invoke();
 
             // Hides the free-stars button unless a rewarded video is ready right now.
-            var showFreeBtn = FreeCoinsAvailable();
-            FreeCoinsButton.IsHidden = !showFreeBtn;
+            FreeCoinsButton.IsHidden = !FreeCoinsAvailable();
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         private Button _coinBorder;
         private Button _leftButton;
         private Button _rightButton;
-        private Button _shootButton;
+        private Button _specialAbilityButton;
 
         private TextLabel _coinTallyLabel;
         private TextLabel _currentScoreLabel;
@@ -133,11 +133,11 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         {
             get
             {
-                if (_shootButton == null)
+                if (_specialAbilityButton == null)
                 {
                     Init();
                 }
-                return _shootButton;
+                return _specialAbilityButton;
             }
         }
 
@@ -255,9 +255,9 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         {
             get
             {
-                var vector2 = base.PauseButtonOffset;
+                var baseOffset = base.PauseButtonOffset;
                 // Shifts the pause button down by the notch offset and keeps the base X unchanged.
-                return new Vector2(vector2.X, vector2.Y + AdditionalTopButtonYOffset);
+                return new Vector2(baseOffset.X, baseOffset.Y + AdditionalTopButtonYOffset);
             }
         }
 
@@ -326,12 +326,12 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         /// <summary>
         /// Builds every overlay control at once; the lazy getters call it when their backing field
-        /// is null. The whole body is skipped once _shootButton exists, so a second call never adds
+        /// is null. The whole body is skipped once _specialAbilityButton exists, so a second call never adds
         /// duplicate children.
         /// </summary>
         private void Init()
         {
-            if (_shootButton == null)
+            if (_specialAbilityButton == null)
             {
                 var x = TopLeftMargin.X;
                 var y = TopLeftMargin.Y;
@@ -367,7 +367,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
                 };
                 Children.Add(RightButton);
 
-                _shootButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, Game.Content.Load<Texture2D>("Buttons/blank"),
+                _specialAbilityButton = new Button(PhysicsGame, AnchorPointEnum.BottomCenter, Game.Content.Load<Texture2D>("Buttons/blank"),
                     parent: this,
                     margin: new Vector2(0, by),
                     offset: new Vector2(0, -180));
@@ -389,7 +389,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
                 // The initial score text comes from the delegate passed to the constructor; it is
                 // read once here, and later changes go through CurrentScoreText.
-                CurrentScoreLabel = new MyTemp(PhysicsGame, AnchorPointEnum.TopRight, Game.HeadingFont, _getCurrentScore().ToString(), Color.White,
+                CurrentScoreLabel = new CurrentScoreTextLabel(PhysicsGame, AnchorPointEnum.TopRight, Game.HeadingFont, _getCurrentScore().ToString(), Color.White,
                     parent: this,
                     margin: new Vector2(0, 0) + bannerOffset,
                     offset: new Vector2(0, -16 + AdditionalScoreYOffset));
@@ -496,17 +496,15 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
         public override void Draw(SpriteBatch s)
         {
-            // Despite its name, this flag is true when the mode is not the arcade style, and the
-            // arrow and ability buttons are hidden exactly then.
-            bool showTouchButtons = Game.Player.TouchControlMethodChosen != BaseClasses.Portable.GamePlayer.TouchControlMethod.ArcadeStyle;
+            // The arrow and ability buttons are hidden whenever the mode is not the arcade style.
+            bool hideTouchButtons = Game.Player.TouchControlMethodChosen != BaseClasses.Portable.GamePlayer.TouchControlMethod.ArcadeStyle;
 
-            LeftButton.IsHidden = showTouchButtons;
-            RightButton.IsHidden = showTouchButtons;
-            SpecialAbilityButton.IsHidden = showTouchButtons;
+            LeftButton.IsHidden = hideTouchButtons;
+            RightButton.IsHidden = hideTouchButtons;
+            SpecialAbilityButton.IsHidden = hideTouchButtons;
 
             // The HideGameplayOverlayScreen setting makes everything transparent except the
-            // exceptions below. The children remain in place, so they can presumably still receive
-            // input.
+            // exceptions below. The children remain in place.
             float alpha = (Game.GameData.HideGameplayOverlayScreen ? 0f : 255f);
 
             // Iterates over a copy of Children because reading OnScreenAbilityButton inside the
@@ -543,9 +541,9 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
         /// Adds nothing to TextLabel; it is used only as the concrete type of the current score
         /// label.
         /// </summary>
-        private class MyTemp : TextLabel
+        private class CurrentScoreTextLabel : TextLabel
         {
-            public MyTemp(PhysicsGame game, AnchorPointEnum anchor, SpriteFont spriteFont, string label, Color color, UIControl parent, AnchorPointEnum? origin = default(AnchorPointEnum?), Vector2? margin = default(Vector2?), Vector2? offset = default(Vector2?)) : base(game, anchor, spriteFont, label, color, parent, origin, margin, offset)
+            public CurrentScoreTextLabel(PhysicsGame game, AnchorPointEnum anchor, SpriteFont spriteFont, string label, Color color, UIControl parent, AnchorPointEnum? origin = default(AnchorPointEnum?), Vector2? margin = default(Vector2?), Vector2? offset = default(Vector2?)) : base(game, anchor, spriteFont, label, color, parent, origin, margin, offset)
             {
             }
         }

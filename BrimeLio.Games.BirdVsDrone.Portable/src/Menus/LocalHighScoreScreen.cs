@@ -32,7 +32,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 			// longer, or the HighScores setter indexes past the panel array.
 			var scores = getHighScores();
 
-		    var scoreX = new Vector2(0, 128);
+		    var firstPanelOffset = new Vector2(0, 128);
 			var scoreIncrement = 256;
 
 			var panels = new LocalHighScorePanel[scores.Scores.Length];
@@ -41,7 +41,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 		    {
 			    // Panels are stacked 256 pixels apart, starting at a y of 128, each 1000 wide from 96
 			    // in from the left.
-			    var scorePanel = new LocalHighScorePanel(game, scores.Scores[i], game.HeadingFont, UIControl.AnchorPointEnum.TopLeft, this, null, scoreX + new Vector2(96, i * scoreIncrement));
+			    var scorePanel = new LocalHighScorePanel(game, scores.Scores[i], game.HeadingFont, UIControl.AnchorPointEnum.TopLeft, this, null, firstPanelOffset + new Vector2(96, i * scoreIncrement));
 			    // Alternate rows rotate in opposite directions.
 			    scorePanel.CharacterImage.Animation.RotateClockwise = i % 2 == 0;
                 Children.Add(scorePanel);

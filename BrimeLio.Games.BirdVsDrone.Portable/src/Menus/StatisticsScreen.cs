@@ -108,7 +108,7 @@ namespace BrimeLio.Games.BirdVsDrone.Menus
 
             // Earned coins exclude bonus XP, divided by hours played. For example, 1,200 earned
             // over 90 minutes gives 1200 / 1.5 = 800 per hour.
-            var coinsPerHour = (_gameData.XP - _gameData.BonusXP) / ((float)_gameData.TotalTimePlayed.TotalMinutes/(float)60);
+            var coinsPerHour = (_gameData.XP - _gameData.BonusXP) / ((float)_gameData.TotalTimePlayed.TotalMinutes/60f);
             // With zero play time the division gives infinity or NaN, which is shown as 0.
             CoinsPerHourValue.Label = $"{(float.IsInfinity(coinsPerHour) || float.IsNaN(coinsPerHour)?0:coinsPerHour):n0}";
         }

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using CorePoint = Microsoft.Xna.Framework.Point;
 
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
@@ -126,7 +125,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
             if (CurrentAnimation == null)
                 CurrentAnimation = new SingleSpriteAnimation(
                     this,
-                    (Texture2D)Content.Load<Texture2D>("Sprites/Fireball/sheet2"), 200, 
+                    Content.Load<Texture2D>("Sprites/Fireball/sheet2"), 200, 
                     5);
             // The animation is set before the base initialisation runs and is only created when
             // none exists, so a pooled fireball reuses its animation rather than loading the sheet

@@ -204,7 +204,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 				bool isLessThanTarget = diff < 0;
 				// Turn is capped at 5° per update and never overshoots when the remaining gap is
 				// smaller.
-				float maxTurnRate = (float)Math.Min(Math.Abs(diff), MathHelper.ToRadians(this.TurnRateDegrees));
+				float maxTurnRate = Math.Min(Math.Abs(diff), MathHelper.ToRadians(this.TurnRateDegrees));
 				this.Rotation += isLessThanTarget ? maxTurnRate : -maxTurnRate;
 
 

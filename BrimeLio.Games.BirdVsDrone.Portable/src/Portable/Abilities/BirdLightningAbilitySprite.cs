@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using BrimeLio.Games.BaseClasses.Portable;
 using BrimeLio.Games.BaseClasses.Portable.Sprites;
 using BrimeLio.Games.BirdVsDrone.Portable.Sprites;
-using CorePoint = Microsoft.Xna.Framework.Point;
 
 namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
 {
@@ -19,7 +18,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
     public class BirdLightningAbilitySprite : BirdHomingMissileAbilitySprite
     {
         private Texture2D _lightning;
-        private CorePoint _lastPosition;
+        private Point _lastPosition;
         private bool _flipLightning;
         private int _drawnCount;
 
@@ -123,7 +122,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         {
             // The bolt is drawn before the base sprite so that the base drawing ends up over the
             // blacked-out screen and the bolt.
-            DrawPrivate(spriteBatch, CorePoint.Zero);
+            DrawPrivate(spriteBatch, Point.Zero);
             base.Draw(spriteBatch);
         }
 
@@ -132,7 +131,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         /// </summary>
         /// <param name="spriteBatch">Sprite batch for rendering</param>
         /// <param name="offsetLocation">Offset location</param>
-        public override void Draw(SpriteBatch spriteBatch, CorePoint offsetLocation)
+        public override void Draw(SpriteBatch spriteBatch, Point offsetLocation)
         {
             DrawPrivate(spriteBatch, offsetLocation);
             base.Draw(spriteBatch, offsetLocation);
@@ -143,7 +142,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
         /// </summary>
         /// <param name="spriteBatch">Sprite batch to use to draw with</param>
         /// <param name="offsetLocation">Offset location</param>
-        private void DrawPrivate(SpriteBatch spriteBatch, CorePoint offsetLocation)
+        private void DrawPrivate(SpriteBatch spriteBatch, Point offsetLocation)
         {
             // Only the first two draws show the bolt, which caps the black flash at two frames
             // even if the sprite lives longer.
@@ -156,8 +155,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Abilities
                 Game.GraphicsDevice.Clear(Color.Black);
                 // The bolt is centred on the target by subtracting half the texture size. For a 64
                 // by 128 texture over a target at (300, 400), it is drawn from (268, 336).
-                var position = TargetEnemy != null ? TargetEnemy.PixelWorldPosition.ToPoint() - new CorePoint(_lightning.Width / 2, _lightning.Height / 2) : _lastPosition;
-                var lightningDestination = new Rectangle(position.X, position.Y, _lightning.Width, _lightning.Height);
+                var position = TargetEnemy != null ? TargetEnemy.PixelWorldPosition.ToPoint() - new Point(_lightning.Width / 2, _lightning.Height / 2) : _lastPosition;
                 spriteBatch.Draw(
                     _lightning,
                     position.ToVector2(),

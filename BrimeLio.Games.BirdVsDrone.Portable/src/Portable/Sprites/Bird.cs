@@ -412,9 +412,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
 			// Sprites already removed are ignored so a contact in the same step cannot count
 			// twice.
-			var aCheck = bodyA != null && bodyA.Sprite.IsRemoved == false;
-			var bCheck = bodyB != null && bodyB.Sprite.IsRemoved == false;
-			if (aCheck && bCheck)
+			var aIsLive = bodyA != null && bodyA.Sprite.IsRemoved == false;
+			var bIsLive = bodyB != null && bodyB.Sprite.IsRemoved == false;
+			if (aIsLive && bIsLive)
 			{
 				SpriteBase enemy;
 				// Either fixture may be the bird's, so the other one is treated as the enemy.

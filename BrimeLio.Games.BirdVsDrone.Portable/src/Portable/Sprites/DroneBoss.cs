@@ -30,13 +30,13 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
         private float _targetedErrorMarginRadians = 0.1f;
         double _shotLastFiredMS;
         
-        protected DroneBoss(PhysicsGame game, int droneCreationCount, float difficultyPct = 0.0f)
+        protected DroneBoss(PhysicsGame game, int droneCreationCount, float difficulty = 0.0f)
             : base(game)
         {
             _droneCreationCount = droneCreationCount;
             // Expected in 0..1, because every scaled stat is interpolated as min + (max - min) *
             // Difficulty.
-            Difficulty = difficultyPct;
+            Difficulty = difficulty;
         }
 
         public override int CoinValue
@@ -56,20 +56,20 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
         }
 
 
-        public static DroneBoss CreateDroneBoss(PhysicsGame game, int droneCreationCount, float difficultyPct = 0.0f)
+        public static DroneBoss CreateDroneBoss(PhysicsGame game, int droneCreationCount, float difficulty = 0.0f)
         {
             // A reused boss needs its health, creation count and difficulty reset, and its
             // animations rebuilt, because the turret and flames depend on the creation count.
             var sprite = SpriteBase.GetFreeSprite(typeof(DroneBoss)) as DroneBoss;
             if (sprite == null)
             {
-                sprite = new DroneBoss(game, droneCreationCount, difficultyPct);
+                sprite = new DroneBoss(game, droneCreationCount, difficulty);
             }
             else
             {
                 sprite.HealthPercentage = 100f;
                 sprite._droneCreationCount = droneCreationCount;
-                sprite.Difficulty = difficultyPct;
+                sprite.Difficulty = difficulty;
                 sprite.LoadAnimations();
             }
             return sprite;
@@ -88,9 +88,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
             {
                 // The number of hits to kill goes from 5 at difficulty 0 to 20 at difficulty 1.
                 // For example, difficulty 0.5 gives 12.5 hits, so each hit does 8% damage.
-                float maxCount = 5;
-                float minCount = 20;
-                float absoluteCount = maxCount + (minCount - maxCount) * Difficulty;
+                float minCount = 5;
+                float maxCount = 20;
+                float absoluteCount = minCount + (maxCount - minCount) * Difficulty;
                 return (1 / absoluteCount * 100f);
             }
         }
@@ -237,8 +237,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
                 // Fire rate goes from 30 to 60 rounds per minute. At 45 rpm the delay is 60/45 *
                 // 1000, about 1333 ms.
                 float roundsPerMinute = minRoundsPerMinute + (maxRoundsPerMinute - minRoundsPerMinute) * Difficulty;
-                float delayBetweenShotsMS = (60f / roundsPerMinute) * 1000;
-                return delayBetweenShotsMS;
+                return (60f / roundsPerMinute) * 1000;
             }
         }
 
@@ -263,7 +262,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 
         public override void Update(Rectangle screenBounds, GameTime gameTime)
         {
-            var degreesToPlayer = GetPlayerVector().ToAngle();
+            var angleToPlayer = GetPlayerVector().ToAngle();
             var pixelDistanceToPlayer = GetPlayerVector().Length();
 
             // Flames are shown once health falls to 40% or below.
@@ -272,7 +271,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
             {
                 // The target angle is made relative to the body by subtracting its rotation, with
                 // a quarter turn added to fit the turret's zero direction.
-                TurretTargetRotation = -Rotation + degreesToPlayer + (float)Math.PI/2;
+                TurretTargetRotation = -Rotation + angleToPlayer + (float)Math.PI/2;
                 float rotateDeltaRadians;
                 // The turret turns toward the target by at most TurretTurnRateDegrees per update.
                 CalculateRotateDelta(TurretRotation, TurretTargetRotation, TurretTurnRateDegrees, out rotateDeltaRadians);

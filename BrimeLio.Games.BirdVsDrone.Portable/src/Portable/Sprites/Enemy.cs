@@ -186,28 +186,28 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 		/// </summary>
 		private bool PhysicalBody_OnCollision(SpriteBase a, SpriteBase b)
 		{
-			bool checkCollision = false;
+			bool ignoreCollision = false;
 			if (a == null || b == null)
 			{
-				checkCollision = true;
+				ignoreCollision = true;
 			}
 			else if (a.IsRemoved || b.IsRemoved)
 			{
-				checkCollision = true;
+				ignoreCollision = true;
 			}
 
-			if (checkCollision == false)
+			if (ignoreCollision == false)
 			{
-				var aDrone = a as Enemy;
-				var bDrone = b as Enemy;
+				var aEnemy = a as Enemy;
+				var bEnemy = b as Enemy;
 
-				var aDefenceSprite = a as TextureSprite;
-				var bDefenceSprite = b as TextureSprite;
+				var aTextureSprite = a as TextureSprite;
+				var bTextureSprite = b as TextureSprite;
 
-				if (aDefenceSprite != null || bDefenceSprite != null)
+				if (aTextureSprite != null || bTextureSprite != null)
 				{
-					var bird = (aDefenceSprite as Bird) ?? 
-						(bDefenceSprite as Bird);
+					var bird = (aTextureSprite as Bird) ?? 
+						(bTextureSprite as Bird);
 					if (bird != null && this.IsKilledByPlayerCollision)
 					{
 						// Base hit damage is 100, so with full health at 99 or 100 a single bird
@@ -219,8 +219,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 						}
 					}
 
-					var bulletSprite = (aDefenceSprite as Abilities.BulletAbilitySprite) ??
-						(bDefenceSprite as Abilities.BulletAbilitySprite);
+					var bulletSprite = (aTextureSprite as Abilities.BulletAbilitySprite) ??
+						(bTextureSprite as Abilities.BulletAbilitySprite);
 					if (bulletSprite != null)
 					{
 						this.HealthPercentage -= this.BaseHitDamagePercent;
@@ -232,17 +232,17 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Sprites
 						{
 							this.Game.RemovePhysicalSprite(this, SpriteBase.SpriteRemovedReason.Collision);
 
-							(this.Game as BirdVsDroneGame).EnemyKilled(aDrone ?? bDrone, bulletSprite);
+							(this.Game as BirdVsDroneGame).EnemyKilled(aEnemy ?? bEnemy, bulletSprite);
 						}
 					}
 					else
 					{
 						if (bird == null)
 						{
-							var drone = (aDefenceSprite as Drone) ?? 
-								(bDefenceSprite as Drone);
-							var killedBug = (aDefenceSprite as Bug) ?? 
-								(bDefenceSprite as Bug);
+							var drone = (aTextureSprite as Drone) ?? 
+								(bTextureSprite as Drone);
+							var killedBug = (aTextureSprite as Bug) ?? 
+								(bTextureSprite as Bug);
 
 							// A drone colliding with a bug removes the bug and credits the kill to
 							// the drone.
