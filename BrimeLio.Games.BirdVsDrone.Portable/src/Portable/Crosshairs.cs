@@ -23,9 +23,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             this.PhysicalBody = SpriteBodyFactory.CreateCircle(this, this.PhysicalWorld, 6, 0, Vector2.Zero);
             // Clearing CollidesWith stops the crosshair body from touching any sprite.
             this.PhysicalBody.CollidesWith = FarseerPhysics.Dynamics.Category.None;
-            var spriteBehind = new SingleSpriteAnimation(this, this.Content.Load<Texture2D>("crosshairs"), 0, 1, false, this.SpriteEffects, 0, 0);
-            spriteBehind.RotationsPerSecond = 5F;
-            CurrentAnimation = spriteBehind;
+            var animation = new SingleSpriteAnimation(this, this.Content.Load<Texture2D>("crosshairs"), 0, 1, false, this.SpriteEffects, 0, 0);
+            animation.RotationsPerSecond = 5F;
+            CurrentAnimation = animation;
             base.Initialise();
         }
 

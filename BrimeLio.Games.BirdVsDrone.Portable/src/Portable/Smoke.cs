@@ -107,9 +107,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 			// The texture is static and loaded once for every smoke puff.
 			if (smokeTexture == null)
 			{
-				var c = Content;
-
-				smokeTexture = c.Load<Texture2D>("Sprites/smoke");
+				smokeTexture = Content.Load<Texture2D>("Sprites/smoke");
 			}
 
 			CurrentAnimation = new SingleSpriteAnimation(this, smokeTexture, 0, 1);
@@ -146,18 +144,18 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
             _timeAliveMS = _timeAliveMS + gameTime.ElapsedGameTime.TotalMilliseconds;
 
-            var aliveTot = _timeAliveMS / 1000;
+            var aliveSeconds = _timeAliveMS / 1000;
             // 30 is LIFETIME_MS in seconds; changing one without the other shifts when the
             // fade-out starts.
-            var remainingTot = 30 - aliveTot;
+            var remainingSeconds = 30 - aliveSeconds;
             // Tween durations are in seconds: 2 s fade-in to 0.2 opacity, then from 5 s of age
             // onward (25 s left) a fade-out and growth to 2.25 scale. Between those two phases
             // nothing changes.
-            if (aliveTot <= _fadeInTween.Duration)
+            if (aliveSeconds <= _fadeInTween.Duration)
             {
                 _fadeInTween.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
             }
-            else if (remainingTot <= _fadeOutTween.Duration)
+            else if (remainingSeconds <= _fadeOutTween.Duration)
             {
                 _fadeOutTween.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
                 _scaleOutTween.Update((float)gameTime.ElapsedGameTime.TotalSeconds);

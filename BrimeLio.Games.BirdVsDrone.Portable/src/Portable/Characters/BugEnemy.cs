@@ -46,10 +46,10 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
             var color = Colors[R.Next(0, Colors.Length)];
             var compositeAnimation = new CompositeSpriteAnimation(new SingleSpriteAnimation(parent, content.Load<Texture2D>("Sprites/Bugs/body"), frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth) { Color = color });
             // Head and wings stay white; only the body is tinted.
-            var wings1 = new SingleSpriteAnimation(parent, content.Load<Texture2D>("Sprites/Bugs/head"), frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth) { Color = Color.White };
-            compositeAnimation.AddChildAnimation(wings1);
-            var wings2 = new SingleSpriteAnimation(parent, content.Load<Texture2D>("Sprites/Bugs/wings"), frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth) { Color = Color.White };
-            compositeAnimation.AddChildAnimation(wings2);
+            var head = new SingleSpriteAnimation(parent, content.Load<Texture2D>("Sprites/Bugs/head"), frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth) { Color = Color.White };
+            compositeAnimation.AddChildAnimation(head);
+            var wings = new SingleSpriteAnimation(parent, content.Load<Texture2D>("Sprites/Bugs/wings"), frameTime, numberOfFrames, looping, spriteEffects, startFrame, frameBorderWidth) { Color = Color.White };
+            compositeAnimation.AddChildAnimation(wings);
 
             return compositeAnimation;
         }

@@ -85,15 +85,14 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
             SingleSpriteAnimation colorAnimation = new SingleSpriteAnimation(
                 parent,
                 content.Load<Texture2D>(String.Format("Sprites/{0}/drone_chassis_colour", TextureFolderName)));
-            Color colorToUse = GetDroneColour(DroneCreationCount);
-            colorAnimation.Color = colorToUse;
+            colorAnimation.Color = GetDroneColour(DroneCreationCount);
             var animation = new CompositeSpriteAnimation(colorAnimation);
 
             var outlineAnimation = new SingleSpriteAnimation(parent, content.Load<Texture2D>(String.Format("Sprites/{0}/drone_chassis", TextureFolderName)));
             animation.AddChildAnimation(outlineAnimation);
 
-            var blackPinesAnimation = new SingleSpriteAnimation(parent, content.Load<Texture2D>(String.Format("Sprites/{0}/drone_blackbits", TextureFolderName)));
-            animation.AddChildAnimation(blackPinesAnimation);
+            var blackBitsAnimation = new SingleSpriteAnimation(parent, content.Load<Texture2D>(String.Format("Sprites/{0}/drone_blackbits", TextureFolderName)));
+            animation.AddChildAnimation(blackBitsAnimation);
 
             // Rotors
             LoadRotorBladeAnimations(parent, animation, content);
@@ -169,8 +168,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.Characters
         {
             // Load rotor blade animations
 
-            var bladeOffsets = RotorBladeOffsets;
-            foreach (var offset in bladeOffsets)
+            foreach (var offset in RotorBladeOffsets)
             {
                 SingleSpriteAnimation bladeAnimation =
                     new SingleSpriteAnimation(parent, content.Load<Texture2D>(String.Format("Sprites/{0}/rotor", TextureFolderName)));

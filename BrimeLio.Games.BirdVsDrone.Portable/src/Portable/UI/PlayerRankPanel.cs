@@ -7,20 +7,20 @@ using Microsoft.Xna.Framework;
 namespace BrimeLio.Games.BirdVsDrone.Portable.UI
 {
     /// <summary>
-    /// Shows the player's XP and rank title. The XP value comes from the getTotalCoins delegate.
+    /// Shows the player's XP and rank title. The XP value comes from the getXP delegate.
     /// </summary>
     public class PlayerRankPanel : Button
     {
         private BirdVsDroneGame _game;
         private SpriteFont _font;
-        private Func<int> _getTotalCoins;
+        private Func<int> _getXP;
 
-        public PlayerRankPanel(PhysicsGame physicsGame, AnchorPointEnum anchor, UIControl parent,Func<int> getTotalCoins, Vector2? margin = null, Vector2? offset = null)
+        public PlayerRankPanel(PhysicsGame physicsGame, AnchorPointEnum anchor, UIControl parent,Func<int> getXP, Vector2? margin = null, Vector2? offset = null)
             : base(physicsGame, anchor, (Texture2D)null, parent, AnchorPointEnum.LeftCenter, margin, offset)
         {
             _game = physicsGame as BirdVsDroneGame;
             _font = _game.SubheadingFont;
-            _getTotalCoins = getTotalCoins;
+            _getXP = getXP;
             XPLabel = new TextLabel(_game, AnchorPointEnum.TopLeft, _font, "xp: ", Color.White, this, AnchorPointEnum.TopLeft, null, Vector2.Zero);
             // The rank label sits 96 px below the XP label.
             RankLabel = new TextLabel(_game, AnchorPointEnum.TopLeft, _font, "rank: ", Color.White, this, AnchorPointEnum.TopLeft, null, new Vector2(0, 96));
@@ -55,10 +55,10 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.UI
         }
         public virtual void Refresh()
         {
-            int totalCoins = _getTotalCoins();
+            int xp = _getXP();
             // Shows XP with thousands separators, for example 3500 as "3,500".
-            this.XPLabel.Label = string.Format("xp: {0}", GetCoinCountString(totalCoins));
-            this.RankLabel.Label = string.Format("rank: {0}", XPToRank(totalCoins));
+            this.XPLabel.Label = string.Format("xp: {0}", GetXPString(xp));
+            this.RankLabel.Label = string.Format("rank: {0}", XPToRank(xp));
         }
 
         public override void Draw(SpriteBatch s)
@@ -77,9 +77,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable.UI
             return Rank.GetRankForXP(xp).Title;
         }
 
-        private string GetCoinCountString(int? count = null)
+        private string GetXPString(int? count = null)
         {
-            return string.Format("{0:n0}", count ?? _getTotalCoins());
+            return string.Format("{0:n0}", count ?? _getXP());
         }
     }
 }
