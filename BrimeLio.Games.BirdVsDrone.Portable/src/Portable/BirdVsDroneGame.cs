@@ -30,8 +30,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
     /// </summary>
     public abstract class BirdVsDroneGame : TwoDimensionalShooterBase<BirdVsDroneData, BirdVsDroneDataUpdateValues, BirdVsDroneDataLoader, BirdVsDroneGame, LocalHighScore, LocalHighScoreTable, GameCharacters<GameCharacter>, GameCharacters<GameCharacter>>
     {
-        private const int MAP_TILES_TOP_X = 5;
-        private const int MAP_TILES_TOP_Y = 5;
+        private const int MAP_TILES_ACROSS = 5;
+        private const int MAP_TILES_DOWN = 5;
         protected abstract void OpenBetaFeedback();
         protected abstract void OnBossDestroyed();
         private SoundEffect _explosion;
@@ -54,8 +54,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             get;
             private set;
         }
-        public int ScoreBaseIncrement { get { return 10; } }
-        public int ScoreIncrementDelayMS { get { return 1000; } }
+        public int ScoreBaseIncrement { get { return Constants.SCORE_BASE_INCREMENT; } }
+        public int ScoreIncrementDelayMS { get { return Constants.SCORE_INCREMENT_DELAY_MS; } }
         private Star _sampleCoinForSfx;
         /// <summary>
         /// The setter drops the value entirely while GameplayScreen is null, so scores assigned
@@ -102,21 +102,21 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
             get
             {
-                return 10.0f;
+                return Constants.GAME_DISPLAY_UNIT_TO_SIM_UNIT_RATIO;
             }
         }
         public override float MaxZoomIn
         {
             get
             {
-                return 1.2f;
+                return Constants.MAX_IN_ZOOM;
             }
         }
         public override float MaxZoomOut
         {
             get
             {
-                return 1.3f;    
+                return Constants.MAX_OUT_ZOOM;    
             }
         }
         public override GamePlayer DemoPlayer
@@ -317,7 +317,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
             // All() on an empty ability list is true, so a bird with no special abilities counts
             // as not using aggressive ones.
-            bool playerUsingBullets = PlayerShip.GetSpecialAbilities(PlayerShip).All(ab =>
+            bool hasNoAggressiveAbility = PlayerShip.GetSpecialAbilities(PlayerShip).All(ab =>
             {
                 return ab.IsAggressive == false;
             });
@@ -325,13 +325,13 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // With only non-aggressive abilities, just bugs can be targeted. Once any aggressive
             // ability is present, every enemy can be targeted.
             bool enemyBug = enemy is Bug;
-            if (playerUsingBullets && enemyBug)
+            if (hasNoAggressiveAbility && enemyBug)
             {
                 return true;
             }
             else
             {
-                if (playerUsingBullets == false)
+                if (hasNoAggressiveAbility == false)
                 {
                     return true;
                 }
@@ -343,7 +343,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
             PerformanceMonitor = new BirdVsDronePerformanceMonitor(this, "BvD");
             Content.RootDirectory = @"Content";
-            SupportedOrientations = DisplayOrientation.Portrait | DisplayOrientation.PortraitDown;
+            SupportedOrientations = Constants.SUPPORTED_ORIENTATIONS;
             // The save handler builds a new loader each time, and the save is awaited inside an
             // async lambda. Callers of OnSaveGameData do not wait for the write to finish.
             OnSaveGameData += async () =>
@@ -384,7 +384,6 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
         protected override void ReplayTutorial(GameTime gameTime)
         {
-            BaseCharacterSelectScreen<BirdVsDroneGame> charSelect = this.CharacterSelectScreen;
             var sunny = PlayerCharacters.Sunny;
             if (sunny != null)
             {
@@ -404,8 +403,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // The counter is raised before the factor is computed, so the first boss gets factor
             // 0.15, the second 0.30, and the third 0.45. It is only reset in EndGame.
             _droneBossesCreated++;
-            float decreaseFactor = 0.15f * _droneBossesCreated;
-            return DroneBoss.CreateDroneBoss(this, _droneBossesCreated, decreaseFactor);
+            float difficulty = 0.15f * _droneBossesCreated;
+            return DroneBoss.CreateDroneBoss(this, _droneBossesCreated, difficulty);
         }
 
         protected override async Task PurchaseGame()
@@ -517,7 +516,6 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             {
                 await GameNetworkProvider.SignIntoGameNetworkWithPublishPermission(true);
             }
-            var has = GameNetworkProvider.HasPublishPermission;
         }
 
         protected override void PlaySampleSfx()
@@ -788,13 +786,13 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             return shouldStart;
         }
 
-        private void SetInitialEnemyCounts(int bugOverride = 0, int droneOverride = 0)
+        private void SetInitialEnemyCounts(int bugOverride = 0, int dronesToKeep = 0)
         {
             var drones = PhysicalSprites.Where(s => s is Drone).ToList();
-            // Drones at indices at or above droneOverride are removed, working backward, so the
-            // first droneOverride drones are kept. All other enemy, smoke and bullet sprites are
+            // Drones at indices at or above dronesToKeep are removed, working backward, so the
+            // first dronesToKeep drones are kept. All other enemy, smoke and bullet sprites are
             // always removed.
-            for (int index = drones.Count() - 1; index >= droneOverride; index--)
+            for (int index = drones.Count() - 1; index >= dronesToKeep; index--)
             {
                 RemovePhysicalSprite(drones[index]);
             }
@@ -826,9 +824,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             // The tutorial state is re-evaluated every enemy-count update, before it is used by
             // the desired-count helpers below.
             IsTutorial = ShouldStartTutorial();
-            int currentBugMinimum = PhysicalSprites.Where(s => s is Bug).Count();
+            int currentBugCount = PhysicalSprites.Where(s => s is Bug).Count();
             int desiredBugMinimum = GetDesiredMinimumBugCount(gameTime);
-            if (currentBugMinimum < desiredBugMinimum)
+            if (currentBugCount < desiredBugMinimum)
             {
                 // When bugs fall short, a fixed batch of 35 is added, not just the shortfall, so
                 // the count can rise to nearly double the minimum.
@@ -959,8 +957,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             GameOverScreen = gameOverScreen;
             UIControls.Add(GameOverScreen);
 
-            var control = gameOverScreen.FreeCoinsButton;
-            control.OnClick+=gameOverScreen_FreeCoinsButton_OnClick;
+            gameOverScreen.FreeCoinsButton.OnClick+=gameOverScreen_FreeCoinsButton_OnClick;
             base.InitializeGameOverScreen();
         }
 
@@ -1026,9 +1023,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 });
             CharacterSelectScreen = charScreen;
             UIControls.Add(charScreen);
-            var gameData = GameData;
-            var characterButtons = charScreen.CharacterButtons;
-            foreach(var character in characterButtons)
+            foreach(var character in charScreen.CharacterButtons)
             {
                 // Each button captures its own character variable. Locked birds ignore clicks.
                 character.OnClick = (gameTime, inputEvent) =>
@@ -1077,10 +1072,9 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
         protected override void InitializeSettingsScreen()
         {
-            var settingsScreen = new SettingsScreen(
+            SettingsScreen = new SettingsScreen(
                 this
             );
-            SettingsScreen = settingsScreen;
             UIControls.Add(SettingsScreen);
             base.InitializeSettingsScreen();
         }
@@ -1148,7 +1142,6 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         public override bool SpecialAbilityFired(float healthCost, GameTime gameTime)
         {
             var fired = false;
-            var specialAb = (PlayerShip.Character as BirdCharacter).SpecialAbility;
             // fired is always false here, so the health-cost message is never shown and the method
             // always returns false.
             if(fired && healthCost!=0)
@@ -1295,7 +1288,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         {
             // A 5x5 wrapping tile map at half-alpha white tint. It also defines PixelWorldBoundary
             // and the visible regions used for spawning.
-            _cloudsNear = new Map(this, 5, 5, 1f, GetSkyTileNear, GetTileScale, MapLimitsBehaviourEnum.Wrap, SpriteEffects.None, Color.White * 0.5f);
+            _cloudsNear = new Map(this, MAP_TILES_ACROSS, MAP_TILES_DOWN, 1f, GetSkyTileNear, GetTileScale, MapLimitsBehaviourEnum.Wrap, SpriteEffects.None, Color.White * 0.5f);
             _cloudsNear.SpriteBatch = SpriteBatch;
         }
 
@@ -1445,8 +1438,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 // Each frame, the camera offset moves 1/15 of the remaining gap toward the target,
                 // which gives exponential easing.
                 var moveBy = (targetOffset - currentOffset) / 15.0f;
-                var result = currentOffset + moveBy;
-                return result;
+                return currentOffset + moveBy;
             };
             Camera.TrackingBody = trackingSprite.PhysicalBody;
             Camera.EnablePositionTracking = true;
@@ -1534,7 +1526,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         }
         private List<D> CreateEnemiesImplementation<D>(int howMany, Func<Enemy> createFunc, bool outsideOfDisplay = false) where D : Enemy
         {
-            List<D> drones = new List<D>();
+            List<D> enemies = new List<D>();
 
             Rectangle outsideWorldBounds = new Rectangle();
 
@@ -1546,18 +1538,18 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
 
             for (int i = 0; i < howMany; i++)
             {
-                Enemy Enemy = NewSpriteBaseHelper(
+                Enemy enemy = NewSpriteBaseHelper(
                     createFunc.Invoke(),
                     World) as Enemy;
                 Point point = GetRandomPixelWorldPoint(_cloudsNear.PixelBoundary, _cloudsNear.VisibleMapTileRegions.Item1);
 
-                Enemy.PhysicalBody.Position =
+                enemy.PhysicalBody.Position =
                     ConvertUnits.ToSimUnits(point.ToVector2());
-                Enemy.Player = new AIGamePlayer();
+                enemy.Player = new AIGamePlayer();
                 // The as-cast gives null if createFunc returns a type other than D.
-                drones.Add(Enemy as D);
+                enemies.Add(enemy as D);
             }
-            return drones;
+            return enemies;
         }
         public override void EnemyKilled(TextureSprite enemySprite, TextureSprite sourceOfDeath)
         {
@@ -1610,8 +1602,8 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                 }
                 else if (targetIsDrone)
                 {
-                    var teg = target as DroneBoss;
-                    if(teg!=null)
+                    var droneBoss = target as DroneBoss;
+                    if(droneBoss!=null)
                     {
                         explosion = LargeExplosion.CreateLargeExplosion(this);
                         OnBossDestroyed();
@@ -1620,7 +1612,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
                         // The game id is captured so the follow-up popups stop if a new game has
                         // started by the time each one finishes.
                         var gameId = CurrentGameId;
-                        if((teg.EnemyCharacter as DroneBossEnemy).IsFinalBoss)
+                        if((droneBoss.EnemyCharacter as DroneBossEnemy).IsFinalBoss)
                         {
                             GameBeaten();
                         }
@@ -1792,15 +1784,14 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
         private int GetDesiredDroneCount(GameTime gameTime)
         {
             int desiredCount = 0;
-            int maxDroneCount = 20;
             if (GameState == GameStateEnum.Running)
             {
                 if(IsOkayToStartAddingDronesToGame)
                 {
                     // Two extra drones every 4 seconds on top of a base of 7, capped at 20. For
                     // example, at 30 s: 7 + 7×2 = 21, capped to 20.
-                    int newDroneCount = (int)(GetMillisecondsSinceGameStart(gameTime) / 4000.0) * 2;
-                    desiredCount = Math.Min(7 + newDroneCount, maxDroneCount);
+                    int newDroneCount = (int)(GetMillisecondsSinceGameStart(gameTime) / Constants.DRONE_INCREASE_INTERVAL_MS) * Constants.DRONE_INCREASE_PER_INTERVAL;
+                    desiredCount = Math.Min(Constants.INITIAL_DRONES + newDroneCount, Constants.DRONE_MAXIMUM_COUNT);
                 }
                 // Once the final boss count has been reached, no more drones are wanted, leaving
                 // the boss fight clear.
@@ -1927,7 +1918,7 @@ namespace BrimeLio.Games.BirdVsDrone.Portable
             {
                 return 0;
             }
-            desiredEnemyCount = 35;
+            desiredEnemyCount = Constants.BASE_MINIMUM_BUGS;
             return desiredEnemyCount;
         }
 
